@@ -1,0 +1,9 @@
+/// <summary>
+/// Members match Vector3 components; the default is x.
+/// </summary>
+public enum Axis
+{
+    x,
+    y,
+    z
+}

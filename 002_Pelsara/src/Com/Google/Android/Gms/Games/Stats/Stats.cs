@@ -1,0 +1,3 @@
+namespace Com.Google.Android.Gms.Games.Stats
+{
+}

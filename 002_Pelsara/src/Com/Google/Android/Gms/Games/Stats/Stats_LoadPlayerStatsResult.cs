@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+	/// <summary>
+	/// Extends Result, so callers can check getStatus before reading getPlayerStats.
+	/// </summary>
+	public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result
+	{
+		PlayerStats getPlayerStats();
+	}
+}

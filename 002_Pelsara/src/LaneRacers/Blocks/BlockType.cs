@@ -1,0 +1,14 @@
+namespace Pelsara.LaneRacers.Blocks
+{
+	/// <summary>
+	/// Values are declared in sequence, so inserting one in the middle renumbers every later value.
+	/// </summary>
+	public enum BlockType
+	{
+		Unique,
+		Straight,
+		SmallCorner,
+		BigCorner,
+		Elevation
+	}
+}

@@ -1,0 +1,16 @@
+namespace Pelsara.LaneRacers.Events
+{
+	public class VehicleRacePositionChangedEvent
+	{
+		public int OldPosition;
+		public int NewPosition;
+	}
+
+	/// <summary>
+	/// RaceTime is a float and pairs with ToTimeSpanFromMilliseconds for display.
+	/// </summary>
+	public class VehicleRaceTimeUpdateEvent
+    {
+        public float RaceTime;
+    }
+}

@@ -1,0 +1,11 @@
+namespace Pelsara.LaneRacers.UI
+{
+	/// <summary>
+	/// Values are declared in sequence, so inserting one in the middle renumbers every later value.
+	/// </summary>
+	public enum RotateMode
+	{
+		Rotate,
+		SnapBack
+	}
+}

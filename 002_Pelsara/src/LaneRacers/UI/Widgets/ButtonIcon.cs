@@ -1,0 +1,12 @@
+namespace Pelsara.LaneRacers.UI.Widgets {
+	public enum ButtonIcon
+	{
+		None,
+		Upgrade,
+		Visuals,
+		SoftCurrency,
+		CardCurrency,
+		Advertisement,
+		SpinToken
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Pelsara.Localizations
+{
+    public class LocalizationKeyAttribute : PropertyAttribute
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+namespace Pelsara.Splines
+{
+	/// <summary>
+	/// Tells a handle apart from a spline point.
+	/// </summary>
+	public enum PointType
+	{
+		Handle,
+		Point
+	}
+}

@@ -26,15 +26,15 @@ public class OnlineSettingsTest : ExampleBase {
         );
 
         SeltalioWebClient.InitWithClientInfo(
-            appIdentifier: "unity_common",
-            version: "1.0",
-            device: "ios",
-            deviceId: "My Device",
-            os: "ios",
+            appId: "unity_common",
+            appVersion: "1.0",
+            platformId: "ios",
+            deviceModel: "My Device",
+            osId: "ios",
             osVersion: "1.0",
-            langCode: "en",
-            countryCode: "US",
-            gameArea: 1.0f
+            deviceLanguage: "en",
+            deviceCountry: "US",
+            deviceTimeZone: 1.0f
         );
 
         Uri baseUrl = new Uri("https://onlinesettings.example");

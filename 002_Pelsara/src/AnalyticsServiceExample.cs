@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pelsara.LaneRacers.BackendServices.AnalyticsServie;
 using Scripts.Analytics;
 using UnityEngine;
 

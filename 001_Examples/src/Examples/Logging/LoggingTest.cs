@@ -56,12 +56,12 @@ namespace Examples.Logging {
             // sessionAutoCloseTime is 28 days in seconds, the same 2,419,200 as the cache age
             // above.
             _eventLogger.Init(
-                baseUrl: baseUrl,
-                appFilePath: queuePath,
-                userDeviceId: deviceId,
-                sessionLength: 300,
-                sessionAutoCloseTime: 28 * 24 * 3600,
-                queue: null
+                baseUri: baseUrl,
+                dataFolder: queuePath,
+                deviceId: deviceId,
+                maximumSessionPauseInSeconds: 300,
+                maximumDataAgeInSeconds: 28 * 24 * 3600,
+                logIndexName: null
             );
 
             _eventLogger.SendOnPause(true, 3f, 2f);
@@ -112,7 +112,7 @@ namespace Examples.Logging {
             // event is also sent.
             sendOnEvent = GUILayout.Toggle(sendOnEvent, "Send on event");
             if(GUILayout.Button("Do Stuff", GUILayout.Height(height), GUILayout.Width(width))) {
-                _eventLogger.LogEvent("Stuff Done", sendEvents: sendOnEvent);
+                _eventLogger.LogEvent("Stuff Done", sendAsync: sendOnEvent);
             }
             if(GUILayout.Button("Error", GUILayout.Height(height), GUILayout.Width(width))) {
                 // The exception is thrown and caught so that e.ToString() carries a real stack

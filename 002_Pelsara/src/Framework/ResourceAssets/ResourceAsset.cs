@@ -77,7 +77,7 @@ namespace Pelsara.Framework.ResourceAssets
 				return;
 			}
 			// Remembered so that Unload can detect a load and unload in the same frame.
-			frameNumberLoad = Time.frameCount;
+			frameNumberLoad = UnityEngine.Time.frameCount;
 			cachedObject = Resources.Load (resourceAssetRegistryEntry.Path);
 		}
 
@@ -119,7 +119,7 @@ namespace Pelsara.Framework.ResourceAssets
 
 		public void Unload(object user)
 		{
-			if (frameNumberLoad == Time.frameCount) {
+			if (frameNumberLoad == UnityEngine.Time.frameCount) {
 				Debug.LogError("Object loaded and unloaded in one frame. This may leak objects and is unnessesary");
 			}
 

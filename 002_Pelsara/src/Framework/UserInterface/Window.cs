@@ -1,5 +1,4 @@
 using System;
-using Pelsara.Framework.Attributes.DrawerWithHelpAttributes;
 using Pelsara.Framework.Core.Validation;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Pelsara.Framework.Routines;
 using Pelsara.Framework.TweakPanel;
-using Pelsara.LaneRacers.Core;
 using Pelsara.LaneRacers.Utility;
 using UnityEngine;
 

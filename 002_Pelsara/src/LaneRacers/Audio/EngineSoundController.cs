@@ -5,12 +5,9 @@ using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Utilities;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Stats;
-using Pelsara.LaneRacers.Settings;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.StateMachine.Vehicle;
-using Pelsara.LaneRacers.Vehicles.Cars;
 using DG.Tweening;
-using Pelsara.LaneRacers.Utils;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Audio
@@ -49,7 +46,7 @@ namespace Pelsara.LaneRacers.Audio
 
 			// Injection must come before the gameStateMachine subscription below, which
 			// dereferences that field.
-			ServiceLocator.ServiceInjector.InjectInto( this );
+			ServiceInjector.InjectInto( this );
 
 			movementSpeedStat = vehicle.StatsContainer.GetStats(StatsType.MovementSpeed);
 			originalMaxSpeed = movementSpeedStat.GetMaxValue();

@@ -5,7 +5,6 @@ using Pelsara.LaneRacers.Audio;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.TrackGeneration;
-using Pelsara.Logic;
 using UnityEngine;
 using Events = Pelsara.LaneRacers.Events;
 

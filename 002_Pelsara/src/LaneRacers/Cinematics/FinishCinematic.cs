@@ -9,10 +9,6 @@ using Pelsara.LaneRacers.Blocks;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Camera;
 using Pelsara.LaneRacers.Gameplay.Characters;
-using Pelsara.LaneRacers.Gameplay.Panels;
-using Pelsara.LaneRacers.Gameplay.Powerup.Components;
-using Pelsara.LaneRacers.Gameplay.Powerup.Services;
-using Pelsara.LaneRacers.UI.MainHUD;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Cinematics
@@ -134,11 +130,11 @@ namespace Pelsara.LaneRacers.Cinematics
             }
         }
 
-        protected override UpdateType GetUpdateType()
+        protected override Framework.Routines.UpdateType GetUpdateType()
         {
             // Fixed updates keep sampling on the physics step, which changes along with the time
             // scale this sequence sets.
-            return UpdateType.Fixed;
+            return Framework.Routines.UpdateType.Fixed;
         }
 
         private void UpdateLookAtPosition()

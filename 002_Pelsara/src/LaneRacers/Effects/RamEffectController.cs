@@ -70,7 +70,7 @@ namespace Pelsara.LaneRacers.Effects
             {
                 OnAbilityActivated();
             }
-            else if (data.AbilityState == AbilityState.Inactive)
+            else if (data.AbilityState == AbilityState.InActive)
             {
                 OnAbilityStopped();
             }

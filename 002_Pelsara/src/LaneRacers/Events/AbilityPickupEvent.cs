@@ -1,6 +1,6 @@
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Abilities;
-using Pelsara.LaneRacers.Gameplay.AbilityPickup;
+using static Pelsara.LaneRacers.Gameplay.AbilityPickup;
 
 namespace Pelsara.LaneRacers.Events
 {

@@ -1,5 +1,4 @@
 using Pelsara.Framework.Audio;
-using Pelsara.Framework.Localization;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Events

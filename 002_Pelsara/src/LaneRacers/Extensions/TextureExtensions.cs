@@ -15,7 +15,7 @@ namespace Pelsara.LaneRacers.Extensions
             var des = new Texture2D( texture.width, texture.height, TextureFormat.ARGB32, false );
             var active = new RenderTexture( texture.width, texture.height, 0, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Linear );
 
-            Graphics.Blit( texture, active, material );
+            UnityEngine.Graphics.Blit( texture, active, material );
             // ReadPixels reads from the active render texture, so it must be set first.
             RenderTexture.active = active;
 

@@ -1,11 +1,7 @@
 using Pelsara.Framework.Core;
 using Pelsara.Framework.GameActivities;
-using Pelsara.Framework.GameActivities.Providers;
-using Pelsara.Framework.Input;
-using Pelsara.Framework.InputMapping;
 using Pelsara.Framework.Services;
 using Pelsara.Framework.TweakPanel;
-using Pelsara.Framework.User;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.GameActivities

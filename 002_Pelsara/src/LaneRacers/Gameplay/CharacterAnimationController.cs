@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Routines;
-using Pelsara.LaneRacers.AbilitySystem.CollectableSystem.Collectables;
 using Pelsara.LaneRacers.Blocks;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay.Characters;

@@ -9,7 +9,6 @@ using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Sheets;
 using Pelsara.LaneRacers.StateMachine.Game;
-using Pelsara.LaneRacers.StateMachine.Transition;
 using Pelsara.LaneRacers.Tutorials;
 using Pelsara.LaneRacers.TrackGeneration;
 using System;

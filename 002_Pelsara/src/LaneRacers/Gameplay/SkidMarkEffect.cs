@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Pelsara.Framework.Routines;
 using Pelsara.LaneRacers.Events;
-using Pelsara.LaneRacers.FSM;
 using Pelsara.LaneRacers.Gameplay.Abilities;
 using Pelsara.LaneRacers.Graphics;
 using Pelsara.LaneRacers.StateMachine.Vehicle;

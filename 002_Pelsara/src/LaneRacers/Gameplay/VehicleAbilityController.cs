@@ -87,7 +87,7 @@ namespace Pelsara.LaneRacers.Gameplay
 
             var ability = abilities[abilityType];
             // A charge is added only when the ability is inactive.
-            if (ability.AbilityState == AbilityState.Inactive)
+            if (ability.AbilityState == AbilityState.InActive)
             {
                 ability.AddCharge();
             }

@@ -1,4 +1,3 @@
-using Pelsara.Framework.Core.Serialization;
 using Pelsara.Framework.Enums;
 using Pelsara.LaneRacers.Gameplay.Stats;
 using Pelsara.LaneRacers.Gameplay.Trail;

@@ -1,5 +1,4 @@
 using System;
-using Pelsara.LaneRacers.Constants;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Gameplay

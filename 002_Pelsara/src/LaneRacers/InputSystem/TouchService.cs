@@ -1,6 +1,5 @@
 using Pelsara.Framework.Core.Disposables;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Logging;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.StateMachine.Game;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Pelsara.Framework.Enums;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Events;
-using Pelsara.LaneRacers.Gameplay.Ability;
 using Pelsara.LaneRacers.Metagame.Challenges;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;

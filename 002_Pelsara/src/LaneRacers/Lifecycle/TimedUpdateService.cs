@@ -1,5 +1,4 @@
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Logging;
 using Pelsara.LaneRacers.EventTracking;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Pelsara.Framework.AssetStore;
 using System;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Events;
 using Pelsara.LaneRacers.Events;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Pelsara.LaneRacers.Gameplay;
-using Pelsara.LaneRacers.Gameplay.Modifiers;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay.Trail;
 

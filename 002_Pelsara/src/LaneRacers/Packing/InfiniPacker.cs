@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pelsara.LaneRacers.Extensions;
-using Pelsara.LaneRacers.Gameplay.MapGeneration;
 using Pelsara.LaneRacers.Packing;
 using UnityEngine;
 using Packing = Pelsara.LaneRacers.Packing;

@@ -4,7 +4,6 @@ using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Abilities;
 using Pelsara.LaneRacers.Gameplay.Stats;
 using UnityEngine;
-using Pelsara.LaneRacers.Audio.Perks;
 
 namespace Pelsara.LaneRacers.Perks
 {

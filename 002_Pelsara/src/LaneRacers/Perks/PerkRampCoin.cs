@@ -4,7 +4,6 @@ using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Stats;
 using Pelsara.LaneRacers.Effects;
 using Pelsara.Pooling;
-using Pelsara.LaneRacers.Audio.Perks;
 
 namespace Pelsara.LaneRacers.Perks
 {

@@ -9,7 +9,6 @@ using Pelsara.LaneRacers.Gameplay.Trail;
 using Pelsara.LaneRacers.Metagame.Challenges;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.Metagame.Rewards;
-using Pelsara.LaneRacers.Metagame.Tokens;
 using Pelsara.LaneRacers.Metagame.Cups;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.LaneRacers.Tutorials;

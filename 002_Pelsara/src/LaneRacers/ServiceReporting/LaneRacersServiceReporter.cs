@@ -24,7 +24,6 @@ using Pelsara.LaneRacers.Tutorials;
 using Pelsara.LaneRacers.TrackGeneration;
 using Pelsara.LaneRacers.UI.Popups;
 using Pelsara.Framework.Time;
-using Pelsara.Framework.UserInterface.Tutorials;
 using Pelsara.Framework.Audio;
 using Pelsara.LaneRacers.Ads;
 using UnityEngine;

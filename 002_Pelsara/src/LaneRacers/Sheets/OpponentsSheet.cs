@@ -110,7 +110,7 @@ namespace Pelsara.LaneRacers.Sheets
 			return Instance[key].Name;
 		}
 
-		public static PlayerLabels.Locale GetCountry(string key)
+		public static UI.PlayerLabels.Locale GetCountry(string key)
 		{
 			return Instance[key].Country;
 		}

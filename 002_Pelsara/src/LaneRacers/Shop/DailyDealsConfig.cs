@@ -1,9 +1,7 @@
 using UnityEngine;
 
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Tools;
 using Pelsara.Localizations;
-using Pelsara.UI;
 
 namespace Pelsara.LaneRacers.Shop
 {

@@ -1,6 +1,5 @@
 using Pelsara.LaneRacers.Metagame.Rewards;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 
 namespace Pelsara.LaneRacers.Shop
 {

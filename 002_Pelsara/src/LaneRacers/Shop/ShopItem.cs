@@ -26,7 +26,7 @@ namespace Pelsara.LaneRacers.Shop
         /// A store product's price overrides the serialized one; for example, a product at 4.99
         /// makes Price 4.99 whatever was passed in.
         /// </summary>
-        public float Price => ProductConfig == null ? price : ProductConfig.Price;
+        public float Price => ProductConfig == null ? price : (float)ProductConfig.Price;
 
         private List<Reward> rewards;
         private ServiceReference<RewardService> rewardsServiceReference = new ServiceReference<RewardService>();

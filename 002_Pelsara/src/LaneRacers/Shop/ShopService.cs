@@ -11,7 +11,6 @@ namespace Pelsara.LaneRacers.Shop
     using LaneRacers.PlayerSaveData.SaveData;
     using LaneRacers.Sheets;
     using LaneRacers.Store;
-    using LaneRacers.Store.TestPurchase;
     using LaneRacers.UI;
     using LaneRacers.UI.Windows.ConfirmPurchase;
     using LaneRacers.UI.Windows.UpsellPurchasePopup;
@@ -22,7 +21,6 @@ namespace Pelsara.LaneRacers.Shop
     using System.Linq;
     using UnityEngine;
     using UnityEngine.Purchasing;
-    using UnityEngine.Purchasing.Extension;
     using UnityEngine.UI;
 
     public class ShopService : MonoBehaviour, IStoreListener

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
 using Pelsara.Framework.Social.Facebook;
-using Pelsara.Framework.Social.Leaderboards;
 
 namespace Pelsara.LaneRacers.Social
 {

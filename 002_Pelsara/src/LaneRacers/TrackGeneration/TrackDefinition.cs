@@ -1,5 +1,4 @@
 using Pelsara.LaneRacers.Blocks;
-using Pelsara.LaneRacers.Environment;
 using Pelsara.LaneRacers.Gameplay.AI;
 using System.Collections.Generic;
 using UnityEngine;

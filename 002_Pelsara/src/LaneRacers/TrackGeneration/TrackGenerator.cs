@@ -1,9 +1,8 @@
 using Pelsara.LaneRacers.Ambience;
 using Pelsara.LaneRacers.Blocks;
-using Pelsara.LaneRacers.Environment;
 using Pelsara.LaneRacers.Gameplay.AI;
 using Pelsara.LaneRacers.Sheets;
-using Pelsara.Framework.Core;
+using Pelsara.Framework.Core.ServiceLocator;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -15,10 +14,10 @@ namespace Pelsara.LaneRacers.TrackGeneration
 	/// </summary>
 	public class TrackGenerator
 	{
-		[ServiceLocator.Inject]
+		[Inject]
 		TrackAssetsManager assetManager;
 
-		[ServiceLocator.Inject]
+		[Inject]
 		AmbienceService ambienceService;
 
 		System.Random random;
@@ -34,7 +33,7 @@ namespace Pelsara.LaneRacers.TrackGeneration
 
 		public TrackGenerator()
 		{
-			ServiceLocator.ServiceInjector.InjectInto(this);
+			ServiceInjector.InjectInto(this);
 
 			random = new System.Random();
 			difficulties = new Dictionary<Difficulty, int>();

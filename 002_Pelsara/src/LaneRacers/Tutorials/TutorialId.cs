@@ -45,6 +45,8 @@ namespace Pelsara.LaneRacers.Tutorials
 		/// use.
 		/// </summary>
 		EightReward = 35,
-		NinthReward = 36
+		NinthReward = 36,
+
+		BeerCupRequirement = 37
 	}
 }

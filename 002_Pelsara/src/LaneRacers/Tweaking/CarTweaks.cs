@@ -10,7 +10,7 @@ using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Abilities;
-using Pelsara.LaneRacers.Gameplay.AbilityPickup;
+using static Pelsara.LaneRacers.Gameplay.AbilityPickup;
 using Pelsara.LaneRacers.Gameplay.Stats;
 using UnityEngine;
 

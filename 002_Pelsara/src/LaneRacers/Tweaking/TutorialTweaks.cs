@@ -65,7 +65,7 @@ namespace Pelsara.LaneRacers.Tweaking
 
             // Rewards are granted first, while the completion check still reflects the real state;
             // completing every tutorial beforehand would skip all rewards.
-            Array values2 = Enum.GetValues(typeof(TutorialId));
+            Array values2 = System.Enum.GetValues(typeof(TutorialId));
 
             for (int k = 0; k < values2.Length; k++)
             {

@@ -124,7 +124,7 @@ namespace Pelsara.LaneRacers.UI {
                     lastUsedAbilityData = abilityData;
                     Hide();
                 }
-                else if(data.AbilityState == AbilityState.Inactive) {
+                else if(data.AbilityState == AbilityState.InActive) {
                     Hide();
                 }
             } else {

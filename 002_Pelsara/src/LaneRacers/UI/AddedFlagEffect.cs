@@ -1,5 +1,4 @@
 using Pelsara.Framework.UserInterface;
-using Pelsara.LaneRacers.Metagame.Cups.Model;
 using Pelsara.LaneRacers.UI.Widgets.TierProgress;
 using UnityEngine;
 

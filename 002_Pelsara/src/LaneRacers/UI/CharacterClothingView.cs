@@ -11,7 +11,7 @@ using Pelsara.LaneRacers.UI.Events;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using Enum = Pelsara.Framework.Enums.Enum;
+using Pelsara.Framework.Enums;
 using Pelsara.Localizations;
 
 namespace Pelsara.LaneRacers.UI

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.Gameplay;
-using Pelsara.LaneRacers.Metagame.Currency;
 using TMPro;
 using UnityEngine;
 using Pelsara.LaneRacers.UI.Generic;
@@ -40,7 +39,7 @@ namespace Pelsara.LaneRacers.UI
         private void Awake()
         {
             // Injection has to run before anything reads raceController.
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
             // Not animated, so the widget starts fully scaled down and faded out rather than
             // visibly shrinking on the first frame.
             this.Hide(false);

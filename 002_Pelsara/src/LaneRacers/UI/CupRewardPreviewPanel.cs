@@ -3,7 +3,6 @@ using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.Metagame.Cups;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;
-using Pelsara.LaneRacers.StateMachine.Transition;
 using Pelsara.LaneRacers.Tutorials;
 using Pelsara.LaneRacers.UI.Widgets;
 using Pelsara.LaneRacers.UI.Widgets.TierProgress;
@@ -29,7 +28,7 @@ namespace Pelsara.LaneRacers.UI
         {
             // Injection happens at window initialisation, so the services are set before the first
             // OnWindowShow.
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
         }
 
         public void OnWindowHide()

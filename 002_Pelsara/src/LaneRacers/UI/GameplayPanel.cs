@@ -2,7 +2,6 @@ using DG.Tweening;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.StateMachine.Game;
-using Pelsara.LaneRacers.StateMachine.Transition;
 using Pelsara.LaneRacers.Tutorials;
 using UnityEngine;
 
@@ -28,7 +27,7 @@ namespace Pelsara.LaneRacers.UI
 
         public void OnWindowInitialized(Window window)
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
             // The CanvasGroup is added here, once per window initialisation. OnWindowShow and
             // OnPlayTransition rely on it existing.
             this.canvasGroup = gameObject.AddComponent<CanvasGroup>();

@@ -24,19 +24,19 @@ namespace Pelsara.LaneRacers.UI
             SwapLaneRight,
         }
 
-        [ServiceLocator.Inject]
+        [Inject]
         private IEventTracker globalDispatcher;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private ITimeScaleController timescaleController;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private BasePlayerDataService playerDataService;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private GameStateMachine gameStateMachine;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private RaceController raceController;
 
         Vehicle currentPlayerVehicle;
@@ -51,7 +51,7 @@ namespace Pelsara.LaneRacers.UI
 
         public virtual void OnWindowInitialized(Window window)
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
             globalDispatcher.Listen<PlayerVehicleInitEvent>(OnPlayerInitialized);
             globalDispatcher.Listen<PlayerVehicleDisposedEvent>(OnPlayerDisposed);
         }

@@ -17,7 +17,7 @@ namespace Pelsara.LaneRacers.UI
 
         private void Awake()
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace Pelsara.LaneRacers.UI
 
         private void StartDefaultMode()
         {
-            if (this.defaultMode == RotateMode.ContinuousRotation)
+            if (this.defaultMode == RotateMode.Rotate)
             {
                 this.StartCurrentRoutine(RotateEnumerator());
             }

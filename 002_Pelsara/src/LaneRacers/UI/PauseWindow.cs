@@ -1,7 +1,6 @@
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Time;
 using Pelsara.Framework.UserInterface;
-using Pelsara.LaneRacers.Metagame.Upgrading;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;
 using UnityEngine;

@@ -15,11 +15,11 @@ namespace Pelsara.LaneRacers.UI
     /// </summary>
     public class PlayerLevelUpWindow : MonoBehaviour, IOnWindowShow, IOnWindowHidden
     {
-        [ServiceLocator.Inject]
+        [Inject]
         private IWindowService windowService;
-        [ServiceLocator.Inject]
+        [Inject]
         private PlayerLevelService playerLevelService;
-        [ServiceLocator.Inject]
+        [Inject]
         private RewardService rewardService;
 
         [SerializeField]
@@ -31,7 +31,7 @@ namespace Pelsara.LaneRacers.UI
 
         private void Awake()
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
         }
 
         /// <summary>

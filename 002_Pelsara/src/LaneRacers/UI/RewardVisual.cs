@@ -5,7 +5,6 @@ using Pelsara.Framework.Audio.Library;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.Pooling;
-using Pelsara.Utilities;
 using DG.Tweening;
 using UnityEngine;
 

@@ -24,7 +24,7 @@ namespace Pelsara.LaneRacers.UI
 
         private void Awake()
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
 
             // Follows vehicle creation and disposal, so each new player vehicle gets a hit
             // listener and a disposed one has its listeners released.

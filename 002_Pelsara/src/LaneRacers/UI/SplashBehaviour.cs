@@ -17,7 +17,7 @@ namespace Pelsara.LaneRacers.UI
 		}
 
 		public virtual void Deactivate () {
-			gameObject.SetActive(true);
+			gameObject.SetActive(false);
 		}
   }
 }

@@ -1,15 +1,12 @@
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
-using Pelsara.LaneRacers.Database.Items;
 using Pelsara.LaneRacers.Gameplay;
-using Pelsara.LaneRacers.LaneAssets.Packs;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.Metagame.Challenges;
 using Pelsara.LaneRacers.Metagame.Cups;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.UI.Cups;
-using Pelsara.LaneRacers.UI.Windows.Generic;
 using Pelsara.LaneRacers.UI.Widgets;
 using Pelsara.LaneRacers.Utility;
 using System.Collections.Generic;

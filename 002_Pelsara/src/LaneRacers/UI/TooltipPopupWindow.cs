@@ -23,10 +23,10 @@ namespace Pelsara.LaneRacers.UI
         [SerializeField] private RectTransform textTransform;
         [SerializeField] private TextMeshProUGUI text;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private IWindowService windowService;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private IEventTracker dispatcher;
 
         private Pelsara.Framework.Routines.Routine routine;
@@ -34,7 +34,7 @@ namespace Pelsara.LaneRacers.UI
         public void OnWindowInitialized(Window window)
         {
             this.window = window;
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
             dispatcher.Listen<ToggleTooltipEvent>(OnToggleTooltip);
             dispatcher.Listen<HideTooltipEvent>(OnHideTooltip);
             skipButton.onClick.AddListener(OnClickSkip);

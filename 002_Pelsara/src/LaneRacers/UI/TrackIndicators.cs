@@ -15,16 +15,16 @@ namespace Pelsara.LaneRacers.UI
     /// </summary>
     public class TrackIndicators : MonoBehaviour
     {
-        [ServiceLocator.Inject]
+        [Inject]
         private IWindowService windowService;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private IEventTracker globalDispatcher;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private GameStateMachine gameStateMachine;
 
-        [ServiceLocator.Inject]
+        [Inject]
         private RaceController raceController;
 
         [SerializeField] private DriverHazardWarning driverHazardWarningPrefab;
@@ -44,7 +44,7 @@ namespace Pelsara.LaneRacers.UI
 
         void Awake()
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
             // The player vehicle is resolved at race start and cleared on reset; rocket events
             // outside a race are ignored.
             gameStateMachine.GetTransition<StartRaceTransition>().OnStartTransitionEvent += OnStartGameEvent;

@@ -17,7 +17,7 @@ namespace Pelsara.LaneRacers.UI
 
         private void Awake()
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
             // All listeners are collected in Awake. The window is looked up in Start, once other
             // objects have run Awake.
             this.eventListeners = this.GetComponents<IWindowEventListener>();

@@ -63,15 +63,16 @@ namespace Scripts.Analytics
 
 			EventLogger.instance.Init(
 				baseUri: baseUri,
-				logFileDir: logDir,
-				clientId: clientId,
-				fileLogMaxAge: 5 * 60, /* 5 minutes */
-				fileLogMaxAverageSize: 4 * 7 * 24 * 60 * 60, /* 4 weeks */
-				sessionId: null
+				dataFolder: logDir,
+				deviceId: clientId,
+				maximumSessionPauseInSeconds: 5 * 60, /* 5 minutes */
+				maximumDataAgeInSeconds: 4 * 7 * 24 * 60 * 60, /* 4 weeks */
+				logIndexName: null
 			);
 
 			// Arguments are passed through to SendOnPause unchanged.
 			EventLogger.instance.SendOnPause( true, 3f, 2f );
+			EventLogger.instance.StartOrResumeSession();
 		}
 
 		private static int GetAndroidSDKLevel()

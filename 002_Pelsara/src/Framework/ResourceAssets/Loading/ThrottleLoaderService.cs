@@ -159,7 +159,7 @@ namespace Pelsara.Framework.ResourceAssets.Loading
         {
             // TryNow runs many times per frame, so usage accumulates until the frame number
             // changes.
-            var currentFrame = Time.frameCount;
+            var currentFrame = UnityEngine.Time.frameCount;
             if (currentFrame != currentFrameUsed)
             {
                 currentFrameUsed = currentFrame;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pelsara.Framework.Sheets.CSV.Impl;
-using Pelsara.Framework.Sheets.Google.Impl;
 
 namespace Pelsara.Framework.Sheets.CSV
 {

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.LaneRacers.Analytics.Data;
 using Pelsara.LaneRacers.EventTracking;
-using Pelsara.LaneRacers.Gameplay.Cars.VehicleTuning;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.PlayerSaveData;
-using Pelsara.LaneRacers.Promo;
 using Scripts.Analytics;
 using UnityEngine;
 

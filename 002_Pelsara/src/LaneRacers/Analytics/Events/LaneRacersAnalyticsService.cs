@@ -2,7 +2,6 @@ using System;
 using Pelsara.Framework.Core;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Tween;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.Analytics.Data;
 using Pelsara.LaneRacers.Database.Leagues;
@@ -12,11 +11,9 @@ using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Abilities;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.Metagame.Cups;
-using Pelsara.LaneRacers.Metagame.RewardsWheels;
-using Pelsara.LaneRacers.Metagame.Vehicles;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Shop;
-using Pelsara.LaneRacers.Shop.ShopEvents;
+using static Pelsara.LaneRacers.Shop.ShopEvents;
 using Pelsara.LaneRacers.UI.Events;
 namespace Pelsara.LaneRacers.Analytics.Events
 {

@@ -1,7 +1,6 @@
 using System;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Localization;
 using Pelsara.LaneRacers.Analytics.Data;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Events;

@@ -1,14 +1,10 @@
 using UnityEngine;
 
-using Pelsara.Framework.Core.Sessions;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Tools;
-using Pelsara.UI.Tools;
 
 using Pelsara.Framework.Audio.Library;
 using Pelsara.LaneRacers.UI.Popups;
-using Pelsara.UI;
 
 namespace Pelsara.LaneRacers.Database.InGameMessages
 {

@@ -1,15 +1,11 @@
 using System;
 using UnityEngine;
 
-using Pelsara.Framework.Core.Sessions;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Tools;
 using Pelsara.Localizations;
-using Pelsara.UI.Tools;
 using Pelsara.Framework.ResourceAssets.Loading;
 
-using Pelsara.LaneRacers.Database.Themes;
 using Pelsara.LaneRacers.Snapshots.Camera;
 
 namespace Pelsara.LaneRacers.Database.Leagues

@@ -1,12 +1,10 @@
 using Facebook.Unity;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Extensions;
 using Pelsara.Framework.Routines;
 using Pelsara.LaneRacers.Blocks;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay.Abilities;
 using Pelsara.LaneRacers.Gameplay.Camera;
-using Pelsara.LaneRacers.Gameplay.Pickup;
 using Pelsara.LaneRacers.Gameplay.Stats;
 using Pelsara.LaneRacers.InputSystem;
 using Pelsara.LaneRacers.PlayerSaveData;

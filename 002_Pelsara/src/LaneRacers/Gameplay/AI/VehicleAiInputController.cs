@@ -1,15 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Extensions;
-using Pelsara.Framework.Graphs;
 using Pelsara.Framework.Routines;
 using Pelsara.LaneRacers.Blocks;
 using Pelsara.LaneRacers.Gameplay.Abilities;
 using Pelsara.LaneRacers.Gameplay.Stats;
-using Pelsara.LaneRacers.Pickup;
 using Pelsara.LaneRacers.StateMachine.Game;
-using Pelsara.LaneRacers.StateMachine.Transition;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Gameplay.AI

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Extensions;
 using Pelsara.LaneRacers.Blocks;
 using Pelsara.LaneRacers.Gameplay.Stats;
 using Pelsara.LaneRacers.StateMachine.Vehicle;

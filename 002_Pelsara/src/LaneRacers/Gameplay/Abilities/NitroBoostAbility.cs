@@ -59,9 +59,9 @@ namespace Pelsara.LaneRacers.Gameplay.Abilities
             }
 
             // If ready to use nitro again turn it back on
-            if (AbilityState == AbilityState.Unavailable && data.stat.CurrentValue >= minRequiredCharge)
+            if (AbilityState == AbilityState.InActive && data.stat.CurrentValue >= minRequiredCharge)
             {
-                // Only the Unavailable state is restored, so refilling during an active boost does
+                // Only the InActive state is restored, so refilling during an active boost does
                 // not grant a second charge.
                 SetCharges(1, true);
                 boostModifier = new StatModifierValue(0);

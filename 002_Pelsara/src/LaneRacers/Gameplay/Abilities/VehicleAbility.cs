@@ -141,7 +141,7 @@ namespace Pelsara.LaneRacers.Gameplay.Abilities
                 Charges = defaultCharges;
             }
 
-            AbilityState = Charges == 0 ? AbilityState.Inactive : AbilityState.Ready;
+            AbilityState = Charges == 0 ? AbilityState.InActive : AbilityState.Ready;
             // Forced so listeners hear the state change even when charges stay the same.
             DispatchStateEvent(previousCharges, true);
         }
@@ -162,7 +162,7 @@ namespace Pelsara.LaneRacers.Gameplay.Abilities
         {
             var previousCharges = Charges;
             Charges = defaultCharges;
-            AbilityState = Charges == 0 ? AbilityState.Inactive : AbilityState.Ready;
+            AbilityState = Charges == 0 ? AbilityState.InActive : AbilityState.Ready;
             DispatchStateEvent(previousCharges);
         }
 
@@ -173,7 +173,7 @@ namespace Pelsara.LaneRacers.Gameplay.Abilities
             
             if (updateState)
             {
-                AbilityState = Charges == 0 ? AbilityState.Inactive : AbilityState.Ready;
+                AbilityState = Charges == 0 ? AbilityState.InActive : AbilityState.Ready;
             }
             
             DispatchStateEvent(previousCharges);

@@ -1,11 +1,9 @@
 using DG.Tweening;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Utilities;
-using Pelsara.Framework.Utilities.Trackers;
 using Pelsara.LaneRacers.Cinematics;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.StateMachine.Game;
-using Pelsara.LaneRacers.StateMachine.Transition;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Pelsara.LaneRacers.Utility.Tracking;
 using System;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using Pelsara.Framework.Utilities;
 using Pelsara.LaneRacers.Blocks;
 using UnityEngine;
 using Ease = Pelsara.Framework.Utilities.Ease;
-using EaseRoutine = Pelsara.Framework.Routines.EaseRoutine;
 using Routine = Pelsara.Framework.Routines.Routine;
 
 namespace Pelsara.LaneRacers.Gameplay.Camera

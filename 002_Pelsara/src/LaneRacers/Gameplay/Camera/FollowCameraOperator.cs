@@ -1,13 +1,10 @@
 using DG.Tweening;
 using Pelsara.Framework.Routines;
 using Pelsara.LaneRacers.Blocks;
-using Pelsara.LaneRacers.Utility.Tracking;
-using Pelsara.LaneRacers.Utility.Waypoints;
 using System.Collections;
 using UnityEngine;
 
 using Routine = Pelsara.Framework.Routines.Routine;
-using EaseRoutine = Pelsara.Framework.Routines.EaseRoutine;
 using Pelsara.Framework.Utilities;
 using Ease = Pelsara.Framework.Utilities.Ease;
 

@@ -1,6 +1,5 @@
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Routines;
-using Pelsara.LaneRacers.Vehicles;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Gameplay.Camera

@@ -1,5 +1,4 @@
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Utils;
 using Pelsara.LaneRacers.Graphics.Character;
 using UnityEngine;
 using UnityEngine.UI;

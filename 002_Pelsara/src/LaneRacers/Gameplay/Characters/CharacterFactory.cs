@@ -1,5 +1,4 @@
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.LaneRacers.AbilitySystem;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.PlayerSaveData;
 using System.Collections.Generic;

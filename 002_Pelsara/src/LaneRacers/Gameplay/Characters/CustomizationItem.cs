@@ -1,7 +1,5 @@
 using Pelsara.Framework.Attributes;
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Utils;
-using Pelsara.LaneRacers.Constraints;
 using Pelsara.LaneRacers.Graphics.Character;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.Metagame.Cups;

@@ -1,4 +1,3 @@
-using Pelsara.LaneRacers.Gameplay.Vehicles;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Gameplay.Trail

@@ -4,8 +4,6 @@ using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Abilities;
-using Pelsara.LaneRacers.Metagame.Races;
-using Pelsara.LaneRacers.Platform.Localisation;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Metagame.Challenges

@@ -3,8 +3,6 @@ using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;
-using Pelsara.LaneRacers.Metagame.Races;
-using Pelsara.LaneRacers.Platform.Localisation;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Metagame.Challenges

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing.MiniJSON;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;

@@ -1,5 +1,4 @@
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Utils;
 using Pelsara.LaneRacers.Metagame.Cups;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Utils;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Metagame.Challenges

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Pelsara.Framework.Enums;
 using Pelsara.Framework.Sheets;
-using Pelsara.Framework.Utils;
-using Pelsara.LaneRacers.Data.Quest;
 using Pelsara.LaneRacers.Metagame.Challenges;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Utils;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.Metagame.Cups

@@ -1,4 +1,3 @@
-using Pelsara.LaneRacers.Gameplay.Vehicles;
 using Pelsara.LaneRacers.Metagame.Cups;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.UI;

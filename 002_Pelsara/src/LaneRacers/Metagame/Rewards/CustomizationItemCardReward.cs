@@ -1,5 +1,4 @@
 using Pelsara.Framework.Enums;
-using Pelsara.LaneRacers.Currencies;
 using Pelsara.LaneRacers.Gameplay.Characters;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.PlayerSaveData;

@@ -1,7 +1,6 @@
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Sheets;
 using Pelsara.LaneRacers.UI;
-using Pelsara.Framework.Extensions;
 using Pelsara.Localizations;
 using UnityEngine;
 

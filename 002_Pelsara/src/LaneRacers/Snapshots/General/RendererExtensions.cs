@@ -8,7 +8,7 @@ namespace Pelsara.LaneRacers.Snapshots.General
 		/// Counts how many of the rect's four world corners land inside the screen rectangle as
 		/// seen by the camera.
 		/// </summary>
-		static int CountCornersVisibleFrom (this RectTransform rectTransform, Camera camera) {
+		static int CountCornersVisibleFrom (this RectTransform rectTransform, UnityEngine.Camera camera) {
 			Rect screenBounds = new Rect (0f, 0f, Screen.width, Screen.height);
 			Vector3[] objectCorners = new Vector3[4];
 			rectTransform.GetWorldCorners(objectCorners);
@@ -25,11 +25,11 @@ namespace Pelsara.LaneRacers.Snapshots.General
 			return visibleCorners;
 		}
 
-		public static bool IsFullyVisibleFrom (this RectTransform rectTransform, Camera camera) {
+		public static bool IsFullyVisibleFrom (this RectTransform rectTransform, UnityEngine.Camera camera) {
 			return CountCornersVisibleFrom (rectTransform, camera) == 4; //True if all 4 corners are visible
 		}
 
-		public static bool IsVisibleFrom(this RectTransform rectTransform, Camera camera)
+		public static bool IsVisibleFrom(this RectTransform rectTransform, UnityEngine.Camera camera)
 		{
 			// One corner inside the screen counts as visible; a rect larger than the screen with
 			// all corners outside counts as not visible.

@@ -1,5 +1,4 @@
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Extensions;
 using Pelsara.Framework.SubPrefab;
 using Pelsara.LaneRacers.Snapshots.Camera;
 using Pelsara.LaneRacers.Snapshots.Visuals;

@@ -1,9 +1,6 @@
 using DG.Tweening;
 using Pelsara.LaneRacers.Blocks;
 using Pelsara.LaneRacers.Events;
-using Pelsara.LaneRacers.Framework;
-using Pelsara.LaneRacers.Framework.States;
-using Clutter;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.StateMachine.Vehicle

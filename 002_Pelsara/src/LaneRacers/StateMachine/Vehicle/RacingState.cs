@@ -1,7 +1,5 @@
 using DG.Tweening;
 using Pelsara.LaneRacers.Events;
-using Pelsara.LaneRacers.Framework.States;
-using Clutter;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.StateMachine.Vehicle

@@ -1,10 +1,8 @@
 using DG.Tweening;
 using Pelsara.LaneRacers.Blocks;
-using Pelsara.LaneRacers.Framework.States;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Camera;
-using Pelsara.Framework.Core;
-using Clutter;
+using Pelsara.Framework.Core.ServiceLocator;
 using UnityEngine;
 
 namespace Pelsara.LaneRacers.StateMachine.Vehicle
@@ -14,13 +12,13 @@ namespace Pelsara.LaneRacers.StateMachine.Vehicle
 		public VehicleStateMachine VehicleStateMachine { get; set; }
 		public Gameplay.Vehicle Vehicle => VehicleStateMachine.Vehicle;
 
-		[ServiceLocator.Inject]
+		[Inject]
 		protected CameraController CameraController;
 
 		public VehicleState()
 		{
 			// Fills CameraController when each state object is built.
-			ServiceLocator.ServiceInjector.InjectInto(this);
+			ServiceInjector.InjectInto(this);
 		}
 	}
 

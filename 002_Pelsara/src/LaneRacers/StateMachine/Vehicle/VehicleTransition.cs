@@ -1,4 +1,3 @@
-using Pelsara.LaneRacers.Framework.States;
 
 namespace Pelsara.LaneRacers.StateMachine.Vehicle
 {

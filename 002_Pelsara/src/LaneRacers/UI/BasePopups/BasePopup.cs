@@ -1,7 +1,5 @@
 using Pelsara.Framework.Attributes;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Extensions;
-using Pelsara.Framework.RuntimeSet;
 using Pelsara.Framework.UserInterface;
 using System.Collections;
 using DG.Tweening;

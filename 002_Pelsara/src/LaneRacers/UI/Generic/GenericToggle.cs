@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Pelsara.Framework.UserInterface;
 using DG.Tweening;
-using Pelsara.Framework.ClassHelperExtensions;
 
 namespace Pelsara.LaneRacers.UI.Generic
 {

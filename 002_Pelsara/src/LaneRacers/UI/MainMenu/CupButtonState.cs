@@ -1,7 +1,6 @@
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.Extensions;
-using Pelsara.LaneRacers.Metagame.Upgrading;
 using Pelsara.LaneRacers.PlayerSaveData;
 using UnityEngine;
 using UnityEngine.UI;

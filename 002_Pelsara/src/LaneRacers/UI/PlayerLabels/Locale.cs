@@ -1,13 +1,8 @@
 using System;
 using UnityEngine;
 using Pelsara.Framework.Enums;
-using Pelsara.Framework.Tools;
 using Pelsara.Localizations;
-using Pelsara.UI;
-using Pelsara.Framework.SaveData;
-using Pelsara.Persistence;
-using Pelsara.LaneRacers.Database.Themes;
-using Scripts.UI.Widgets.UiScrollRectSnap;
+using static Scripts.UI.Widgets.UiScrollRectSnap;
 
 namespace Pelsara.LaneRacers.UI.PlayerLabels
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;
 using UnityEngine;
-using UnityEngine.Playables;
 
 namespace Pelsara.LaneRacers.UI.PlayerLabels
 {

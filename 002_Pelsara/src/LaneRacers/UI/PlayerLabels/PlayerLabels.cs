@@ -15,9 +15,9 @@ namespace Pelsara.LaneRacers.UI.PlayerLabels
     /// </summary>
     public class PlayerLabels : MonoBehaviour
     {
-        [ServiceLocator.Inject] private GameStateMachine gameStateMachine;
-        [ServiceLocator.Inject] private RaceController raceController;
-        [ServiceLocator.Inject] private TutorialService tutorialService;
+        [Inject] private GameStateMachine gameStateMachine;
+        [Inject] private RaceController raceController;
+        [Inject] private TutorialService tutorialService;
 
         [SerializeField]
         private LabelBillboard labelPrefab;
@@ -36,7 +36,7 @@ namespace Pelsara.LaneRacers.UI.PlayerLabels
 
         private void Awake()
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
 
             gameStateMachine.GetTransition<StartRaceTransition>().OnStartTransitionEvent += OnRaceStartEvent;
             gameStateMachine.GetTransition<ResetTransition>().OnStartTransitionEvent += OnResetGameEvent;

@@ -17,16 +17,16 @@ namespace Pelsara.LaneRacers.UI.Popups
     /// </summary>
     public class InGameMessageService : MonoBehaviour
     {
-        [ServiceLocator.Inject]
+        [Inject]
         private IWindowService windowService;
-        [ServiceLocator.Inject]
+        [Inject]
         private IEventTracker globalDispatcher;
 
         private Vehicle playerVehicle;
 
         private void Awake()
         {
-            ServiceLocator.ServiceInjector.InjectInto(this);
+            ServiceInjector.InjectInto(this);
         }
 
         private void Start()

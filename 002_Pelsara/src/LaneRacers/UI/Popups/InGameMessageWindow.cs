@@ -27,7 +27,7 @@ namespace Pelsara.LaneRacers.UI.Popups
                 if (instance == null)
                 {
                     // Resolved lazily through the window service and cached for later calls.
-                    instance = new ServiceLocator.ServiceReference<IWindowService>().Reference.GetWindow<InGameMessageWindow>();
+                    instance = new ServiceReference<IWindowService>().Reference.GetWindow<InGameMessageWindow>();
                 }
 
                 return instance;

@@ -1,8 +1,6 @@
 using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
-using Pelsara.LaneRacers.Core;
-using Pelsara.LaneRacers.Gameplay.Cars;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Shop;

@@ -1,8 +1,6 @@
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Routines;
 using Pelsara.Framework.UserInterface;
-using Pelsara.LaneRacers.Core;
-using Pelsara.LaneRacers.Metagame.Currency;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Shop;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Pelsara.Framework.Extensions;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.Shop;
 using Pelsara.LaneRacers.UI.Widgets;

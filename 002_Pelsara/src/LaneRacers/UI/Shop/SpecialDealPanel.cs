@@ -1,6 +1,4 @@
-using Pelsara.LaneRacers.Core;
 using Pelsara.LaneRacers.Events;
-using Pelsara.LaneRacers.Flow;
 using Pelsara.LaneRacers.Shop;
 using Pelsara.LaneRacers.Tutorials;
 using UnityEngine;

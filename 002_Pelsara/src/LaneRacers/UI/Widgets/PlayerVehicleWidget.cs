@@ -4,7 +4,6 @@ using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.StateMachine.Game;
-using Pelsara.LaneRacers.StateMachine.Transition;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

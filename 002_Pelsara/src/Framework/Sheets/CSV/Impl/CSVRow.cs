@@ -1,5 +1,3 @@
-using Pelsara.Framework.Sheets.Google.Impl;
-
 namespace Pelsara.Framework.Sheets.CSV.Impl
 {
 	/// <summary>

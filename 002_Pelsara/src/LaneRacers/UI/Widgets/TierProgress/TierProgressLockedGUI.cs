@@ -1,5 +1,3 @@
-using Framework.Services.Audio;
-using Pelsara.LaneRacers.Ul;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;

@@ -9,9 +9,7 @@ using TMPro;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using Framework.Services.Audio;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.LaneRacers.Ul;
 
 namespace Pelsara.LaneRacers.UI.Windows.ConfirmPurchase
 {

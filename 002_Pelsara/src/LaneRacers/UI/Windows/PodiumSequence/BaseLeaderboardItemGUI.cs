@@ -1,6 +1,4 @@
-using Assets.Scripts.Ui.ScreenSystem.Screens.Podium;
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.LaneRacers.Countries;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.PlayerSaveData;
 using TMPro;

@@ -1,4 +1,3 @@
-using AudioSystem;
 using DG.Tweening;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;

@@ -9,7 +9,6 @@ using Pelsara.LaneRacers.Metagame.Cups;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;
-using Pelsara.LaneRacers.UI.Components;
 using Pelsara.LaneRacers.UI.Widgets;
 using Pelsara.Framework.Core.ServiceLocator;
 using UnityEngine;
@@ -136,7 +135,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
 
         void IOnWindowShow.OnWindowShow()
         {
-            WindowManager.Reference.Open(WindowID.TopBarWindow, false);
+            windowService.Reference.Open(WindowID.TopBarWindow, false);
 
             // Reopening the window restarts the sequence from the start instead of running two at
             // once.

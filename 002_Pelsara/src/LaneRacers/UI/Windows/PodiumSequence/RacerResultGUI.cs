@@ -1,5 +1,4 @@
 using Pelsara.Framework.Core.ServiceLocator;
-using Pelsara.Framework.Extensions;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.UI.Generic;
 using Pelsara.LaneRacers.Utility;

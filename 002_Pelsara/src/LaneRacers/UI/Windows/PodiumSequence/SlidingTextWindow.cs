@@ -1,6 +1,5 @@
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.UI.Widgets;
-using Pelsara.LaneRacers.Utility.UI;
 using Pelsara.Localizations;
 using Pelsara.Framework.Core.ServiceLocator;
 using TMPro;

@@ -1,7 +1,6 @@
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.PlayerSaveData;
-using Pelsara.LaneRacers.Utility.Attachment;
 using TMPro;
 using DG.Tweening;
 using UnityEngine;

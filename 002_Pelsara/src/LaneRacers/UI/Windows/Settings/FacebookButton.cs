@@ -1,6 +1,5 @@
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Social.Facebook;
-using Pelsara.Framework.Social.Notifications;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.UI.Generic;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Pelsara.LaneRacers.UI.Widgets;
 using Pelsara.Localizations.UI;
 using Pelsara.LaneRacers.Ui.BasePopups;
-using Pelsara.Framework.Extensions;
 
 namespace Pelsara.LaneRacers.UI.Windows.SuccessfullPurchase
 {

@@ -51,6 +51,41 @@ namespace UnityEngine
             return fields;
         }
 
+        /// <summary>
+        /// As Unity's serializer does for a new object: a null serialized string becomes "", a null list or array an
+        /// empty one, and a null [Serializable] class a new instance, filled the same way (to a depth of 7).
+        /// </summary>
+        internal static void FillDefaults(object target, int depth = 0)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                if (f.GetValue(target) != null || f.FieldType.IsValueType)
+                {
+                    continue;
+                }
+
+                Type t = f.FieldType;
+                if (t == typeof(string))
+                {
+                    f.SetValue(target, "");
+                }
+                else if (t.IsArray)
+                {
+                    f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                }
+                else if (ElementType(t) != null)
+                {
+                    f.SetValue(target, Activator.CreateInstance(t));
+                }
+                else if (depth < 7 && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    object value = Create(t);
+                    FillDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         /// <summary>Primitives, strings, enums, engine objects, structs, [Serializable] classes, and arrays or lists of them.</summary>
         internal static bool IsSerializable(Type t)
         {

@@ -161,6 +161,7 @@ namespace UnityEngine
             }
 
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            Cloner.FillDefaults(component);
             Attach(component);
             Lifecycle.Added(component);
             return component;

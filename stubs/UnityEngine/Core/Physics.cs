@@ -72,7 +72,7 @@ namespace UnityEngine
 
         public Vector3 normal { get; internal set; }
 
-        public float distance { get; internal set; }
+        public float distance { get; set; }
 
         public Rigidbody rigidbody
         {

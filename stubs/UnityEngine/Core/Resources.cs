@@ -44,6 +44,9 @@ namespace UnityEngine
             }
         }
 
+        private static int s_Depth;
+        private static readonly List<ScriptableObject> s_Pending = new List<ScriptableObject>();
+
         #region Unity API
 
         public static Object Load(string path)
@@ -86,6 +89,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Cache.Clear();
+            s_Pending.Clear();
             s_Placeholders.Clear();
             s_Warned.Clear();
         }
@@ -94,7 +98,44 @@ namespace UnityEngine
 
         #region Loading
 
+        /// <summary>
+        /// Loads the asset and what it refers to; OnEnable of the ScriptableObjects made runs once the outermost load
+        /// is complete (those it refers to first), as Unity runs it after the whole load.
+        /// </summary>
         private static Object LoadAsset(string path, bool warn)
+        {
+            s_Depth++;
+            try
+            {
+                return LoadAssetNow(path, warn);
+            }
+            finally
+            {
+                if (--s_Depth == 0)
+                {
+                    while (s_Pending.Count > 0)
+                    {
+                        ScriptableObject so = s_Pending[s_Pending.Count - 1];
+                        s_Pending.RemoveAt(s_Pending.Count - 1);
+                        Lifecycle.Loaded(so);
+                    }
+                }
+            }
+        }
+
+        private static void Loaded(ScriptableObject so)
+        {
+            if (s_Depth > 0)
+            {
+                s_Pending.Add(so);
+            }
+            else
+            {
+                Lifecycle.Loaded(so);
+            }
+        }
+
+        private static Object LoadAssetNow(string path, bool warn)
         {
             if (s_Cache.TryGetValue(path, out Object cached) && cached != null)
             {
@@ -115,7 +156,11 @@ namespace UnityEngine
             JObject json;
             try
             {
-                json = JObject.Parse(File.ReadAllText(file));
+                // Date-like text stays text: fields read it as their own type (string, DateTimeUnity).
+                using (JsonTextReader reader = new JsonTextReader(new StringReader(File.ReadAllText(file))) { DateParseHandling = DateParseHandling.None })
+                {
+                    json = JObject.Load(reader);
+                }
             }
             catch (JsonException e)
             {
@@ -159,6 +204,7 @@ namespace UnityEngine
             }
 
             Object asset = (Object)Cloner.Create(type);
+            Cloner.FillDefaults(asset);
             asset.name = name;
             if (key != null)
             {
@@ -168,7 +214,7 @@ namespace UnityEngine
             Fill(asset, json, new Context { Folder = folder });
             if (asset is ScriptableObject so)
             {
-                Lifecycle.Loaded(so);
+                Loaded(so);
             }
 
             return asset;
@@ -297,6 +343,7 @@ namespace UnityEngine
             {
                 Type actual = obj["$type"] != null ? FindType((string)obj["$type"]) ?? type : type;
                 object instance = Cloner.Create(actual);
+                Cloner.FillDefaults(instance);
                 Fill(instance, obj, context);
                 return instance;
             }
@@ -383,7 +430,7 @@ namespace UnityEngine
                 made.name = name;
                 if (made is ScriptableObject so)
                 {
-                    Lifecycle.Loaded(so);
+                    Loaded(so);
                 }
             }
 

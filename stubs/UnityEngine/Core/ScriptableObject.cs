@@ -17,6 +17,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            Cloner.FillDefaults(instance);
             Lifecycle.Loaded(instance);
             return instance;
         }

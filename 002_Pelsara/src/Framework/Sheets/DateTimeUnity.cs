@@ -21,7 +21,7 @@ namespace Pelsara.Framework.Sheets
 			return DateTime.Parse(date.value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 		}
 
-		public static explicit operator DateTimeUnity(DateTime date)
+		public static implicit operator DateTimeUnity(DateTime date)
 		{
 			return new DateTimeUnity { value = date.ToString("o", CultureInfo.InvariantCulture) };
 		}

@@ -571,7 +571,7 @@ namespace Pelsara.Framework.UserInterface
         public IWindow NavigateBack()
         {
             // Remove the windows that are no longer open from the top of the stack
-            while (!openWindows.Contains(historyStack.Peek()))
+            while (historyStack.Peek() != null && !openWindows.Contains(historyStack.Peek()))
             {
                 historyStack.RemoveLast(historyStack.Peek());
             }

@@ -69,7 +69,7 @@ namespace Pelsara.LaneRacers.Gameplay {
                 // The sign of the lane difference picks the direction, so lane order must match
                 // left to right.
                 int laneDif = (int) playerLane - (int) aiLane;
-                VehicleInputType input = laneDif >= 0 ? VehicleInputType.SwipeRight : VehicleInputType.SwipeLeft;
+                VehicleInputType input = laneDif >= 0 ? VehicleInputType.Right : VehicleInputType.Left;
                 vehicle.Dispatcher.Dispatch(this, input);
             }
         }

@@ -504,23 +504,23 @@ namespace Pelsara.LaneRacers.Gameplay
 			}
 		}
 
-		public RewardWheel.RewardConfig GetRandomConfigByRarity()
+		public Metagame.RewardWheel.RewardConfig GetRandomConfigByRarity()
 		{
 			if (Rarity == Rarity.Epic)
 			{
-				return RewardWheel.RewardConfig.RandomCarCardEpic;
+				return Metagame.RewardWheel.RewardConfig.RandomCarCardEpic;
 			}
 			else if (Rarity == Rarity.Legendary)
 			{
-				return RewardWheel.RewardConfig.RandomCarCardLegendary;
+				return Metagame.RewardWheel.RewardConfig.RandomCarCardLegendary;
 			}
 			else if (Rarity == Rarity.Rare)
 			{
-				return RewardWheel.RewardConfig.RandomCarCardRare;
+				return Metagame.RewardWheel.RewardConfig.RandomCarCardRare;
 			}
 			else if (Rarity == Rarity.Uncommon)
 			{
-				return RewardWheel.RewardConfig.RandomCarCardUncommon;
+				return Metagame.RewardWheel.RewardConfig.RandomCarCardUncommon;
 			}
 			else
 			{

@@ -39,12 +39,12 @@ namespace Pelsara.LaneRacers.Lifecycle
 
         private void OnShowMenuWindow(IWindow obj)
         {
+            EnableUpdateLoop();
         }
 
         private void OnHideMenuWindow(IWindow obj)
         {
-            // The update loop is stopped when the menu window hides. The show handler does
-            // nothing, so no code here starts the loop.
+            // The update loop runs while the menu window is shown and stops when it hides.
             DisableUpdateLoop();
         }
 

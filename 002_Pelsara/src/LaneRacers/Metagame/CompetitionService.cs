@@ -5,6 +5,7 @@ using Pelsara.Framework.ScriptExecutionOrder;
 using Pelsara.LaneRacers.EventTracking;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;
+using Pelsara.LaneRacers.Graphics.Character;
 using Pelsara.LaneRacers.Metagame.Challenges;
 using Pelsara.LaneRacers.Metagame.Cups;
 using Pelsara.LaneRacers.PlayerSaveData;

@@ -498,7 +498,7 @@ namespace Pelsara.LaneRacers.Shop
         {
             DateTime lastRefreshDate = PlayerShopData.LastDailyRefresh.Date;
 
-            return DateTime.Now.Date - lastRefreshDate > TimeSpan.FromDays(1.0);
+            return DateTime.Now.Date - lastRefreshDate >= TimeSpan.FromDays(1.0);
         }
 
         private void LoadExistingDailyDeals()

@@ -69,7 +69,7 @@ public class CarTweaks : MonoBehaviour {
         for (int i = 0; i < statsTypes.Count; i++) {
             StatsType type = statsTypes[i];
                     
-            Stats statsContainer = vehicle.StatsContainer.GetStats(type);
+            BaseStat statsContainer = vehicle.StatsContainer.GetStats(type);
             tweakableObjects.Add(statsContainer);
             tweakPanelService.RegisterTweakableObject(statsContainer);
         }

@@ -205,7 +205,7 @@ namespace Pelsara.LaneRacers.UI {
             abilityData = data;
 
             if(!animated) {
-                iconImage.Load(abilityPrefabs[(int)abilityData.AbilityType]);
+                iconImage.Load(abilityPrefabs[(int)abilityData.AbilityType], false);
                 iconImage.SetNativeSize();
                 return;
             }

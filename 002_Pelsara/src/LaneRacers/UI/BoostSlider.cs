@@ -116,7 +116,7 @@ namespace Pelsara.LaneRacers.UI {
         Sequence boostActiveSequence;
 
         private void OnAbilityStateChanged(AbilityStateChangeEvent data) {
-            if(data.AbilityType == VehicleAbilityType.Boost) {
+            if(data.AbilityType == VehicleAbilityType.NitroBoost) {
                 
                 bool isReady = data.AbilityState == AbilityState.Ready;
                 bool isActive = data.AbilityState == AbilityState.Active;

@@ -97,7 +97,7 @@ namespace Pelsara.LaneRacers.UI
 
         private void ShowChestRewards()
         {
-            var window = pn.Reference.GetWindow<PresentRewardWindow>(WindowID.PresentRewardWindow);
+            var window = windowService.Reference.GetWindow<PresentRewardWindow>(WindowID.PresentRewardWindow);
             window.ShowRewards(rewards, OnRewardsShown);
         }
 

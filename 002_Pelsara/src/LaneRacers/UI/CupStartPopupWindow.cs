@@ -110,7 +110,7 @@ namespace Pelsara.LaneRacers.UI
       var rewards = challenge.GetRewards();
       if (challenge.IsChest())
       {
-        snapshotImage.Load(rewardService.ChestPrefab);
+        snapshotImage.Load(rewardService.ChestPrefab, true);
       }
       else
       {

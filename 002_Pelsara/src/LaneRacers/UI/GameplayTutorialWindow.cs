@@ -125,7 +125,7 @@ namespace Pelsara.LaneRacers.UI
                            {
                                raceController.PlayerController.EnableSwipes();
                            }
-                           pn.Reference.NavigateBack();
+                           windowService.Reference.NavigateBack();
                        });
                    });
         }

@@ -108,7 +108,7 @@ namespace Pelsara.LaneRacers.UI
     private static SimplePopupWindow OpenWindow()
     {
       var windowService = ServiceLocator.Instance.GetInstance<IWindowService>(true);
-      Window window = windowService.Open(WindowID.SimplePopupWindow);
+      Window window = (Window)windowService.Open(WindowID.SimplePopupWindow);
       return window.GetComponent<SimplePopupWindow>();
     }
   }

@@ -47,7 +47,7 @@ namespace Pelsara.LaneRacers.UI
             if (challenge.IsChest())
             {
                 // Chest challenges show the shared chest prefab instead of their rewards.
-                snapshotImage.Load(rewardService.ChestPrefab);
+                snapshotImage.Load(rewardService.ChestPrefab, true);
             }
             else
             {

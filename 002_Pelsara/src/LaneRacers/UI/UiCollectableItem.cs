@@ -235,7 +235,7 @@ namespace Pelsara.LaneRacers.UI
             else
             {
                 // No collectable yet, so the base cost is shown with nothing owned.
-                progressText.text = string.Format("0/{0}", config.GetDuplicateCost());
+                progressText.text = string.Format("0/{0}", config.GetDuplicateCost(null));
 
                 progressSlider.value = 0f;
             }

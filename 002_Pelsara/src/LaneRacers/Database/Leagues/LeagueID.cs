@@ -316,7 +316,7 @@ namespace Pelsara.LaneRacers.Database.Leagues
 				// Renders the medal prefab at the default snapshot camera location and medium size
 				// to produce a texture. If several calls arrive before the first load finishes,
 				// each one starts its own load.
-				throttleLoaderService.Reference.LoadObject(medalPrefab, SnapshotCameraLocationID.Default, true, null, Snapshots.Snapshots.SnapshotSize.Medium, OnLoadingComplete:encapsulateObject =>
+				throttleLoaderService.Reference.LoadObject(medalPrefab, SnapshotCameraLocationID.Default, true, null, Snapshots.Snapshots.SnapshotSize.Medium, null, encapsulateObject =>
 				{
 					// Caching here lets later calls skip the loader. The last load to finish sets
 					// the final value.

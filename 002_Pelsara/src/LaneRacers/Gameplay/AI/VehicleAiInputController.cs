@@ -79,7 +79,7 @@ namespace Pelsara.LaneRacers.Gameplay.AI
 		void OnStartGameEvent()
 		{
 			// Every AI vehicle starts the race with a nitro boost.
-			Vehicle.Dispatcher.Dispatch(this, new AbilityTriggerEvent(VehicleAbilityType.NitroBoost));
+			Vehicle.Dispatcher.Dispatch(this, new Events.AbilityTriggerEvent(VehicleAbilityType.NitroBoost));
 			// A second start without a stop would overwrite the routine reference and leave the
 			// earlier one running.
 			aiRoutine = Routine.Start(MockupAiInputEnumerator());

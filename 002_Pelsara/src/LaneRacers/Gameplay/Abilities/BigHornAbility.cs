@@ -84,7 +84,7 @@ namespace Pelsara.LaneRacers.Gameplay.Abilities
 		{
 			target.AbilityController.StartAbility(VehicleAbilityType.Stunned);
 			// The hit is reported as a ram hit.
-			vehicle.Dispatcher.Dispatch(this, new AbilityHitEvent(target, VehicleAbilityType.Ram));
+			vehicle.Dispatcher.Dispatch(this, new Events.AbilityHitEvent(target, VehicleAbilityType.Ram));
 		}
 
 		bool WithinRadius(Vehicle from, Vehicle target, float radius)

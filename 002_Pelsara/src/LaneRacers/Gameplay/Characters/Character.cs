@@ -47,7 +47,7 @@ namespace Pelsara.LaneRacers.Gameplay.Characters
             this.Locale = locale;
         }
 
-        public void AddToVehicle(Vehicles.Vehicle vehicle)
+        public void AddToVehicle(Vehicle vehicle)
         {
             AnimationController.Setup(vehicle);
         }

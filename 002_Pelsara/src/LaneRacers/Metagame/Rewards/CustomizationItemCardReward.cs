@@ -15,7 +15,7 @@ namespace Pelsara.LaneRacers.Metagame.Rewards
 
         private CustomizationItem SelectedReward => PreselectedItem as CustomizationItem;
 
-        public override void Initialize(RewardVisual prefab)
+        public override void Initialize(UI.RewardVisual prefab)
         {
             base.Initialize(prefab);
 

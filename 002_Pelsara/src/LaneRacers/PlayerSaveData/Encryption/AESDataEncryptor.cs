@@ -90,9 +90,9 @@ namespace Pelsara.LaneRacers.PlayerSaveData.Encryption
                 // length is enough.
                 decryptedData = new byte[encryptedDataBytes.Length];
 
-                // Only one Read is made, and the returned count bounds the decoded text rather
-                // than the buffer length.
-                decryptedDataByteCount = cryptoStream.Read(decryptedData, 0, decryptedData.Length);
+                // Reads until the stream ends, as one Read may return only part of the text; the
+                // returned count bounds the decoded text rather than the buffer length.
+                decryptedDataByteCount = cryptoStream.ReadAtLeast(decryptedData, decryptedData.Length, false);
                 memoryStream.Close();
                 cryptoStream.Close();
             }

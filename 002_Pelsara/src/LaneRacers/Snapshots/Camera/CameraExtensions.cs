@@ -5,7 +5,7 @@ namespace Pelsara.LaneRacers.Snapshots.Camera
 	#region ICameraMovement
 
 	/// <summary>
-	/// Maps a movement type to its implementation; every type other than INTERPOLATE throws.
+	/// Maps a movement type to its implementation; every type other than Interpolate throws.
 	/// </summary>
 	public static class CameraMovementTypeExtension
 	{
@@ -13,7 +13,7 @@ namespace Pelsara.LaneRacers.Snapshots.Camera
 		{
 			switch(movementType)
 			{
-			case CameraMovementType.INTERPOLATE:
+			case CameraMovementType.Interpolate:
 				return new InterpolateCameraMovement(aspectCamera, cameraPosition);
 			default:
 				throw new System.NotImplementedException("Camera movement not implemented for: '" + movementType + "'");

@@ -19,7 +19,7 @@ namespace Pelsara.LaneRacers.Snapshots.Camera
         {
             // Collapses the mode into a blend factor: 0 for vertical FOV, 1 otherwise, so it can
             // be lerped between two poses.
-            get { return fixateFieldOfViewMode == FixateFieldOfViewMode.VerticalFOV ? 0 : 1; }
+            get { return fixateFieldOfViewMode == FixateFieldOfViewMode.Vertical ? 0 : 1; }
         }
 
         public override float FieldOfView

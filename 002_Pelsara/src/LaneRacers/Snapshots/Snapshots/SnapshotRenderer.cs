@@ -312,12 +312,12 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots
         }
 
         /// <summary>
-        /// FOV mode ADD maps to a lerp of 0 and every other mode to 1. The culling mask is always
+        /// FOV mode Vertical maps to a lerp of 0 and every other mode to 1. The culling mask is always
         /// set on snapshotCamera, whichever camera is passed in.
         /// </summary>
         private void SetupCamera(AspectCamera targetCamera, SnapshotCameraPositionComponent cameraCompositionComponent)
         {
-            targetCamera.FixateFieldOfViewLerp = cameraCompositionComponent.FixateFieldOfViewMode == SnapshotCameraPositionComponent.FOVMode.ADD ? 0 : 1;
+            targetCamera.FixateFieldOfViewLerp = cameraCompositionComponent.FixateFieldOfViewMode == FixateFieldOfViewMode.Vertical ? 0 : 1;
             targetCamera.FieldOfView = cameraCompositionComponent.FieldOfView;
             switch (cameraCompositionComponent.Composition)
             {

@@ -47,7 +47,7 @@ namespace Pelsara.LaneRacers.UI.Widgets
 
             if (challenge.IsChest())
             {
-                rewardSnapshotImage.Load(cupsService.Reference.ChestPrefab);
+                rewardSnapshotImage.Load(cupsService.Reference.ChestPrefab, true);
 
                 if (rewardTitle != null)
                 {

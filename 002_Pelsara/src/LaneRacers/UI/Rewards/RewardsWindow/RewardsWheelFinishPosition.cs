@@ -40,13 +40,13 @@ namespace Pelsara.LaneRacers.UI.Rewards.RewardsWindow
                 case 1:
                     // Adds properties on every call, and Setup runs again on each
                     // SetWheelPosition.
-                    materialProperties.Add(goldWheelProperties);
+                    materialProperties.Add(goldWheelProperties, true);
                     break;
                 case 2:
-                    materialProperties.Add(silverWheelProperties);
+                    materialProperties.Add(silverWheelProperties, true);
                     break;
                 default:
-                    materialProperties.Add(bronzeWheelproperties);
+                    materialProperties.Add(bronzeWheelproperties, true);
                     break;
             }
         }

@@ -40,7 +40,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
         public override void ResetToHidden()
         {
             competitorCupProgressGUIs.Clear();
-            cupTitleGUISubPrefab.Hide(instant: false);
+            cupTitleGUISubPrefab.Hide(animated: true);
             headerGameObject.SetActive(false);
         }
 
@@ -60,8 +60,8 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
                 return;
             }
 
-            pointsGoalText.text = LocalizationKeys.PodiumPointsGoal.FormatLocalized(PlayerDataService.PlayerData.CupData.GetRelativeMaxPointsInCurrentTier());
-            leagueText.text = PlayerDataService.PlayerData.CupData.GetCurrentLeagueName();
+            pointsGoalText.text = LocalizationKeys.PodiumPointsGoal.FormatLocalized(playerDataService.PlayerData.CupData.GetRelativeMaxPointsInCurrentTier());
+            leagueText.text = playerDataService.PlayerData.CupData.GetCurrentLeagueName();
 
             List<Competitor> currentCompetitors = competitionService.GetCurrentCompetitors();
             // Rows are added in pre-race order so the first layout shows the old standings; the
@@ -81,7 +81,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
         /// </summary>
         public override IEnumerator AnimateInEnumerator()
         {
-            cupTitleGUISubPrefab.Show(animate: true);
+            cupTitleGUISubPrefab.Show(animated: true);
             // Forces the title camera to render at once so the title is not blank on its first
             // shown frame.
             cupTitleGUISubPrefab.Instance.ForceCameraRender();
@@ -102,7 +102,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
             }
 
             // Marks saved data for writing once the cup progress has been shown.
-            PlayerDataService.SetDirty();
+            playerDataService.SetDirty();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
         public override void ResetToHidden()
         {
             shadeGameObject.SetActive(false);
-            cupTitleGUISubPrefab.Hide(instant: false);
+            cupTitleGUISubPrefab.Hide(animated: true);
             contentTransform.transform.localScale = Vector3.zero;
         }
 
@@ -44,7 +44,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
             // Shown while a qualifying challenge is unlocked, except on the race that first
             // reaches the points goal.
             needTobeDisplayed = isQualifyingForNextLeague && willStartQualifyingForNextLeague == false;
-            leagueText.text = PlayerDataService.PlayerData.CupData.GetCurrentLeagueNumericDisplay();
+            leagueText.text = playerDataService.PlayerData.CupData.GetCurrentLeagueNumericDisplay();
 
             if (needTobeDisplayed == false)
             {
@@ -61,9 +61,9 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
 
         public override IEnumerator AnimateInEnumerator()
         {
-            cupTitleGUISubPrefab.Show(animate:true);
+            cupTitleGUISubPrefab.Show(animated:true);
             contentTransform.transform.DOScale(1f, 0.5f).SetEase(Ease.OutBack);
-            Metagame.Challenges.Challenge activeChallenge = PlayerDataService.PlayerData.CupData.ActiveChallenge;
+            Metagame.Challenges.Challenge activeChallenge = playerDataService.PlayerData.CupData.ActiveChallenge;
             yield return new WaitForSeconds(1f);
 
             // Qualifying
@@ -77,7 +77,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
                 // processed then, after it has been shown.
                 List<Reward> rewards = activeChallenge.GetRewards();
                 PresentRewardWindow presentRewardsWindow = WindowID.PresentRewardWindow.GetWindow<PresentRewardWindow>();
-                presentRewardsWindow.ShowRewards(rewards);
+                presentRewardsWindow.ShowRewards(rewards, null);
                 yield return presentRewardsWindow.WaitForHidden();
 
                 rewards = activeChallenge.GetRewards();
@@ -98,11 +98,11 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
                     yield return presentRewardsWindow.WaitForHidden();
                 }
                 
-                int oldTier = PlayerDataService.PlayerData.CupData.Tier;
+                int oldTier = playerDataService.PlayerData.CupData.Tier;
                 // Moving to the next challenge may raise the tier; the tier-completed window opens
                 // only if it did and the cup is not yet completed.
                 cupsService.GoToNextChallenge();
-                int newTier = PlayerDataService.PlayerData.CupData.Tier;
+                int newTier = playerDataService.PlayerData.CupData.Tier;
 
                 if (oldTier == newTier)
                 {

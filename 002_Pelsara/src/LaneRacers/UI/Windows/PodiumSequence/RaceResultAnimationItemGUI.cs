@@ -102,7 +102,7 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
             // Points are added to the saved flag count here, each time the animation plays, so
             // replaying it would add them again.
             if (earnedPoints > 0) {
-                playerInformation.PlayerData.CupData.FlagsCollected.AddAmount(earnedPoints);
+                playerDataService.PlayerData.CupData.FlagsCollected.AddAmount(earnedPoints);
             }
 
             // Fixed one-second hold so the rows can finish animating before the next step.

@@ -18,7 +18,7 @@ namespace Pelsara.LaneRacers.UI.Windows.SuccessfullPurchase
             // A handler rather than a fixed string, so the text can be rebuilt with the item name,
             // for example when the language changes.
             confirmationLocalizationText.SetParametersHandler(() => { return new string[] { itemName }; });
-            snapshotImage.Load(targetSnapshopGameObject);
+            snapshotImage.Load(targetSnapshopGameObject, true);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Pelsara.LaneRacers.UI.Windows.UpsellPurchasePopup
         private void Setup(BaseCurrencyShopItem shopItem, Action<bool> onWindowClosed)
         {
             labelText.text = LocalizationKeys.ShopUpsellMessage.FormatLocalized(shopItem.GetLocalizedTitle());
-            snapshotImage.Load(shopItem.ShopItemVisual.SnapshotPrefab);
+            snapshotImage.Load(shopItem.ShopItemVisual.SnapshotPrefab, true);
             purchaseButtonSubPrefab.Instance.Setup(shopItem, OnPurchaseAccepted);
 
             // Replaces any earlier callback, so only the latest caller is told the outcome.

@@ -1,0 +1,18 @@
+namespace Pelsara.LaneRacers.Utility
+{
+    /// <summary>
+    /// Two values kept together, e.g. a cached texture and the callback that breaks its cache entry.
+    /// </summary>
+    public class Pair<T1, T2>
+    {
+        public Pair(T1 first, T2 second)
+        {
+            First = first;
+            Second = second;
+        }
+
+        public T1 First { get; private set; }
+
+        public T2 Second { get; private set; }
+    }
+}

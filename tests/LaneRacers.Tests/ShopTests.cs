@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Pelsara.Framework.Core.ServiceLocator;
+using Pelsara.Framework.UserInterface;
+using Pelsara.LaneRacers.EventTracking;
+using Pelsara.LaneRacers.PlayerSaveData;
+using Pelsara.LaneRacers.PlayerSaveData.SaveData;
+using Pelsara.LaneRacers.Shop;
+using Pelsara.LaneRacers.UI.Shop;
+using Start;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace LaneRacers.Tests
+{
+    /// <summary>
+    /// Job 7: the shop of the Game scene. ShopService reads the shop sheets one frame after it wakes; the shop window
+    /// lists the special deals and the currency packs (Resources/Scene/ShopWindow), a purchase goes through the
+    /// confirm window, or the upsell window when the player is short, and a real-money pack through the store
+    /// stand-in, which answers unpaid unless the test pays (FakeStore.PayNextPurchase).
+    /// The daily deals here carry currency rewards: the game's cards render their previews through the
+    /// SnapshotSystem, which the scene does not build yet.
+    /// </summary>
+    public class ShopTests : IDisposable
+    {
+        private const string Soft = "Enums/a5692450cd947a54f808668ca58b6b84";
+        private const string Hard = "Enums/ba984b95fcc029e4cac78aab13a5de51";
+
+        private static readonly string CurrencyDailyDeals = "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopDailyDealsSheet', 'records': [ "
+            + DailyDeal("DailyDeal.CarCards", Soft, 0, "310c53e743b15604289055d1d01c4851") + ", "
+            + DailyDeal("DailyDeal.CustomizationItems", Soft, 500, "ab4bccbfb65c3494188e32314038123d") + ", "
+            + DailyDeal("DailyDeal.Skins", Hard, 20, "f93ad8e87d1ccbd469ea9e080e4a3411") + ", "
+            + DailyDeal("DailyDeal.Trails", Hard, 25, "0de44b9fd49a53447b0940d620bb806a") + " ] }";
+
+        private DataFolder data;
+        private GameScene scene;
+
+        public void Dispose()
+        {
+            data.Dispose();
+        }
+
+        private static string DailyDeal(string id, string currency, int price, string type)
+        {
+            return "{ 'iD': '" + id + "', 'reward': 'Shop.Soft500', 'requiredCurrency': '" + currency + "', 'price': " + price + ", 'type': 'Enums/" + type + "' }";
+        }
+
+        private static string SpecialDeal(string id, int price, DateTime start, int hours)
+        {
+            return "{ 'iD': '" + id + "', 'reward': 'Shop.Soft1500', 'requiredCurrency': '" + Hard + "', 'price': " + price
+                + ", 'startDate': { 'value': '" + start.ToString("s") + "' }, 'runTime': " + hours + " }";
+        }
+
+        /// <summary>
+        /// The scene with the shop windows, a frame after it woke (ShopService has read its sheets). A change to the
+        /// save before that frame is what the shop starts from.
+        /// </summary>
+        private void Load(Action<PlayerData> before = null, params string[] extraData)
+        {
+            Engine.Reset();
+            ServiceLocator.Instance.RemoveAll();
+            data = DataFolder.Game(new[] { "ShopDailyDealsSheet", CurrencyDailyDeals }.Concat(extraData).ToArray());
+            scene = GameScene.Load();
+            SceneWindows.Add(scene, "ShopWindow", "ConfirmPurchaseWindow", "UpsellPurchasePopupWindow", "ProcessingPurchaseWindow");
+            before?.Invoke(Player);
+            Runner.Step(2);
+        }
+
+        private static PlayerData Player
+        {
+            get { return ServiceLocator.Instance.GetInstance<BasePlayerDataService>().PlayerData; }
+        }
+
+        private static ShopService Shop
+        {
+            get { return ServiceLocator.Instance.GetInstance<ShopService>(); }
+        }
+
+        private bool IsOpen(WindowID id)
+        {
+            return scene.WindowManager.OpenWindows.Contains(scene.WindowManager.GetWindow(id));
+        }
+
+        private void OpenShop(int hard, int soft = 0)
+        {
+            Player.HardCurrency.SetAmount(hard);
+            Player.SoftCurrency.SetAmount(soft);
+            scene.WindowManager.Open(WindowID.ShopWindow);
+            Runner.Wait(1f);
+        }
+
+        private T Panel<T>() where T : Component
+        {
+            return Window(WindowID.ShopWindow).GetComponentInChildren<T>();
+        }
+
+        private Window Window(WindowID id)
+        {
+            return scene.WindowManager.GetWindow<Window>(id);
+        }
+
+        /// <summary>
+        /// Taps the object of that name under the parent (renamed first, so that the name is unique in the scene).
+        /// </summary>
+        private static void Tap(Component parent, string name)
+        {
+            GameObject target = parent.GetComponentsInChildren<Transform>().First(t => t.name == name || t.name.StartsWith(name + " #")).gameObject;
+            target.name = name + " #" + target.GetInstanceID();
+            Assert.True(Runner.Tap(target.name));
+            Runner.Wait(1f);
+        }
+
+        private static void TapPurchaseButton(Component parent)
+        {
+            Tap(parent, parent.GetComponentInChildren<PurchaseButton>().name);
+        }
+
+        [Fact]
+        public void ABoughtSoftCurrencyPackTakesItsHardCurrencyPriceThroughTheConfirmWindowAndGivesItsCoins()
+        {
+            Load();
+            OpenShop(hard: 100);
+            SoftCurrencyShopItem large = Shop.GetSoftCurrencyData().Single(item => item.Id == "SoftCurrency.Large");
+
+            TapPurchaseButton(Panel<SoftCurrencyItemGUIs>().Items[large]);
+            Assert.True(IsOpen(WindowID.ConfirmPurchaseWindow));
+            Assert.Equal(100, Player.HardCurrency.Amount);
+            Tap(Window(WindowID.ConfirmPurchaseWindow), "ConfirmPurchaseButton");
+
+            Assert.Equal(30, Player.HardCurrency.Amount);
+            Assert.Equal(5000, Player.SoftCurrency.Amount);
+            Assert.True(IsOpen(WindowID.PresentRewardWindow));
+        }
+
+        [Fact]
+        public void ShortOfTheCurrencyTheUpsellSellsTheFirstPackThatCoversTheGapAndThenTheItem()
+        {
+            // Hard: 70 asked, 5 held, a gap of 65: the 50 pack is too small, the 150 pack (real money) is offered.
+            Load();
+            OpenShop(hard: 5);
+            TapPurchaseButton(Panel<SoftCurrencyItemGUIs>().Items[Shop.GetSoftCurrencyData().Single(item => item.Id == "SoftCurrency.Large")]);
+            Assert.False(IsOpen(WindowID.ConfirmPurchaseWindow));
+            Assert.True(IsOpen(WindowID.UpsellPurchasePopupWindow));
+
+            TapPurchaseButton(Window(WindowID.UpsellPurchasePopupWindow));
+            Assert.True(IsOpen(WindowID.ConfirmPurchaseWindow));
+            FakeStore.PayNextPurchase = true;
+            Tap(Window(WindowID.ConfirmPurchaseWindow), "ConfirmPurchaseButton");
+            Assert.True(IsOpen(WindowID.PresentRewardWindow));
+            Tap(Window(WindowID.PresentRewardWindow), "continueButton");
+            Assert.Equal(155, Player.HardCurrency.Amount);
+
+            Assert.True(IsOpen(WindowID.ConfirmPurchaseWindow));
+            Tap(Window(WindowID.ConfirmPurchaseWindow), "ConfirmPurchaseButton");
+            Assert.Equal(85, Player.HardCurrency.Amount);
+            Assert.Equal(5000, Player.SoftCurrency.Amount);
+
+            // Soft: a 500 coin deal with 100 coins held is a gap of 400, which the 500 coin pack (10 hard) covers.
+            Player.SoftCurrency.SetAmount(100);
+            DailyDealsShopItem customization = Shop.GetDailyDealsData().Single(item => item.Id == "DailyDeal.CustomizationItems");
+            Shop.Purchase(customization, null);
+            Runner.Wait(1f);
+            Assert.True(IsOpen(WindowID.UpsellPurchasePopupWindow));
+            Assert.Equal("10", Window(WindowID.UpsellPurchasePopupWindow).GetComponentInChildren<PurchaseButton>().GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        }
+
+        [Fact]
+        public void AnUnpaidRealMoneyPackIsRefusedByTheStoreAndTheShopReportsTheFailure()
+        {
+            Load(extraData: new[] { "ShopSpecialDealsSheet", "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopSpecialDealsSheet', 'records': [ "
+                + SpecialDeal("SpecialDeal.Big", 1000, DateTime.Now.AddDays(-1), 48) + " ] }" });
+            OnPurchaseFailedEvent failure = null;
+            ServiceLocator.Instance.GetInstance<IEventTracker>().Listen<OnPurchaseFailedEvent>(e => failure = e);
+            OpenShop(hard: 0);
+            HardCurrencyShopItem small = Shop.GetHardCurrencyData().Single(item => item.Id == "HardCurrency.Small");
+
+            TapPurchaseButton(Panel<HardCurrencyItemGUIs>().Items[small]);
+            Tap(Window(WindowID.ConfirmPurchaseWindow), "ConfirmPurchaseButton");
+
+            Assert.NotNull(failure);
+            Assert.Same(small, failure.ShopItem);
+            Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure.FailureReason);
+            Assert.False(IsOpen(WindowID.ProcessingPurchaseWindow));
+            Assert.False(IsOpen(WindowID.PresentRewardWindow));
+            Assert.Equal(0, Player.HardCurrency.Amount);
+
+            // A deal dearer than the largest pack has nothing to upsell: the shop stops with an error about its sheet.
+            Exception error = Assert.Throws<Exception>(() => Shop.Purchase(Shop.GetSpecialDealsData().Single(), null));
+            Assert.Contains("shop sheet", error.Message);
+        }
+
+        [Fact]
+        public void DailyDealsStayForTheDayAndAreDrawnAgainTheNextWithSkinsAndTrailsTakingTurns()
+        {
+            Load();
+            List<DailyDealsShopItem> first = Shop.GetDailyDealsData().ToList();
+            Assert.Equal(new[] { "DailyDeal.CarCards", "DailyDeal.CustomizationItems", "DailyDeal.Trails" }, first.Select(item => item.Id));
+
+            Player.ShopData.LastDailyRefresh = DateTime.Now.Date;
+            Shop.RefreshDailyDeals();
+            Assert.Equal(first, Shop.GetDailyDealsData());
+
+            Player.ShopData.LastDailyRefresh = DateTime.Now.AddDays(-1);
+            Shop.RefreshDailyDeals();
+            Assert.Equal(new[] { "DailyDeal.CarCards", "DailyDeal.CustomizationItems", "DailyDeal.Skins" }, Shop.GetDailyDealsData().Select(item => item.Id));
+            Assert.NotSame(first[0], Shop.GetDailyDealsData()[0]);
+        }
+
+        [Fact]
+        public void SpecialDealsAreTheRunningRowsOfTheSheetAndAnUnexpiredSavedDealIsKept()
+        {
+            DateTime now = DateTime.Now;
+            string sheet = "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopSpecialDealsSheet', 'records': [ "
+                + SpecialDeal("SpecialDeal.Ended", 30, now.AddDays(-3), 24) + ", "
+                + SpecialDeal("SpecialDeal.Running", 40, now.AddDays(-1), 48) + ", "
+                + SpecialDeal("SpecialDeal.Coming", 50, now.AddDays(1), 24) + " ] }";
+            Load(extraData: new[] { "ShopSpecialDealsSheet", sheet });
+            Assert.Equal(new[] { "SpecialDeal.Running" }, Shop.GetSpecialDealsData().Select(item => item.Id));
+            Assert.Equal(new[] { "SpecialDeal.Running" }, Player.ShopData.SpecialDealShopDatas.Select(item => item.Id));
+
+            ShopData saved = Player.ShopData;
+            data.Dispose();
+            Load(player => player.ShopData = saved, "ShopSpecialDealsSheet", "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopSpecialDealsSheet', 'records': [] }");
+            Assert.Equal(new[] { "SpecialDeal.Running" }, Shop.GetSpecialDealsData().Select(item => item.Id));
+        }
+    }
+
+    /// <summary>
+    /// Windows the jobs open that the Game scene (Start/GameScene) does not build yet: each is made from its data file
+    /// "Scene/&lt;name&gt;" under the scene's canvas and handed to the scene's WindowManager as it does with the windows
+    /// it finds when it wakes. A window the scene already has is kept and the copy dropped (WindowManager.AddWindow).
+    /// </summary>
+    internal static class SceneWindows
+    {
+        public static void Add(GameScene scene, params string[] names)
+        {
+            Transform canvas = scene.WindowManager.AllWindows[0].transform.parent;
+            MethodInfo addWindow = typeof(WindowManager).GetMethod("AddWindow", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (string name in names)
+            {
+                GameObject window = Object.Instantiate(Resources.Load<GameObject>("Scene/" + name), canvas);
+                window.name = name;
+                window.SetActive(true);
+                addWindow.Invoke(scene.WindowManager, new object[] { window.GetComponent<Window>(), true });
+                window.GetComponent<Window>().DispatchOnWindowInitializedEvent();
+            }
+        }
+    }
+}

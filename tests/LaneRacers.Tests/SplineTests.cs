@@ -1,0 +1,98 @@
+using Pelsara.Splines;
+using UnityEngine;
+using Xunit;
+
+namespace LaneRacers.Tests
+{
+    /// <summary>
+    /// BiarcSpline as BlockTrack.GetLanePosition and GetProjectedDistance call it (BlockTrack itself is
+    /// left out of the build: Block misses BlockChallenges): a vehicle's distance on a lane becomes the
+    /// lane spline's point there, in world space; lanes lie 2 units to each side of the center spline.
+    /// </summary>
+    public class SplineTests
+    {
+        private static readonly float Quarter = Mathf.PI / 2f;
+
+        public SplineTests()
+        {
+            Engine.Reset();
+        }
+
+        /// <summary>
+        /// A spline object of the block, with its points in the block's local space.
+        /// </summary>
+        private static BiarcSpline Spline(Transform block, params Vector3[] positions)
+        {
+            GameObject lane = new GameObject("Track");
+            lane.transform.SetParent(block, false);
+            BiarcSpline spline = lane.AddComponent<BiarcSpline>();
+            for (int i = 0; i < (positions.Length - 1) / 3; i++)
+            {
+                spline.AddSegment();
+            }
+
+            for (int i = 0; i < positions.Length; i++)
+            {
+                spline.SetSplinePointSimple(i, new SplinePoint { position = positions[i], rotation = Quaternion.identity, scale = Vector3.one });
+            }
+
+            return spline;
+        }
+
+        private static Vector3 WorldPosition(BiarcSpline spline, float distance)
+        {
+            return spline.transform.TransformPoint(spline.GetDPoint(distance).position);
+        }
+
+        private static Vector3 WorldForward(BiarcSpline spline, float distance)
+        {
+            return spline.transform.rotation * spline.GetDPoint(distance).rotation * Vector3.forward;
+        }
+
+        private static void Near(Vector3 expected, Vector3 actual)
+        {
+            Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
+        }
+
+        [Fact]
+        public void ADistanceOnALaneGivesItsPointOnAStraightAndOnATurn()
+        {
+            Transform straightBlock = new GameObject("Straight").transform;
+            straightBlock.position = new Vector3(100f, 0f, 0f);
+            straightBlock.rotation = Quaternion.Euler(0f, 90f, 0f);
+            BiarcSpline straight = Spline(straightBlock, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 2f), new Vector3(0f, 0f, 6f), new Vector3(0f, 0f, 10f));
+            Assert.Equal(10f, straight.TotalLength, 3);
+            Near(new Vector3(104f, 0f, 0f), WorldPosition(straight, 4f));
+            Near(Vector3.right, WorldForward(straight, 4f));
+
+            // A right turn of radius 10 round (10, 0, 0); the right lane is the inner circle of radius 8.
+            Transform turnBlock = new GameObject("Turn").transform;
+            BiarcSpline center = Spline(turnBlock, new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 4f), new Vector3(6f, 0f, 10f), new Vector3(10f, 0f, 10f));
+            BiarcSpline right = Spline(turnBlock, new Vector3(2f, 0f, 0f), new Vector3(2f, 0f, 3f), new Vector3(7f, 0f, 8f), new Vector3(10f, 0f, 8f));
+            Assert.Equal(10f * Quarter, center.TotalLength, 3);
+            float thirty = 10f * Mathf.PI / 6f;
+            Near(new Vector3(10f - 10f * Mathf.Cos(Mathf.PI / 6f), 0f, 5f), WorldPosition(center, thirty));
+            Near(new Vector3(0.5f, 0f, Mathf.Cos(Mathf.PI / 6f)), WorldForward(center, thirty));
+
+            float onRight = BiarcSplineUtility.ProjectDistanceOnto(center, right, thirty);
+            Assert.Equal(8f * Mathf.PI / 6f, onRight, 3);
+            Near(WorldPosition(center, thirty) + Quaternion.Euler(0f, 90f, 0f) * WorldForward(center, thirty) * 2f, WorldPosition(right, onRight));
+        }
+
+        [Fact]
+        public void DistancesRunOnAcrossSegmentsAndStopAtTheEnds()
+        {
+            Transform block = new GameObject("Block").transform;
+            BiarcSpline spline = Spline(block,
+                new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 2f), new Vector3(0f, 0f, 8f), new Vector3(0f, 0f, 10f),
+                new Vector3(0f, 0f, 14f), new Vector3(6f, 0f, 20f), new Vector3(10f, 0f, 20f));
+
+            Assert.Equal(10f, spline.GetDistanceFromIndex(3), 3);
+            Assert.Equal(10f + 10f * Quarter, spline.TotalLength, 3);
+            Near(new Vector3(10f - 10f * Mathf.Cos(Mathf.PI / 6f), 0f, 15f), WorldPosition(spline, 10f + 10f * Mathf.PI / 6f));
+            Near(Vector3.zero, WorldPosition(spline, -3f));
+            Near(new Vector3(10f, 0f, 20f), WorldPosition(spline, 100f));
+            Near(Vector3.right, WorldForward(spline, 100f));
+        }
+    }
+}

@@ -2,6 +2,7 @@
 // the scene, and prints each state the game state machine enters and each window shown or hidden.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -34,6 +35,7 @@ using Pelsara.LaneRacers.Notifications;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.ServiceReporting;
 using Pelsara.LaneRacers.Shop;
+using Pelsara.LaneRacers.Snapshots.Snapshots;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.Tutorials;
 using Pelsara.LaneRacers.Tweaking;
@@ -139,6 +141,7 @@ namespace Start
             RaceController = (RaceController)Part(null, typeof(RaceController));
             // The windows ask for the cinematics when the manager initializes them.
             CinematicController cinematics = (CinematicController)Part(null, typeof(CinematicController));
+            Part(null, typeof(SnapshotSystem));
 
             // The windows wake before the manager, which initializes and hides them in its Awake.
             canvas = Root("Canvas").transform;
@@ -232,7 +235,7 @@ namespace Start
         /// </summary>
         private Component Make(Transform parent, string name, params Type[] components)
         {
-            GameObject data = Resources.Load<GameObject>(DataFolder + name);
+            GameObject data = Data(name);
             GameObject made;
             if (data == null)
             {
@@ -263,6 +266,16 @@ namespace Start
             return made.GetComponent(components[0]);
         }
 
+        /// <summary>
+        /// The data file "Scene/&lt;name&gt;" under Resources (saved inactive), or null when there is none.
+        /// </summary>
+        private static GameObject Data(string name)
+        {
+            string root = Environment.GetEnvironmentVariable("LANERACERS_RESOURCES");
+            string file = Path.Combine(string.IsNullOrEmpty(root) ? Path.Combine(AppContext.BaseDirectory, "Resources") : root, DataFolder + name + ".json");
+            return File.Exists(file) ? Resources.Load<GameObject>(DataFolder + name) : null;
+        }
+
         private static void Set(object target, string field, object value)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
@@ -285,8 +298,8 @@ namespace Start
         /// <summary>
         /// Gives each serialized field of the game's behaviours under the root that is still empty what a scene load
         /// gives it: an empty array or list, a new [Serializable] object, and for a reference to a component or game
-        /// object a blank placeholder child named after the field carrying its type (an inactive one under "Prefabs"
-        /// for a prefab field; an art asset: a blank one). Fields the code fills itself ([HideInInspector]) stay. Data
+        /// object a blank placeholder child named after the field carrying its type (for a prefab field: one under the
+        /// inactive "Prefabs", a copy of the data file "Scene/&lt;type name&gt;" when there is one; an art asset: a blank one). Fields the code fills itself ([HideInInspector]) stay. Data
         /// assets (sheets, settings, enum items) stay null: they come from the data files.
         /// </summary>
         private static void Fill(GameObject root, int depth)
@@ -351,7 +364,11 @@ namespace Start
 
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject placeholder = Child(name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0 ? owner.transform : prefabs, name);
+                bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                GameObject data = prefab ? Data(type.Name) : null;
+                GameObject placeholder = data != null ? Object.Instantiate(data, prefabs) : Child(prefab ? prefabs : owner.transform, name);
+                placeholder.name = name;
+                placeholder.SetActive(true);
                 if (type == typeof(GameObject))
                 {
                     return placeholder;

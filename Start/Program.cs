@@ -1,7 +1,7 @@
 // The host's part: plays the Unity player's role for LaneRacers, headless.
 //   dotnet run --project Start                          the "Game" scene
 //   dotnet run --project Start -- OnlineSettingsTest    a demo screen of 001_Examples (or LoggingTest)
-// Typed lines on standard input drive it (see InputLoop). Without SELTALIO_SERVER, a demo screen
+// Typed lines on standard input drive it (see InputLoop). Without SELTALIO_SERVER, the game or a demo screen
 // talks to the local server stand-in started here, so no request leaves the machine.
 using System;
 using System.IO;
@@ -16,13 +16,6 @@ namespace Start
     {
         public static int Main(string[] args)
         {
-            if (args.Length == 0)
-            {
-                GameScene.Load();
-                new InputLoop().Run(Console.In, Console.IsInputRedirected);
-                return 0;
-            }
-
             LocalServer server = null;
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(WebClient.SERVER_VARIABLE)))
             {
@@ -32,7 +25,11 @@ namespace Start
                 Console.WriteLine("[Start] local server on " + server.baseUrl);
             }
 
-            if (CreateDemo(args[0]) == null)
+            if (args.Length == 0)
+            {
+                GameScene.Load();
+            }
+            else if (CreateDemo(args[0]) == null)
             {
                 Console.WriteLine("Unknown demo screen " + args[0] + ". Demo screens: OnlineSettingsTest, LoggingTest.");
                 return 2;

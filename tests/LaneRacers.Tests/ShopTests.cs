@@ -5,6 +5,7 @@ using System.Reflection;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.EventTracking;
+using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.PlayerSaveData.SaveData;
 using Pelsara.LaneRacers.Shop;
@@ -19,22 +20,14 @@ namespace LaneRacers.Tests
 {
     /// <summary>
     /// Job 7: the shop of the Game scene. ShopService reads the shop sheets one frame after it wakes; the shop window
-    /// lists the special deals and the currency packs (Resources/Scene/ShopWindow), a purchase goes through the
-    /// confirm window, or the upsell window when the player is short, and a real-money pack through the store
-    /// stand-in, which answers unpaid unless the test pays (FakeStore.PayNextPurchase).
-    /// The daily deals here carry currency rewards: the game's cards render their previews through the
-    /// SnapshotSystem, which the scene does not build yet.
+    /// lists the special deals, the daily deals and the currency packs (Resources/Scene/ShopWindow), a purchase goes
+    /// through the confirm window, or the upsell window when the player is short, and a real-money pack through the
+    /// store stand-in, which answers unpaid unless the test pays (FakeStore.PayNextPurchase).
     /// </summary>
     public class ShopTests : IDisposable
     {
         private const string Soft = "Enums/a5692450cd947a54f808668ca58b6b84";
         private const string Hard = "Enums/ba984b95fcc029e4cac78aab13a5de51";
-
-        private static readonly string CurrencyDailyDeals = "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopDailyDealsSheet', 'records': [ "
-            + DailyDeal("DailyDeal.CarCards", Soft, 0, "310c53e743b15604289055d1d01c4851") + ", "
-            + DailyDeal("DailyDeal.CustomizationItems", Soft, 500, "ab4bccbfb65c3494188e32314038123d") + ", "
-            + DailyDeal("DailyDeal.Skins", Hard, 20, "f93ad8e87d1ccbd469ea9e080e4a3411") + ", "
-            + DailyDeal("DailyDeal.Trails", Hard, 25, "0de44b9fd49a53447b0940d620bb806a") + " ] }";
 
         private DataFolder data;
         private GameScene scene;
@@ -44,14 +37,14 @@ namespace LaneRacers.Tests
             data.Dispose();
         }
 
-        private static string DailyDeal(string id, string currency, int price, string type)
+        private static string SpecialDeals(params string[] rows)
         {
-            return "{ 'iD': '" + id + "', 'reward': 'Shop.Soft500', 'requiredCurrency': '" + currency + "', 'price': " + price + ", 'type': 'Enums/" + type + "' }";
+            return "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopSpecialDealsSheet', 'records': [ " + string.Join(", ", rows) + " ] }";
         }
 
-        private static string SpecialDeal(string id, int price, DateTime start, int hours)
+        private static string SpecialDeal(string id, int price, DateTime start, int hours, string currency = Hard)
         {
-            return "{ 'iD': '" + id + "', 'reward': 'Shop.Soft1500', 'requiredCurrency': '" + Hard + "', 'price': " + price
+            return "{ 'iD': '" + id + "', 'reward': 'Shop.Hard50', 'requiredCurrency': '" + currency + "', 'price': " + price
                 + ", 'startDate': { 'value': '" + start.ToString("s") + "' }, 'runTime': " + hours + " }";
         }
 
@@ -63,7 +56,7 @@ namespace LaneRacers.Tests
         {
             Engine.Reset();
             ServiceLocator.Instance.RemoveAll();
-            data = DataFolder.Game(new[] { "ShopDailyDealsSheet", CurrencyDailyDeals }.Concat(extraData).ToArray());
+            data = DataFolder.Game(extraData);
             scene = GameScene.Load();
             SceneWindows.Add(scene, "ShopWindow", "ConfirmPurchaseWindow", "UpsellPurchasePopupWindow", "ProcessingPurchaseWindow");
             before?.Invoke(Player);
@@ -120,19 +113,24 @@ namespace LaneRacers.Tests
         }
 
         [Fact]
-        public void ABoughtSoftCurrencyPackTakesItsHardCurrencyPriceThroughTheConfirmWindowAndGivesItsCoins()
+        public void ADailyDealIsBoughtWithCoinsThroughTheConfirmWindowAndItsCardsAreCollected()
         {
             Load();
-            OpenShop(hard: 100);
-            SoftCurrencyShopItem large = Shop.GetSoftCurrencyData().Single(item => item.Id == "SoftCurrency.Large");
+            OpenShop(hard: 0, soft: 600);
+            DailyDealsShopItem deal = Shop.GetDailyDealsData().Single(item => item.Id == "DailyDeal.CustomizationItems");
+            CollectableReward cards = (CollectableReward)deal.Rewards.Single();
+            int collected = cards.GetCollectedAmount();
+            Component entry = Panel<DailyDealsItemGUIs>().Items[deal];
 
-            TapPurchaseButton(Panel<SoftCurrencyItemGUIs>().Items[large]);
+            TapPurchaseButton(entry);
             Assert.True(IsOpen(WindowID.ConfirmPurchaseWindow));
-            Assert.Equal(100, Player.HardCurrency.Amount);
+            Assert.Equal(600, Player.SoftCurrency.Amount);
             Tap(Window(WindowID.ConfirmPurchaseWindow), "ConfirmPurchaseButton");
 
-            Assert.Equal(30, Player.HardCurrency.Amount);
-            Assert.Equal(5000, Player.SoftCurrency.Amount);
+            Assert.Equal(100, Player.SoftCurrency.Amount);
+            Assert.Equal(collected + 5, cards.GetCollectedAmount());
+            Assert.True(deal.AlreadyPurchased);
+            Assert.False(entry.GetComponentInChildren<PurchaseButton>(true).gameObject.activeSelf);
             Assert.True(IsOpen(WindowID.PresentRewardWindow));
         }
 
@@ -140,7 +138,7 @@ namespace LaneRacers.Tests
         public void ShortOfTheCurrencyTheUpsellSellsTheFirstPackThatCoversTheGapAndThenTheItem()
         {
             // Hard: 70 asked, 5 held, a gap of 65: the 50 pack is too small, the 150 pack (real money) is offered.
-            Load();
+            Load(extraData: new[] { "ShopSpecialDealsSheet", SpecialDeals(SpecialDeal("SpecialDeal.Coins", 2000, DateTime.Now.AddDays(-1), 48, Soft)) });
             OpenShop(hard: 5);
             TapPurchaseButton(Panel<SoftCurrencyItemGUIs>().Items[Shop.GetSoftCurrencyData().Single(item => item.Id == "SoftCurrency.Large")]);
             Assert.False(IsOpen(WindowID.ConfirmPurchaseWindow));
@@ -159,20 +157,17 @@ namespace LaneRacers.Tests
             Assert.Equal(85, Player.HardCurrency.Amount);
             Assert.Equal(5000, Player.SoftCurrency.Amount);
 
-            // Soft: a 500 coin deal with 100 coins held is a gap of 400, which the 500 coin pack (10 hard) covers.
-            Player.SoftCurrency.SetAmount(100);
-            DailyDealsShopItem customization = Shop.GetDailyDealsData().Single(item => item.Id == "DailyDeal.CustomizationItems");
-            Shop.Purchase(customization, null);
-            Runner.Wait(1f);
+            // Soft: a 2000 coin deal with 600 coins held is a gap of 1400: the 1500 coin pack (25 hard) is offered.
+            Player.SoftCurrency.SetAmount(600);
+            TapPurchaseButton(Panel<SpecialDealItemGUIs>().Items[Shop.GetSpecialDealsData().Single()]);
             Assert.True(IsOpen(WindowID.UpsellPurchasePopupWindow));
-            Assert.Equal("10", Window(WindowID.UpsellPurchasePopupWindow).GetComponentInChildren<PurchaseButton>().GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("25", Window(WindowID.UpsellPurchasePopupWindow).GetComponentInChildren<PurchaseButton>().GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
         }
 
         [Fact]
         public void AnUnpaidRealMoneyPackIsRefusedByTheStoreAndTheShopReportsTheFailure()
         {
-            Load(extraData: new[] { "ShopSpecialDealsSheet", "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopSpecialDealsSheet', 'records': [ "
-                + SpecialDeal("SpecialDeal.Big", 1000, DateTime.Now.AddDays(-1), 48) + " ] }" });
+            Load(extraData: new[] { "ShopSpecialDealsSheet", SpecialDeals(SpecialDeal("SpecialDeal.Big", 1000, DateTime.Now.AddDays(-1), 48)) });
             OnPurchaseFailedEvent failure = null;
             ServiceLocator.Instance.GetInstance<IEventTracker>().Listen<OnPurchaseFailedEvent>(e => failure = e);
             OpenShop(hard: 0);
@@ -214,17 +209,15 @@ namespace LaneRacers.Tests
         public void SpecialDealsAreTheRunningRowsOfTheSheetAndAnUnexpiredSavedDealIsKept()
         {
             DateTime now = DateTime.Now;
-            string sheet = "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopSpecialDealsSheet', 'records': [ "
-                + SpecialDeal("SpecialDeal.Ended", 30, now.AddDays(-3), 24) + ", "
-                + SpecialDeal("SpecialDeal.Running", 40, now.AddDays(-1), 48) + ", "
-                + SpecialDeal("SpecialDeal.Coming", 50, now.AddDays(1), 24) + " ] }";
+            string sheet = SpecialDeals(SpecialDeal("SpecialDeal.Ended", 30, now.AddDays(-3), 24),
+                SpecialDeal("SpecialDeal.Running", 40, now.AddDays(-1), 48), SpecialDeal("SpecialDeal.Coming", 50, now.AddDays(1), 24));
             Load(extraData: new[] { "ShopSpecialDealsSheet", sheet });
             Assert.Equal(new[] { "SpecialDeal.Running" }, Shop.GetSpecialDealsData().Select(item => item.Id));
             Assert.Equal(new[] { "SpecialDeal.Running" }, Player.ShopData.SpecialDealShopDatas.Select(item => item.Id));
 
             ShopData saved = Player.ShopData;
             data.Dispose();
-            Load(player => player.ShopData = saved, "ShopSpecialDealsSheet", "{ '$type': 'Pelsara.LaneRacers.Sheets.ShopSpecialDealsSheet', 'records': [] }");
+            Load(player => player.ShopData = saved, "ShopSpecialDealsSheet", SpecialDeals());
             Assert.Equal(new[] { "SpecialDeal.Running" }, Shop.GetSpecialDealsData().Select(item => item.Id));
         }
     }

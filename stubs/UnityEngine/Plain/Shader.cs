@@ -91,9 +91,33 @@ namespace UnityEngine
     public class Material : Object
     {
         [SerializeField] private Shader m_Shader;
+        /// <summary>The textures a material asset is saved with, by property name: its first values.</summary>
+        [SerializeField] private TextureProperty[] m_Textures;
         private PropertySheet m_Properties;
 
-        internal PropertySheet Properties { get { return m_Properties ?? (m_Properties = new PropertySheet()); } }
+        internal PropertySheet Properties
+        {
+            get
+            {
+                if (m_Properties == null)
+                {
+                    m_Properties = new PropertySheet();
+                    foreach (TextureProperty saved in m_Textures ?? new TextureProperty[0])
+                    {
+                        m_Properties.Set(saved.name, saved.texture);
+                    }
+                }
+
+                return m_Properties;
+            }
+        }
+
+        [Serializable]
+        private struct TextureProperty
+        {
+            public string name;
+            public Texture2D texture;
+        }
 
         public Material(Shader shader)
         {

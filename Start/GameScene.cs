@@ -44,6 +44,8 @@ using Pelsara.LaneRacers.UI.MainMenu;
 using Pelsara.LaneRacers.UI.Popups;
 using Pelsara.LaneRacers.UI.Widgets;
 using Pelsara.LaneRacers.UI.Windows.PodiumSequence;
+using Pelsara.LaneRacers.UI.Windows.Settings;
+using Pelsara.LaneRacers.UI.CloudRestoring;
 using Pelsara.Metagame;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -197,6 +199,9 @@ namespace Start
             AddWindow(WindowID.PodiumSequenceWindow, WindowLayer.Main, typeof(PodiumSequenceWindow));
             AddWindow(WindowID.RewardsWindow, WindowLayer.Main, typeof(Window), typeof(RewardsWindow));
             AddWindow(WindowID.PresentRewardWindow, WindowLayer.Popup, typeof(PresentRewardWindow));
+            AddWindow(WindowID.SettingsWindow, WindowLayer.Main, typeof(Window), typeof(SettingsPopup));
+            AddWindow(WindowID.SimplePopupWindow, WindowLayer.Popup, typeof(Window), typeof(SimplePopupWindow));
+            AddWindow(WindowID.CloudRestoringWindow, WindowLayer.Popup, typeof(CloudRestoringWindow));
         }
 
         private GameObject AddWindow(WindowID id, WindowLayer layer, params Type[] components)

@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Pelsara.LaneRacers.Metagame.Cups;
+using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Tutorials;
 using Seltalio.Common.Backend;
 using Seltalio.Common.HTTP;
@@ -42,6 +43,10 @@ namespace LaneRacers.Tests
     /// </summary>
     public class AnalyticsTests : IDisposable
     {
+        private const string EndedCups = "{ '$type': 'Pelsara.LaneRacers.Sheets.CupsSheet', 'records': [ { 'iD': 'Enums/efc3c68b734e06849ab5e417a5259019'," +
+            " 'name': 'Cup One', 'startDate': { 'value': '2018-01-01T00:00:00' }, 'endDate': { 'value': '2018-12-31T23:59:59' }," +
+            " 'cupConfig': 'Enums/0a57d4b928f51474fb99ccc143ca2380' } ] }";
+
         private readonly LocalServer server = new LocalServer();
         private readonly string previousServer = Environment.GetEnvironmentVariable(WebClient.SERVER_VARIABLE);
         private readonly List<string> log = new List<string>();
@@ -138,6 +143,27 @@ namespace LaneRacers.Tests
             log.Clear();
             GameRun.Load();
             Assert.Empty(Flurry("Currently Active Character"));
+        }
+
+        [Fact]
+        public void AFinishedCupIsReportedOnce()
+        {
+            GameRun.Load();
+            PlayerData player = GameRun.Get<BasePlayerDataService>().PlayerData;
+            player.IsFirstRun = false;
+            player.CompletedTutorials.AddRange(new[] { TutorialId.FirstRace, TutorialId.SecondRace });
+            GameRun.Get<BasePlayerDataService>().SetDirty();
+            Runner.Quit();
+            Runner.Reset();
+            GameRun.Load();
+            Runner.Quit();
+            Runner.Reset();
+
+            using (DataFolder.Game("CupsSheet", EndedCups))
+            {
+                GameRun.Load();
+                Assert.Single(Flurry("CompletedCup"));
+            }
         }
 
         [Fact]

@@ -152,7 +152,7 @@ namespace LaneRacers.Tests
         public void KeepingTheLocalDataOverwritesTheCloudCopy()
         {
             SaveToTheCloudAndChangeDevice("Cloud Player", TimeSpan.FromHours(5));
-            PlayerDataService.PlayerData.UserName = "Local Player";
+            PlayAndLeave("Local Player", TimeSpan.FromHours(1));
             ShowMenu();
 
             Runner.Tap("UseLocalButton");

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Seltalio.Common.Backend;
 using Xunit;
 
 // The engine stand-in is static: tests run one at a time.
@@ -18,7 +20,21 @@ namespace LaneRacers.Tests
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("LANERACERS_DATA", folder);
             UnityEngine.Runner.Reset();
+            ResetEventLogger();
             return folder;
+        }
+
+        /// <summary>
+        /// The demo library's process-wide EventLogger, which the game scene's Seltalio analytics provider starts, as a
+        /// new run finds it: no session, and no send under way (a send cut off by the last test's reset would block
+        /// sending for good). It stays initialized, as a second Init is ignored.
+        /// </summary>
+        private static void ResetEventLogger()
+        {
+            const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(EventLogger).GetField("_session", Fields).SetValue(EventLogger.instance, null);
+            typeof(EventLogger).GetField("_applicationPausedTimestamp", Fields).SetValue(EventLogger.instance, null);
+            typeof(EventLogger).GetProperty("isSending").SetValue(EventLogger.instance, false);
         }
     }
 }

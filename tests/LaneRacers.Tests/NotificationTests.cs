@@ -61,6 +61,7 @@ namespace LaneRacers.Tests
 
             Runner.Pause();
             AndroidNotificationConfiguration notification = Assert.Single(Scheduled);
+            Assert.Equal("Spin tokens full", notification.title);
             int minutes = 3 * GameRun.Get<SpinTokenService>().TokenIncreaseTimeoutMinutes;
             Assert.InRange(notification.secondsFromNow, minutes * 60 - 5, minutes * 60);
 

@@ -9,8 +9,8 @@ namespace LaneRacers.Tests
 {
     /// <summary>
     /// Routines and tweens as the race states use them: CountdownState's timed wait, the widget
-    /// animations' UpdateSeconds and SwitchLaneState's fixed-update lane tween. (CountdownState itself
-    /// is left out of the build: it misses RaceController, its base GameState BasePlayerDataService.)
+    /// animations' UpdateSeconds and SwitchLaneState's fixed-update lane tween. (CountdownState's own
+    /// 2.33 s wait is tested in RaceTests.)
     /// </summary>
     public class RoutineTests
     {

@@ -59,9 +59,6 @@ namespace Pelsara.LaneRacers.Analytics.Events
             globalDispatcher.Listen<OnIAPPurchaseSuccessfullEvent>(OnIAPPurchaseSuccessfulll);
             globalDispatcher.Listen<OnPurchaseSuccessEvent>(OnPurchaseSuccessfulll);
             globalDispatcher.Listen<TierChangedEvent>(OnTierChangedEvent);
-            // CupFinishedEvent is registered a second time here, so if the dispatcher keeps both
-            // listeners each finished cup would add its two events twice.
-            globalDispatcher.Listen<CupFinishedEvent>(OnCupFinishedEvent);
             windowService.OnShowWindowEvent += OnShowWindow;
             tutorialService.TutorialCompletedEvent += OnTutorialCompleted;
             ApplicationServices.OnApplicationPauseEvent += OnApplicationPause;

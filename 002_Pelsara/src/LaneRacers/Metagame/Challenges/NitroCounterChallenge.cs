@@ -25,7 +25,8 @@ namespace Pelsara.LaneRacers.Metagame.Challenges
 
         private void OnVehicleNitroBoostEvent(VehicleNitroBoostEvent obj)
         {
-            IncremementCounter();
+            // The boost's end sends the event too; only its start counts as a use.
+            if (obj.IsActive) IncremementCounter();
         }
     }
 }

@@ -88,7 +88,7 @@ namespace Pelsara.LaneRacers.Metagame.Cups
                 var rewards = rewardService.GetPlayerLevelRewards(CurrentDisplayLevel);
 
                 var playerLevelUpWindow = windowService.GetWindow<Window>(WindowID.PlayerLevelUpWindow);
-                var window = playerLevelUpWindow.GetComponentInChildren<PlayerLevelUpWindow>();
+                var window = playerLevelUpWindow.GetComponentInChildren<PlayerLevelUpWindow>(true);
 
                 window.SetRewards(rewards);
 

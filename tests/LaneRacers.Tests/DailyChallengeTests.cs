@@ -1,0 +1,185 @@
+using System;
+using System.Threading;
+using Pelsara.Framework.Core.ServiceLocator;
+using Pelsara.Framework.UserInterface;
+using Pelsara.LaneRacers.Lifecycle;
+using Pelsara.LaneRacers.Metagame.Challenges;
+using Pelsara.LaneRacers.PlayerSaveData;
+using Pelsara.LaneRacers.Tutorials;
+using Start;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace LaneRacers.Tests
+{
+    /// <summary>
+    /// Job 13: DailyChallengeService gives the easy, medium and hard slots a challenge of their level while the
+    /// menu is shown, the challenges count race events, and a claimed slot waits its level's minutes for a new
+    /// one. The menu's claim button is a DailyChallengeWidget, built here from data as the menu prefab holds it.
+    /// </summary>
+    public class DailyChallengeTests : IDisposable
+    {
+        private const string Easy = "Enums/4664a57324bce484688cd7483a3834da";
+        private const string Medium = "Enums/bfb02d10de6e9ff4bba9212e68750dd0";
+
+        private DataFolder data;
+        private GameScene scene;
+
+        public DailyChallengeTests()
+        {
+            Engine.Reset();
+            ServiceLocator.Instance.RemoveAll();
+        }
+
+        public void Dispose()
+        {
+            data?.Dispose();
+        }
+
+        private static PlayerData Player
+        {
+            get { return ServiceLocator.Instance.GetInstance<BasePlayerDataService>().PlayerData; }
+        }
+
+        private static DailyChallengeDataCollection Slots
+        {
+            get { return Player.DailyChallengesData.DailyChallengeDataCollection; }
+        }
+
+        /// <summary>
+        /// The slots fill when the menu shows; a nitro in a race counts for the medium one (a one-nitro challenge
+        /// here); its widget claims it only once it is complete, back in the menu, and the slot then waits.
+        /// </summary>
+        [Fact]
+        public void TheMenuFillsTheSlotsARaceCountsAndAClaimedSlotWaitsForItsRenewal()
+        {
+            data = DataFolder.Game(Medium, Level("Medium", "NitroCounterChallenge", 1, 720), "DailyWidget", Widget(Medium));
+            LaterRun();
+
+            Assert.IsType<CoinPickupCounterChallenge>(Slots.Easy.CurrentChallenge);
+            Assert.IsType<NitroCounterChallenge>(Slots.Medium.CurrentChallenge);
+            Assert.IsType<SpeedpadOrRampCounterChallenge>(Slots.Hard.CurrentChallenge);
+            GameObject widget = Object.Instantiate(Resources.Load<GameObject>("DailyWidget"), scene.WindowManager.GetWindow<Window>(WindowID.MenuWindow).transform);
+            Assert.Equal("0/1", widget.transform.Find("Status/Progress").GetComponent<UnityEngine.UI.Text>().text);
+            Runner.Tap("DailyWidget(Clone)");
+            Assert.NotNull(Slots.Medium.CurrentChallenge);
+
+            Race();
+            Runner.Swipe(null, new Vector2(0f, 200f));
+            Runner.Wait(1f);
+            Assert.Equal("1/1", Slots.Medium.CurrentChallenge.ChallengeProgressText());
+            QuitRace();
+            Assert.True(widget.transform.Find("Claim").gameObject.activeSelf);
+
+            DateTime claimed = DateTime.Now;
+            Runner.Tap("DailyWidget(Clone)");
+            Runner.Step();
+            Assert.Null(Slots.Medium.CurrentChallenge);
+            Assert.InRange(Slots.Medium.ChallengeWaitExpiry, claimed.AddMinutes(719), claimed.AddMinutes(721));
+            Assert.True(widget.transform.Find("Waiting").gameObject.activeSelf);
+            Assert.False(widget.transform.Find("Claim").gameObject.activeSelf);
+        }
+
+        /// <summary>
+        /// A claimed slot stays empty while its wait (0.3 s here) runs and while a race hides the menu; the menu's
+        /// return then fills it with a new challenge.
+        /// </summary>
+        [Fact]
+        public void AnEmptySlotIsRenewedOnlyAfterItsWaitAndWhileTheMenuIsShown()
+        {
+            data = DataFolder.Game(Easy, Level("Easy", "CoinPickupCounterChallenge", 20, 0.005f));
+            LaterRun();
+            DailyChallenge old = Slots.Easy.CurrentChallenge;
+
+            ServiceLocator.Instance.GetInstance<DailyChallengeService>().ClaimReward(Slots.Easy, DailyChallengeLevel.Easy);
+            Runner.Wait(2f);
+            Assert.Null(Slots.Easy.CurrentChallenge);
+
+            Race();
+            Thread.Sleep(400);
+            Runner.Wait(2f);
+            Assert.Null(Slots.Easy.CurrentChallenge);
+
+            QuitRace();
+            Assert.IsType<CoinPickupCounterChallenge>(Slots.Easy.CurrentChallenge);
+            Assert.NotSame(old, Slots.Easy.CurrentChallenge);
+        }
+
+        /// <summary>
+        /// The challenges are saved with the player data; at the next start the saved ones count race events
+        /// again, from where they were.
+        /// </summary>
+        [Fact]
+        public void SavedChallengesCountOnAfterTheNextStart()
+        {
+            data = DataFolder.Game();
+            LaterRun();
+            Race();
+            Runner.Swipe(null, new Vector2(0f, 200f));
+            Runner.Wait(1f);
+            QuitRace();
+            Assert.Equal("1/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
+            ServiceLocator.Instance.GetInstance<DailyChallengeService>().ClaimReward(Slots.Hard, DailyChallengeLevel.Hard);
+            Runner.Quit();
+
+            Runner.Reset();
+            ServiceLocator.Instance.RemoveAll();
+            scene = GameScene.Load();
+            Runner.Wait(1f);
+            Assert.Equal("1/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
+            Race();
+            Runner.Swipe(null, new Vector2(0f, 200f));
+            Runner.Wait(1f);
+            Assert.Equal("2/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
+        }
+
+        /// <summary>
+        /// The scene with a profile past its first run (both tutorial races done), at its menu.
+        /// </summary>
+        private void LaterRun()
+        {
+            scene = GameScene.Load();
+            Player.CompletedTutorials.Add(TutorialId.FirstRace);
+            Player.CompletedTutorials.Add(TutorialId.SecondRace);
+            Player.IsFirstRun = false;
+            Runner.Wait(1f);
+        }
+
+        /// <summary>
+        /// Taps the menu to race and waits through the countdown.
+        /// </summary>
+        private static void Race()
+        {
+            Assert.True(Runner.Tap("UIInput"));
+            Runner.Wait(3f);
+        }
+
+        /// <summary>
+        /// Quits the race from the pause window, back to the menu.
+        /// </summary>
+        private static void QuitRace()
+        {
+            Assert.True(Runner.Tap("pauseButton"));
+            Assert.True(Runner.Tap("quitRaceButton"));
+            Runner.Wait(1f);
+        }
+
+        private static string Level(string name, string challenge, int target, float minutes)
+        {
+            return "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.DailyChallengeLevel', 'name': '" + name + "', 'tempPossibleChallenges': [ { '$type': 'Pelsara.LaneRacers.Metagame.Challenges."
+                + challenge + "', 'name': '" + challenge + "', 'description': 'Test', 'target': " + target + " } ], 'minutesForWaitExpiration': "
+                + minutes.ToString(System.Globalization.CultureInfo.InvariantCulture) + " }";
+        }
+
+        private static string Widget(string level)
+        {
+            return "{ '$type': 'GameObject', 'name': 'DailyWidget', 'components': [ { '$type': 'UnityEngine.UI.Button' }, { '$type': 'Pelsara.LaneRacers.UI.Widgets.DailyChallengeWidget', "
+                + "'dailyChallengeLevel': '" + level + "', 'claimState': '#Claim', 'statusState': '#Status', 'waitingForRefreshState': '#Waiting', 'claimText': '#Claim:Text', "
+                + "'descriptionText': '#Status:Text', 'statusText': '#Status/Progress:Text', 'waitingForRefreshText': '#Waiting:Text' } ], 'children': [ "
+                + "{ 'name': 'Claim', 'components': [ { '$type': 'UnityEngine.UI.Text' } ] }, "
+                + "{ 'name': 'Status', 'components': [ { '$type': 'UnityEngine.UI.Text' } ], 'children': [ { 'name': 'Progress', 'components': [ { '$type': 'UnityEngine.UI.Text' } ] } ] }, "
+                + "{ 'name': 'Waiting', 'components': [ { '$type': 'UnityEngine.UI.Text' } ] } ] }";
+        }
+    }
+}

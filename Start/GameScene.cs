@@ -143,6 +143,7 @@ namespace Start
             RaceController = (RaceController)Part(null, typeof(RaceController));
             // The windows ask for the cinematics when the manager initializes them.
             CinematicController cinematics = (CinematicController)Part(null, typeof(CinematicController));
+            Part(null, typeof(Pelsara.LaneRacers.Effects.EffectPoolController));
             Part(null, typeof(SnapshotSystem));
 
             // The windows wake before the manager, which initializes and hides them in its Awake.

@@ -54,7 +54,7 @@ namespace LaneRacers.Tests
         [Fact]
         public void TheMenuFillsTheSlotsARaceCountsAndAClaimedSlotWaitsForItsRenewal()
         {
-            data = DataFolder.Game(Medium, Level("Medium", "NitroCounterChallenge", 1, 720), "DailyWidget", Widget(Medium));
+            data = DataFolder.Game("NitroCounterChallenge", "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.NitroCounterChallenge', 'name': 'NitroCounterChallenge', 'target': 1 }", "DailyWidget", Widget(Medium));
             LaterRun();
 
             Assert.IsType<CoinPickupCounterChallenge>(Slots.Easy.CurrentChallenge);
@@ -82,13 +82,13 @@ namespace LaneRacers.Tests
         }
 
         /// <summary>
-        /// A claimed slot stays empty while its wait (0.3 s here) runs and while a race hides the menu; the menu's
-        /// return then fills it with a new challenge.
+        /// A claimed slot stays empty while its wait (0.3 s here) runs, and through a race; the menu's return after
+        /// the wait fills it with a new challenge.
         /// </summary>
         [Fact]
-        public void AnEmptySlotIsRenewedOnlyAfterItsWaitAndWhileTheMenuIsShown()
+        public void AnEmptySlotIsRenewedWhenTheMenuShowsAfterItsWait()
         {
-            data = DataFolder.Game(Easy, Level("Easy", "CoinPickupCounterChallenge", 20, 0.005f));
+            data = DataFolder.Game(Easy, "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.DailyChallengeLevel', 'name': 'Easy', 'tempPossibleChallenges': [ 'CoinPickupCounterChallenge' ], 'minutesForWaitExpiration': 0.005 }");
             LaterRun();
             DailyChallenge old = Slots.Easy.CurrentChallenge;
 
@@ -108,7 +108,7 @@ namespace LaneRacers.Tests
 
         /// <summary>
         /// The challenges are saved with the player data; at the next start the saved ones count race events
-        /// again, from where they were.
+        /// again, from where they were: a nitro counts once, however long it lasts.
         /// </summary>
         [Fact]
         public void SavedChallengesCountOnAfterTheNextStart()
@@ -130,7 +130,7 @@ namespace LaneRacers.Tests
             Assert.Equal("1/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
             Race();
             Runner.Swipe(null, new Vector2(0f, 200f));
-            Runner.Wait(1f);
+            Runner.Wait(5f);
             Assert.Equal("2/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
         }
 
@@ -163,13 +163,6 @@ namespace LaneRacers.Tests
             Assert.True(Runner.Tap("pauseButton"));
             Assert.True(Runner.Tap("quitRaceButton"));
             Runner.Wait(1f);
-        }
-
-        private static string Level(string name, string challenge, int target, float minutes)
-        {
-            return "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.DailyChallengeLevel', 'name': '" + name + "', 'tempPossibleChallenges': [ { '$type': 'Pelsara.LaneRacers.Metagame.Challenges."
-                + challenge + "', 'name': '" + challenge + "', 'description': 'Test', 'target': " + target + " } ], 'minutesForWaitExpiration': "
-                + minutes.ToString(System.Globalization.CultureInfo.InvariantCulture) + " }";
         }
 
         private static string Widget(string level)

@@ -52,10 +52,12 @@ namespace LaneRacers.Tests
                 Assert.True(player.AbilityController.IsAbilityReady(VehicleAbilityType.Hover));
                 Assert.True(Runner.Tap("UIInput"));
                 Assert.True(player.AbilityController.IsAbilityActive(VehicleAbilityType.Hover));
-
-                Runner.Wait(1);
                 Assert.Equal(race.Vehicles.OrderByDescending(vehicle => vehicle.PositionController.RaceDistance),
                     race.Vehicles.OrderBy(vehicle => vehicle.RaceController.RacePosition));
+
+                // The hover lifts the car for three seconds, then ends.
+                Runner.Wait(3.1f);
+                Assert.False(player.AbilityController.IsAbilityActive(VehicleAbilityType.Hover));
             }
         }
 

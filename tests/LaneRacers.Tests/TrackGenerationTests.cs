@@ -3,10 +3,8 @@ using System.IO;
 using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.LaneRacers.Blocks;
-using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Sheets;
 using Pelsara.LaneRacers.TrackGeneration;
-using Pelsara.LaneRacers.Tutorials;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -52,10 +50,7 @@ namespace LaneRacers.Tests
         {
             using (DataFolder.Game())
             {
-                GameScene.Load();
-                PlayerData data = ServiceLocator.Instance.GetInstance<BasePlayerDataService>().PlayerData;
-                data.CompletedTutorials.AddRange(new[] { TutorialId.FirstRace, TutorialId.SecondRace });
-                data.IsFirstRun = false;
+                Session.LoadLaterRun();
                 Runner.Step();
 
                 TrackManager track = ServiceLocator.Instance.GetInstance<TrackManager>();

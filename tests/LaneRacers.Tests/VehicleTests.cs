@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using Pelsara.Framework.Core.ServiceLocator;
+using Pelsara.Framework.Enums;
+using Pelsara.Framework.UserInterface;
+using Pelsara.LaneRacers.Gameplay;
+using Pelsara.LaneRacers.Gameplay.Characters;
+using Pelsara.LaneRacers.Gameplay.Trail;
+using Pelsara.LaneRacers.Metagame;
+using Pelsara.LaneRacers.PlayerSaveData;
+using Pelsara.LaneRacers.UI;
+using Start;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace LaneRacers.Tests
+{
+    /// <summary>
+    /// Job 14: the vehicle and character windows of a later run (Resources/Scene/VehicleSelectWindow,
+    /// UpgradeVehicleWindow, VehicleVisualsWindow, CharacterCustomizationWindow), each listing its collectables in a
+    /// UiCollectableContainer: tapping an unlocked one selects it (vehicle, skin, trail, clothing item) and rebuilds
+    /// the player's vehicle or outfit; the upgrade window spends the next level's cards and coins.
+    /// </summary>
+    public class VehicleTests : IDisposable
+    {
+        private readonly DataFolder data;
+        private GameScene scene;
+
+        public VehicleTests()
+        {
+            Engine.Reset();
+            ServiceLocator.Instance.RemoveAll();
+            data = DataFolder.Game();
+        }
+
+        public void Dispose()
+        {
+            data.Dispose();
+        }
+
+        private static PlayerData Player
+        {
+            get { return ServiceLocator.Instance.GetInstance<BasePlayerDataService>().PlayerData; }
+        }
+
+        private void Load(Action<PlayerData> change = null)
+        {
+            scene = Session.LoadLaterRun(change);
+            SceneWindows.Add(scene, "VehicleSelectWindow", "UpgradeVehicleWindow", "VehicleVisualsWindow", "CharacterCustomizationWindow");
+            Runner.Step(2);
+        }
+
+        private Window Open(WindowID id)
+        {
+            scene.WindowManager.Open(id);
+            Runner.Wait(0.5f);
+            return scene.WindowManager.GetWindow<Window>(id);
+        }
+
+        /// <summary>
+        /// Taps the object (renamed first, so that its name is unique in the scene).
+        /// </summary>
+        private static void Tap(Component target)
+        {
+            target.name = target.name + " #" + target.GetInstanceID();
+            Assert.True(Runner.Tap(target.name));
+            Runner.Wait(0.5f);
+        }
+
+        private static void TapItem(Window window, string configName)
+        {
+            Tap(window.GetComponentsInChildren<UiCollectableItem>().Single(item => item.CurrentConfig.ToString().StartsWith(configName + " (")));
+        }
+
+        private static GameObject UpgradeButton(Window upgrade)
+        {
+            return upgrade.GetComponentsInChildren<Transform>(true).Single(t => t.name == "UpgradeVehicleButton").gameObject;
+        }
+
+        private static T Named<T>(string name) where T : EnumItem
+        {
+            return Enum<T>.Values.Single(item => item.name == name);
+        }
+
+        [Fact]
+        public void AnUnlockedVehicleTappedInTheListIsSelectedAndItsUpgradeSpendsTheNextLevelsCardsAndCoins()
+        {
+            Load(player =>
+            {
+                VehicleData classic2 = player.VehicleCollection.Get(VehicleConfig.Classic002);
+                classic2.ForceUnlock();
+                classic2.Duplicates.SetAmount(7);
+                player.SoftCurrency.SetAmount(150);
+            });
+            Vehicle before = scene.RaceController.PlayerVehicle;
+
+            Window select = Open(WindowID.VehicleSelectWindow);
+            TapItem(select, "Classic002");
+            Assert.Same(VehicleConfig.Classic002, Player.CurrentSelectedVehicle);
+            Assert.NotSame(before, scene.RaceController.PlayerVehicle);
+
+            Tap(select.transform.Find("OpenUpgradeButton").GetComponentInChildren<Button>());
+            Window upgrade = scene.WindowManager.GetWindow<Window>(WindowID.UpgradeVehicleWindow);
+            Assert.Equal(WindowState.Shown, upgrade.State);
+            Tap(UpgradeButton(upgrade).GetComponentInChildren<Button>());
+
+            VehicleData upgraded = Player.VehicleCollection.Get(VehicleConfig.Classic002);
+            Assert.Equal(2, upgraded.VehicleLevel);
+            Assert.Equal(2, upgraded.Duplicates.Amount);
+            Assert.Equal(50, Player.SoftCurrency.Amount);
+        }
+
+        [Fact]
+        public void TheUpgradeIsOfferedOnlyWithTheCardsAndCoinsOfTheNextLevelAndLevelsThreeAndSevenGiveTheTrailAndSkin()
+        {
+            // Classic002 (uncommon): level 2 to 3 asks 10 cards and 200 coins, level 6 to 7 30 cards and 1000 coins.
+            Load(player =>
+            {
+                player.CurrentSelectedVehicle = VehicleConfig.Classic002;
+                VehicleData classic2 = player.VehicleCollection.Get(VehicleConfig.Classic002);
+                classic2.ForceUnlock();
+                classic2.VehicleLevel = 2;
+                classic2.Duplicates.SetAmount(9);
+                player.SoftCurrency.SetAmount(5000);
+            });
+            VehicleData vehicle = Player.VehicleCollection.Get(VehicleConfig.Classic002);
+            Window upgrade = Open(WindowID.UpgradeVehicleWindow);
+            Assert.False(UpgradeButton(upgrade).activeSelf);
+
+            vehicle.Duplicates.SetAmount(10);
+            Player.SoftCurrency.SetAmount(199);
+            Open(WindowID.VehicleSelectWindow);
+            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            Assert.False(UpgradeButton(upgrade).activeSelf);
+
+            Player.SoftCurrency.SetAmount(1200);
+            Open(WindowID.VehicleSelectWindow);
+            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            Tap(UpgradeButton(upgrade).GetComponentInChildren<Button>());
+            Assert.Equal(3, vehicle.VehicleLevel);
+            Assert.Equal(1000, Player.SoftCurrency.Amount);
+            Assert.Same(VehicleConfig.Classic002.TrailReward, vehicle.SelectedTrail);
+            Assert.Equal(CollectableState.Unlocked, Player.VehicleTrailCollection.Get(VehicleConfig.Classic002.TrailReward).State);
+
+            vehicle.VehicleLevel = 6;
+            vehicle.Duplicates.SetAmount(30);
+            Open(WindowID.VehicleSelectWindow);
+            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            Tap(UpgradeButton(upgrade).GetComponentInChildren<Button>());
+            Assert.Equal(7, vehicle.VehicleLevel);
+            Assert.Equal(0, Player.SoftCurrency.Amount);
+            Assert.Same(VehicleConfig.Classic002.SkinReward, vehicle.SelectedSkin);
+            Assert.Equal(CollectableState.Unlocked, Player.VehicleSkinCollection.Get(VehicleConfig.Classic002.SkinReward).State);
+
+            vehicle.VehicleLevel = 10;
+            vehicle.Duplicates.SetAmount(100);
+            Player.SoftCurrency.SetAmount(10000);
+            Open(WindowID.VehicleSelectWindow);
+            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            Assert.False(UpgradeButton(upgrade).activeSelf);
+        }
+
+        [Fact]
+        public void UnlockedSkinsTrailsAndClothesAreWornWhenTappedAndLockedOnesAndVehiclesAreNot()
+        {
+            Load(player =>
+            {
+                player.VehicleSkinCollection.AddItem(Named<VehicleSkin>("GreenSkin")).ForceUnlock();
+                player.VehicleTrailCollection.AddItem(Named<TrailConfig>("Rainbow")).ForceUnlock();
+                player.CharacterClothingCollection.AddItem(Named<CustomizationItem>("HatArmy")).ForceUnlock();
+            });
+            VehicleData vehicle = Player.VehicleCollection.Get(Player.CurrentSelectedVehicle);
+
+            Window select = Open(WindowID.VehicleSelectWindow);
+            TapItem(select, "Classic003");
+            Assert.Same(VehicleConfig.Classic001, Player.CurrentSelectedVehicle);
+
+            Window visuals = Open(WindowID.VehicleVisualsWindow);
+            TapItem(visuals, "Camo");
+            Assert.NotSame(Named<VehicleSkin>("Camo"), vehicle.SelectedSkin);
+            TapItem(visuals, "GreenSkin");
+            Assert.Same(Named<VehicleSkin>("GreenSkin"), vehicle.SelectedSkin);
+            TapItem(visuals, "Rainbow");
+            Assert.Same(Named<TrailConfig>("Rainbow"), vehicle.SelectedTrail);
+
+            Window clothes = Open(WindowID.CharacterCustomizationWindow);
+            CharacterOutfit outfit = Player.CharacterCollection.Get(Player.SelectedCharacter).CharacterOutfit;
+            TapItem(clothes, "HatBear");
+            Assert.NotSame(Named<CustomizationItem>("HatBear"), outfit.GetForSlotMask(CharacterSlot.Head));
+            TapItem(clothes, "HatArmy");
+            Assert.Same(Named<CustomizationItem>("HatArmy"), outfit.GetForSlotMask(CharacterSlot.Head));
+        }
+    }
+}

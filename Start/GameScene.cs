@@ -45,6 +45,8 @@ using Pelsara.LaneRacers.UI.Popups;
 using Pelsara.LaneRacers.UI.Widgets;
 using Pelsara.LaneRacers.UI.Windows.PodiumSequence;
 using Pelsara.LaneRacers.UI.Windows.Settings;
+using Pelsara.LaneRacers.UI.Windows.ConfirmPurchase;
+using Pelsara.LaneRacers.UI.Windows.UpsellPurchasePopup;
 using Pelsara.LaneRacers.UI.CloudRestoring;
 using Pelsara.Metagame;
 using UnityEngine;
@@ -195,6 +197,7 @@ namespace Start
             Child(hud.transform, "GameplayPanel").AddComponent<GameplayPanel>();
             Child(hud.transform, "PauseWidget").AddComponent<PauseWidget>();
             AddWindow(WindowID.InGameMessageWindow, WindowLayer.Foreground, typeof(InGameMessageWindow));
+            AddWindow(WindowID.GameplayTutorialWindow, WindowLayer.Popup, typeof(GameplayTutorialWindow));
             AddWindow(WindowID.PauseWindow, WindowLayer.Popup, typeof(Window), typeof(PauseWindow));
             AddWindow(WindowID.FadeOverlayWindow, WindowLayer.Foreground, typeof(Window));
             AddWindow(WindowID.PodiumSequenceWindow, WindowLayer.Main, typeof(PodiumSequenceWindow));
@@ -203,6 +206,16 @@ namespace Start
             AddWindow(WindowID.SettingsWindow, WindowLayer.Main, typeof(Window), typeof(SettingsPopup));
             AddWindow(WindowID.SimplePopupWindow, WindowLayer.Popup, typeof(Window), typeof(SimplePopupWindow));
             AddWindow(WindowID.CloudRestoringWindow, WindowLayer.Popup, typeof(CloudRestoringWindow));
+            AddWindow(WindowID.ShopWindow, WindowLayer.Main, typeof(Window));
+            AddWindow(WindowID.ConfirmPurchaseWindow, WindowLayer.Popup, typeof(ConfirmPurchaseWindow));
+            AddWindow(WindowID.UpsellPurchasePopupWindow, WindowLayer.Popup, typeof(UpsellPurchasePopupWindow));
+            AddWindow(WindowID.ProcessingPurchaseWindow, WindowLayer.Popup, typeof(Window));
+            AddWindow(WindowID.PlayerLevelUpWindow, WindowLayer.Popup, typeof(Window));
+            AddWindow(WindowID.ChestRewardWindow, WindowLayer.Popup, typeof(ChestRewardWindow));
+            AddWindow(WindowID.VehicleSelectWindow, WindowLayer.Main, typeof(Window));
+            AddWindow(WindowID.UpgradeVehicleWindow, WindowLayer.Main, typeof(Window));
+            AddWindow(WindowID.VehicleVisualsWindow, WindowLayer.Main, typeof(Window));
+            AddWindow(WindowID.CharacterCustomizationWindow, WindowLayer.Main, typeof(Window));
         }
 
         private GameObject AddWindow(WindowID id, WindowLayer layer, params Type[] components)

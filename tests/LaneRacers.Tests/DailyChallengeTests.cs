@@ -54,7 +54,7 @@ namespace LaneRacers.Tests
         [Fact]
         public void TheMenuFillsTheSlotsARaceCountsAndAClaimedSlotWaitsForItsRenewal()
         {
-            data = DataFolder.Game("NitroCounterChallenge", "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.NitroCounterChallenge', 'name': 'NitroCounterChallenge', 'target': 1 }", "DailyWidget", Widget(Medium));
+            data = DataFolder.Game("Enums/NitroCounterChallenge", "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.NitroCounterChallenge', 'name': 'NitroCounterChallenge', 'target': 1 }", "DailyWidget", Widget(Medium));
             LaterRun();
 
             Assert.IsType<CoinPickupCounterChallenge>(Slots.Easy.CurrentChallenge);

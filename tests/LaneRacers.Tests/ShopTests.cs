@@ -225,7 +225,7 @@ namespace LaneRacers.Tests
     /// <summary>
     /// Windows the jobs open that the Game scene (Start/GameScene) does not build yet: each is made from its data file
     /// "Scene/&lt;name&gt;" under the scene's canvas and handed to the scene's WindowManager as it does with the windows
-    /// it finds when it wakes. A window the scene already has is kept and the copy dropped (WindowManager.AddWindow).
+    /// it finds when it wakes. A window whose ID the scene already has is left to the scene.
     /// </summary>
     internal static class SceneWindows
     {
@@ -235,7 +235,13 @@ namespace LaneRacers.Tests
             MethodInfo addWindow = typeof(WindowManager).GetMethod("AddWindow", BindingFlags.Instance | BindingFlags.NonPublic);
             foreach (string name in names)
             {
-                GameObject window = Object.Instantiate(Resources.Load<GameObject>("Scene/" + name), canvas);
+                GameObject data = Resources.Load<GameObject>("Scene/" + name);
+                if (scene.WindowManager.GetWindow(data.GetComponent<Window>().ID) != null)
+                {
+                    continue;
+                }
+
+                GameObject window = Object.Instantiate(data, canvas);
                 window.name = name;
                 window.SetActive(true);
                 addWindow.Invoke(scene.WindowManager, new object[] { window.GetComponent<Window>(), true });

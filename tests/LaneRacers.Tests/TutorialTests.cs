@@ -42,6 +42,14 @@ namespace LaneRacers.Tests
                 Assert.True(Runner.Tap("finishButton"));
                 Assert.True(Runner.Tap("ContinueButton"));
                 Assert.Equal(Resources.Load<TrackDefinition>("Tracks/FirstTutorialTrack").AI.Length, scene.RaceController.AiVehicles.Count);
+
+                // The first race's tutorial block opens the swap-lane tip, which slows time until the swipe it asks for.
+                Window tip = scene.WindowManager.GetWindow<Window>(WindowID.GameplayTutorialWindow);
+                Session.Until(() => tip.State == WindowState.Shown && Time.timeScale < 0.5f, 30);
+                Runner.Swipe(null, new Vector2(-200f, 0f));
+                Assert.NotEqual(WindowState.Shown, tip.State);
+                Runner.Wait(1f);
+                Assert.Equal(1f, Time.timeScale);
                 Session.Until(() => Runner.Tap("ContinueButton"), 30);
                 Assert.Equal(new[] { TutorialId.FirstRace }, data.CompletedTutorials);
                 Assert.Equal(Resources.Load<TrackDefinition>("Tracks/SecondTutorialTrack").AI.Length, scene.RaceController.AiVehicles.Count);

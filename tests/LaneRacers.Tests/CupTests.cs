@@ -166,9 +166,9 @@ namespace LaneRacers.Tests
         }
 
         /// <summary>
-        /// At a later start after the cup's end date the menu opens the cup end popup, priced at the sheet value
-        /// of every reward of the racing challenges not done; bought, they are all granted, and with no other
-        /// cup on, a locked cup follows and the menu shows.
+        /// At a later start (the menu saved the new cup) after the cup's end date the menu opens the cup end popup,
+        /// priced at the sheet value of every reward of the racing challenges not done; bought, they are all
+        /// granted, and with no other cup on, a locked cup follows and the menu shows.
         /// </summary>
         [Fact]
         public void AnEndedCupSellsItsMissedRewardsAndALockedCupFollows()
@@ -176,7 +176,6 @@ namespace LaneRacers.Tests
             using (DataFolder.Game())
             {
                 LaterRun();
-                Runner.Quit();
             }
 
             Runner.Reset();

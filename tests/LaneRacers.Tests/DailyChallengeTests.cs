@@ -62,7 +62,7 @@ namespace LaneRacers.Tests
             Assert.IsType<SpeedpadOrRampCounterChallenge>(Slots.Hard.CurrentChallenge);
             GameObject widget = Object.Instantiate(Resources.Load<GameObject>("DailyWidget"), scene.WindowManager.GetWindow<Window>(WindowID.MenuWindow).transform);
             Assert.Equal("0/1", widget.transform.Find("Status/Progress").GetComponent<UnityEngine.UI.Text>().text);
-            Runner.Tap("DailyWidget(Clone)");
+            Assert.True(Runner.Tap("DailyWidget(Clone)"));
             Assert.NotNull(Slots.Medium.CurrentChallenge);
 
             Race();
@@ -73,7 +73,7 @@ namespace LaneRacers.Tests
             Assert.True(widget.transform.Find("Claim").gameObject.activeSelf);
 
             DateTime claimed = DateTime.Now;
-            Runner.Tap("DailyWidget(Clone)");
+            Assert.True(Runner.Tap("DailyWidget(Clone)"));
             Runner.Step();
             Assert.Null(Slots.Medium.CurrentChallenge);
             Assert.InRange(Slots.Medium.ChallengeWaitExpiry, claimed.AddMinutes(719), claimed.AddMinutes(721));
@@ -120,8 +120,10 @@ namespace LaneRacers.Tests
             Runner.Wait(1f);
             QuitRace();
             Assert.Equal("1/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
+            // A claim marks the data changed; it is saved as on quit (Runner.Quit would also run the quit handlers
+            // that earlier tests' data services left on ApplicationServices).
             ServiceLocator.Instance.GetInstance<DailyChallengeService>().ClaimReward(Slots.Hard, DailyChallengeLevel.Hard);
-            Runner.Quit();
+            ServiceLocator.Instance.GetInstance<BasePlayerDataService>().SaveIfDirty();
 
             Runner.Reset();
             ServiceLocator.Instance.RemoveAll();

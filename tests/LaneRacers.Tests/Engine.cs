@@ -21,6 +21,12 @@ namespace LaneRacers.Tests
             Environment.SetEnvironmentVariable("LANERACERS_DATA", folder);
             UnityEngine.Runner.Reset();
             ResetEventLogger();
+
+            // Earlier tests' services no longer hear the application's pause and quit (the events are static).
+            foreach (string field in new[] { "onApplicationQuit", "onApplicationPause" })
+            {
+                typeof(Pelsara.Framework.Core.ApplicationServices).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
             return folder;
         }
 

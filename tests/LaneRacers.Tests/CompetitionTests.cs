@@ -53,7 +53,7 @@ namespace LaneRacers.Tests
         [Fact]
         public void ANewCupSeatsThePlayerInATierTableWhereAWonRaceScoresAndEarnsXp()
         {
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
             CupData cup = Player.CupData;
             Assert.Equal(cup.TierChallenges.Count, cup.TierCompetitions.Count);
             Assert.All(cup.TierCompetitions, tier => Assert.Equal(8, tier.Competitors.Count));
@@ -61,7 +61,7 @@ namespace LaneRacers.Tests
             Assert.Same(Competition.PlayerCompetitor, table.OfType<PlayerCompetitor>().Single());
             Assert.Equal(Enumerable.Range(1, 8), table.Select(competitor => competitor.TierPosition));
 
-            Race();
+            Session.Race();
             Finish("FinishFirst");
 
             Assert.IsType<FinishedRaceState>(scene.StateMachine.CurrentState);
@@ -79,10 +79,10 @@ namespace LaneRacers.Tests
         [Fact]
         public void RaceResultsRankTiesToThePlayerThenByNameAndCountPlacesGained()
         {
-            LaterRun();
-            Race();
-            QuitRace();
-            Race();
+            scene = Session.LoadPastFirstRun();
+            Session.Race();
+            Session.QuitRace();
+            Session.Race();
             List<AICompetitor> inRace = scene.RaceController.AiVehicles.Select(vehicle => (AICompetitor)vehicle.RaceController.Competitor).ToList();
             List<AICompetitor> ai = Competition.GetCurrentCompetitors().OfType<AICompetitor>().ToList();
             Assert.Equal(3, inRace.Intersect(ai).Count());
@@ -118,7 +118,7 @@ namespace LaneRacers.Tests
         [Fact]
         public void MovingUpATierTakesTheQualifiedRacersAlongAndKeepsTheTableAtEight()
         {
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
             CupData cup = Player.CupData;
             AICompetitor qualified = Competition.GetCurrentCompetitors().OfType<AICompetitor>().First();
             qualified.SetMaxPoints(cup.GetMaxFlagsInTier(0));
@@ -146,34 +146,6 @@ namespace LaneRacers.Tests
         private Vehicle Vehicle(Competitor competitor)
         {
             return scene.RaceController.Vehicles.Single(vehicle => vehicle.RaceController.Competitor == competitor);
-        }
-
-        /// <summary>
-        /// The scene with a profile past its first run (both tutorial races done), at its menu with a new cup.
-        /// </summary>
-        private void LaterRun()
-        {
-            scene = GameScene.Load();
-            Player.CompletedTutorials.Add(TutorialId.FirstRace);
-            Player.CompletedTutorials.Add(TutorialId.SecondRace);
-            Player.IsFirstRun = false;
-            Runner.Wait(1f);
-        }
-
-        /// <summary>
-        /// Taps the menu to race and waits through the countdown.
-        /// </summary>
-        private static void Race()
-        {
-            Assert.True(Runner.Tap("UIInput"));
-            Runner.Wait(3f);
-        }
-
-        private static void QuitRace()
-        {
-            Assert.True(Runner.Tap("pauseButton"));
-            Assert.True(Runner.Tap("quitRaceButton"));
-            Runner.Wait(1f);
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace LaneRacers.Tests
         public void TheMenuCreatesTheCupAndClaimsTheChallengeThatAWonRaceFinished()
         {
             data = DataFolder.Game();
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
             CupData cup = Player.CupData;
             Assert.Equal(CupStates.InProgress, cup.State);
             Assert.Equal(CupOneConfigSheet.Instance.Select(record => record.Tier).Distinct().Count(), cup.TierChallenges.Count);
@@ -71,7 +71,7 @@ namespace LaneRacers.Tests
             Assert.True(first.IsUnlocked());
             Assert.False(first.IsDone());
 
-            Race();
+            Session.Race();
             Tweak("FinishFirst");
             Runner.Wait(2f);
             Assert.True(first.IsDone());
@@ -98,7 +98,7 @@ namespace LaneRacers.Tests
         public void FinishPlacesEarnFlagsAndAChallengeUnlocksAtItsThreshold()
         {
             data = DataFolder.Game();
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
 
             Assert.Equal(new[] { 0, 3, 2, 1, 0 }, Enumerable.Range(0, 5).Select(Cups.GetFlagCountForFinishing));
             Assert.Equal(new[] { 2, 5 }, new[] { 2, 7 }.Select(Cups.GetFlagCountForWinStreak));
@@ -119,7 +119,7 @@ namespace LaneRacers.Tests
         public void ClaimingNeedsTheActiveChallengeUnlockedAndDone()
         {
             data = DataFolder.Game();
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
             CupData cup = Player.CupData;
             Challenge first = cup.ActiveChallenge;
 
@@ -142,7 +142,7 @@ namespace LaneRacers.Tests
         public void MovingPastTheLastChallengeOfTheLastTierCompletesTheCup()
         {
             data = DataFolder.Game();
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
             CupData cup = Player.CupData;
             List<CupOneConfigRecord> records = CupOneConfigSheet.Instance.ToList();
             List<Challenge> challenges = cup.TierChallenges.SelectMany(tier => tier.Challenges).ToList();
@@ -175,7 +175,7 @@ namespace LaneRacers.Tests
         {
             using (DataFolder.Game())
             {
-                LaterRun();
+                scene = Session.LoadPastFirstRun();
             }
 
             Runner.Reset();
@@ -199,27 +199,6 @@ namespace LaneRacers.Tests
             Assert.Equal(CupStates.Locked, Player.CupData.State);
             Assert.False(Cups.HasActiveCup());
             Assert.Equal(WindowState.Shown, scene.WindowManager.GetWindow<Window>(WindowID.MenuWindow).State);
-        }
-
-        /// <summary>
-        /// The scene with a profile past its first run (both tutorial races done), at its menu.
-        /// </summary>
-        private void LaterRun()
-        {
-            scene = GameScene.Load();
-            Player.CompletedTutorials.Add(TutorialId.FirstRace);
-            Player.CompletedTutorials.Add(TutorialId.SecondRace);
-            Player.IsFirstRun = false;
-            Runner.Wait(1f);
-        }
-
-        /// <summary>
-        /// Taps the menu to race and waits through the countdown.
-        /// </summary>
-        private static void Race()
-        {
-            Assert.True(Runner.Tap("UIInput"));
-            Runner.Wait(3f);
         }
 
         /// <summary>

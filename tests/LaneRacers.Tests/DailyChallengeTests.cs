@@ -55,7 +55,7 @@ namespace LaneRacers.Tests
         public void TheMenuFillsTheSlotsARaceCountsAndAClaimedSlotWaitsForItsRenewal()
         {
             data = DataFolder.Game("Enums/NitroCounterChallenge", "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.NitroCounterChallenge', 'name': 'NitroCounterChallenge', 'target': 1 }", "DailyWidget", Widget(Medium));
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
 
             Assert.IsType<CoinPickupCounterChallenge>(Slots.Easy.CurrentChallenge);
             Assert.IsType<NitroCounterChallenge>(Slots.Medium.CurrentChallenge);
@@ -65,11 +65,11 @@ namespace LaneRacers.Tests
             Assert.True(Runner.Tap("DailyWidget(Clone)"));
             Assert.NotNull(Slots.Medium.CurrentChallenge);
 
-            Race();
+            Session.Race();
             Runner.Swipe(null, new Vector2(0f, 200f));
             Runner.Wait(1f);
             Assert.Equal("1/1", Slots.Medium.CurrentChallenge.ChallengeProgressText());
-            QuitRace();
+            Session.QuitRace();
             Assert.True(widget.transform.Find("Claim").gameObject.activeSelf);
 
             DateTime claimed = DateTime.Now;
@@ -89,19 +89,19 @@ namespace LaneRacers.Tests
         public void AnEmptySlotIsRenewedWhenTheMenuShowsAfterItsWait()
         {
             data = DataFolder.Game(Easy, "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.DailyChallengeLevel', 'name': 'Easy', 'tempPossibleChallenges': [ 'CoinPickupCounterChallenge' ], 'minutesForWaitExpiration': 0.005 }");
-            LaterRun();
+            scene = Session.LoadPastFirstRun();
             DailyChallenge old = Slots.Easy.CurrentChallenge;
 
             ServiceLocator.Instance.GetInstance<DailyChallengeService>().ClaimReward(Slots.Easy, DailyChallengeLevel.Easy);
             Runner.Wait(2f);
             Assert.Null(Slots.Easy.CurrentChallenge);
 
-            Race();
+            Session.Race();
             Thread.Sleep(400);
             Runner.Wait(2f);
             Assert.Null(Slots.Easy.CurrentChallenge);
 
-            QuitRace();
+            Session.QuitRace();
             Assert.IsType<CoinPickupCounterChallenge>(Slots.Easy.CurrentChallenge);
             Assert.NotSame(old, Slots.Easy.CurrentChallenge);
         }
@@ -114,11 +114,11 @@ namespace LaneRacers.Tests
         public void SavedChallengesCountOnAfterTheNextStart()
         {
             data = DataFolder.Game();
-            LaterRun();
-            Race();
+            scene = Session.LoadPastFirstRun();
+            Session.Race();
             Runner.Swipe(null, new Vector2(0f, 200f));
             Runner.Wait(1f);
-            QuitRace();
+            Session.QuitRace();
             Assert.Equal("1/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
             // A claim marks the data changed; it is saved as on quit (Runner.Quit would also run the quit handlers
             // that earlier tests' data services left on ApplicationServices).
@@ -130,41 +130,10 @@ namespace LaneRacers.Tests
             scene = GameScene.Load();
             Runner.Wait(1f);
             Assert.Equal("1/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
-            Race();
+            Session.Race();
             Runner.Swipe(null, new Vector2(0f, 200f));
             Runner.Wait(5f);
             Assert.Equal("2/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
-        }
-
-        /// <summary>
-        /// The scene with a profile past its first run (both tutorial races done), at its menu.
-        /// </summary>
-        private void LaterRun()
-        {
-            scene = GameScene.Load();
-            Player.CompletedTutorials.Add(TutorialId.FirstRace);
-            Player.CompletedTutorials.Add(TutorialId.SecondRace);
-            Player.IsFirstRun = false;
-            Runner.Wait(1f);
-        }
-
-        /// <summary>
-        /// Taps the menu to race and waits through the countdown.
-        /// </summary>
-        private static void Race()
-        {
-            Assert.True(Runner.Tap("UIInput"));
-            Runner.Wait(3f);
-        }
-
-        /// <summary>
-        /// Quits the race from the pause window, back to the menu.
-        /// </summary>
-        private static void QuitRace()
-        {
-            Assert.True(Runner.Tap("pauseButton"));
-            Assert.True(Runner.Tap("quitRaceButton"));
-            Runner.Wait(1f);
         }
 
         private static string Widget(string level)

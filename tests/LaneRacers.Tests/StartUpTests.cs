@@ -136,6 +136,40 @@ namespace LaneRacers.Tests
         }
 
         /// <summary>
+        /// The scene with a profile past its first run (both tutorial races done), set before its first frame, at
+        /// its menu a second later.
+        /// </summary>
+        public static GameScene LoadPastFirstRun()
+        {
+            GameScene scene = GameScene.Load();
+            PlayerData player = ServiceLocator.Instance.GetInstance<BasePlayerDataService>().PlayerData;
+            player.CompletedTutorials.Add(TutorialId.FirstRace);
+            player.CompletedTutorials.Add(TutorialId.SecondRace);
+            player.IsFirstRun = false;
+            Runner.Wait(1f);
+            return scene;
+        }
+
+        /// <summary>
+        /// Taps the menu to race and waits through the countdown.
+        /// </summary>
+        public static void Race()
+        {
+            Assert.True(Runner.Tap("UIInput"));
+            Runner.Wait(3f);
+        }
+
+        /// <summary>
+        /// Quits the race from the pause window, back to the menu.
+        /// </summary>
+        public static void QuitRace()
+        {
+            Assert.True(Runner.Tap("pauseButton"));
+            Assert.True(Runner.Tap("quitRaceButton"));
+            Runner.Wait(1f);
+        }
+
+        /// <summary>
         /// A new process on the same saved data.
         /// </summary>
         public static void Restart()

@@ -30,6 +30,7 @@ using Pelsara.LaneRacers.InputSystem;
 using Pelsara.LaneRacers.Lifecycle;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.Metagame.Cups;
+using Pelsara.LaneRacers.Metagame.Challenges;
 using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.Notifications;
 using Pelsara.LaneRacers.PlayerSaveData;
@@ -51,6 +52,7 @@ using Pelsara.LaneRacers.UI.CloudRestoring;
 using Pelsara.Metagame;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace Start
@@ -189,6 +191,11 @@ namespace Start
             AddWindow(WindowID.SignupWindow, WindowLayer.Main, typeof(Window), typeof(SignupWindow));
             GameObject menu = AddWindow(WindowID.MenuWindow, WindowLayer.Main, typeof(Window), typeof(MenuWindow));
             Set(menu.GetComponent<MenuWindow>(), "startGameCollider", Child(menu.transform, "UIInput").AddComponent<UIInput>());
+            foreach (DailyChallengeLevel level in new[] { DailyChallengeLevel.Easy, DailyChallengeLevel.Medium, DailyChallengeLevel.Hard })
+            {
+                Set(Make(menu.transform, level.Name + "DailyChallenge", typeof(DailyChallengeWidget), typeof(Button)), "dailyChallengeLevel", level);
+            }
+
             AddWindow(WindowID.TopBarWindow, WindowLayer.TopBar, typeof(TopBarWindow));
             AddWindow(WindowID.CupStartWindowPopup, WindowLayer.Popup, typeof(Window), typeof(CupStartPopupWindow));
             AddWindow(WindowID.CupEndWindowPopup, WindowLayer.Popup, typeof(Window), typeof(CupEndedPopupWindow));
@@ -201,6 +208,9 @@ namespace Start
             AddWindow(WindowID.PauseWindow, WindowLayer.Popup, typeof(Window), typeof(PauseWindow));
             AddWindow(WindowID.FadeOverlayWindow, WindowLayer.Foreground, typeof(Window));
             AddWindow(WindowID.PodiumSequenceWindow, WindowLayer.Main, typeof(PodiumSequenceWindow));
+            AddWindow(WindowID.PopupMessageWindow, WindowLayer.Foreground, typeof(Window), typeof(MessagePopupWindow));
+            AddWindow(WindowID.ChallengeCompleteWindow, WindowLayer.Popup, typeof(Window));
+            AddWindow(WindowID.TierCompletedWindow, WindowLayer.Popup, typeof(TierCompletedWindow));
             AddWindow(WindowID.RewardsWindow, WindowLayer.Main, typeof(Window), typeof(RewardsWindow));
             AddWindow(WindowID.PresentRewardWindow, WindowLayer.Popup, typeof(PresentRewardWindow));
             AddWindow(WindowID.SettingsWindow, WindowLayer.Main, typeof(Window), typeof(SettingsPopup));
@@ -317,7 +327,7 @@ namespace Start
         /// <summary>
         /// Gives each serialized field of the game's behaviours under the root that is still empty what a scene load
         /// gives it: an empty array or list, a new [Serializable] object, and for a reference to a component or game
-        /// object a blank placeholder child named after the field carrying its type (for a prefab field: one under the
+        /// object a blank placeholder child named after the field carrying its type, with a RectTransform under a UI object (for a prefab field: one under the
         /// inactive "Prefabs", a copy of the data file "Scene/&lt;type name&gt;" when there is one; an art asset: a blank one). Fields the code fills itself ([HideInInspector]) stay. Data
         /// assets (sheets, settings, enum items) stay null: they come from the data files.
         /// </summary>
@@ -388,6 +398,11 @@ namespace Start
                 GameObject placeholder = data != null ? Object.Instantiate(data, prefabs) : Child(prefab ? prefabs : owner.transform, name);
                 placeholder.name = name;
                 placeholder.SetActive(true);
+                if (owner.transform is RectTransform && !(placeholder.transform is RectTransform))
+                {
+                    placeholder.AddComponent<RectTransform>();
+                }
+
                 if (type == typeof(GameObject))
                 {
                     return placeholder;

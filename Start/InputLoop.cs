@@ -11,7 +11,8 @@ namespace Start
     /// <summary>
     /// Plays typed lines to the engine stand-in, one command a line:
     ///   click LABEL      press the IMGUI button or toggle with that label (one frame)
-    ///   tap NAME         tap the active object with that name
+    ///   tap NAME         tap the active object with that name (the newest if several); PARENT/NAME
+    ///                    takes one under an object named PARENT (any depth; more parents may lead)
     ///   swipe DIRECTION  swipe left, right, up or down (200 pixels) on the newest drag handler
     ///   key NAME         press a key (a KeyCode name) for one frame
     ///   wait SECONDS     step frames until that much game time has passed, paced to real time

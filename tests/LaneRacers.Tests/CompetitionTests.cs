@@ -48,7 +48,7 @@ namespace LaneRacers.Tests
 
         /// <summary>
         /// The new cup gives every tier a table of eight, the player in the first; a won race scores the player
-        /// the first place's flags in it and the first place's XP of the player's level.
+        /// the first place's flags in it and the first place's XP of the player's level, which the podium adds.
         /// </summary>
         [Fact]
         public void ANewCupSeatsThePlayerInATierTableWhereAWonRaceScoresAndEarnsXp()
@@ -60,6 +60,8 @@ namespace LaneRacers.Tests
             List<Competitor> table = Competition.GetCurrentCompetitors();
             Assert.Same(Competition.PlayerCompetitor, table.OfType<PlayerCompetitor>().Single());
             Assert.Equal(Enumerable.Range(1, 8), table.Select(competitor => competitor.TierPosition));
+            int flags = cup.FlagsCollected.Amount;
+            int xp = Player.PlayerXp.Amount;
 
             Session.Race();
             Finish("FinishFirst");
@@ -69,6 +71,10 @@ namespace LaneRacers.Tests
             Assert.Equal(3, progress.EarnedPoints);
             Assert.Equal(progress.PreviousPoints + 3, progress.FinalPoints);
             Assert.Equal(100, Competition.GetRaceXp());
+
+            Session.Podium();
+            Assert.Equal(flags + 3, cup.FlagsCollected.Amount);
+            Assert.Equal(xp + 100, Player.PlayerXp.Amount);
         }
 
         /// <summary>

@@ -51,9 +51,9 @@ namespace LaneRacers.Tests
 
         /// <summary>
         /// The menu creates the cup and shows its start popup; with the flags of its first challenge (added with
-        /// the tweak panel: the podium part that adds a race's flags is not in the scene) the challenge is
-        /// unlocked and a won race finishes it; back in the menu after the podium and the reward wheel (spin,
-        /// then the present window's and the wheel's continue) its reward is claimed and the next one is up.
+        /// the tweak panel) the challenge is unlocked and a won race finishes it; the podium shows the finished
+        /// challenge and presents its reward, granted once; back in the menu after the reward wheel (spin, then the
+        /// present window's and the wheel's continue) the next challenge is up.
         /// </summary>
         [Fact]
         public void TheMenuCreatesTheCupAndClaimsTheChallengeThatAWonRaceFinished()
@@ -71,11 +71,13 @@ namespace LaneRacers.Tests
             Assert.True(first.IsUnlocked());
             Assert.False(first.IsDone());
 
+            List<IWindow> shown = new List<IWindow>();
+            scene.WindowManager.OnShowWindowEvent += shown.Add;
             Session.Race();
             Tweak("FinishFirst");
-            Runner.Wait(2f);
+            Session.Podium();
             Assert.True(first.IsDone());
-            Assert.True(Runner.Tap("tapToConfintueButton"));
+            Assert.Contains(WindowID.ChallengeCompleteWindow.GetWindow(), shown);
             Runner.Wait(1f);
             Assert.True(Runner.Tap("spinButton"));
             Runner.Wait(10f);
@@ -85,7 +87,6 @@ namespace LaneRacers.Tests
             Runner.Wait(2f);
 
             Assert.IsType<MenuState>(scene.StateMachine.CurrentState);
-            Assert.True(first.RewardsClaimed);
             Assert.Equal(1, cup.ChallengeIndex);
             Assert.Equal(5, Player.CharacterClothingCollection.Get(Resources.Load<CustomizationItem>(FirstChallengeItem)).Duplicates.Amount);
         }

@@ -16,12 +16,11 @@ namespace LaneRacers.Tests
     /// <summary>
     /// Job 13: DailyChallengeService gives the easy, medium and hard slots a challenge of their level while the
     /// menu is shown, the challenges count race events, and a claimed slot waits its level's minutes for a new
-    /// one. The menu's claim button is a DailyChallengeWidget, built here from data as the menu prefab holds it.
+    /// one. The menu's claim buttons are the scene's DailyChallengeWidgets, one a level.
     /// </summary>
     public class DailyChallengeTests : IDisposable
     {
         private const string Easy = "Enums/4664a57324bce484688cd7483a3834da";
-        private const string Medium = "Enums/bfb02d10de6e9ff4bba9212e68750dd0";
 
         private DataFolder data;
         private GameScene scene;
@@ -54,15 +53,15 @@ namespace LaneRacers.Tests
         [Fact]
         public void TheMenuFillsTheSlotsARaceCountsAndAClaimedSlotWaitsForItsRenewal()
         {
-            data = DataFolder.Game("Enums/NitroCounterChallenge", "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.NitroCounterChallenge', 'name': 'NitroCounterChallenge', 'target': 1 }", "DailyWidget", Widget(Medium));
+            data = DataFolder.Game("Enums/NitroCounterChallenge", "{ '$type': 'Pelsara.LaneRacers.Metagame.Challenges.NitroCounterChallenge', 'name': 'NitroCounterChallenge', 'target': 1 }");
             scene = Session.LoadPastFirstRun();
 
             Assert.IsType<CoinPickupCounterChallenge>(Slots.Easy.CurrentChallenge);
             Assert.IsType<NitroCounterChallenge>(Slots.Medium.CurrentChallenge);
             Assert.IsType<SpeedpadOrRampCounterChallenge>(Slots.Hard.CurrentChallenge);
-            GameObject widget = Object.Instantiate(Resources.Load<GameObject>("DailyWidget"), scene.WindowManager.GetWindow<Window>(WindowID.MenuWindow).transform);
-            Assert.Equal("0/1", widget.transform.Find("Status/Progress").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.True(Runner.Tap("DailyWidget(Clone)"));
+            Transform widget = scene.WindowManager.GetWindow<Window>(WindowID.MenuWindow).transform.Find("MediumDailyChallenge");
+            Assert.Equal("0/1", widget.Find("statusText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(Runner.Tap("MediumDailyChallenge"));
             Assert.NotNull(Slots.Medium.CurrentChallenge);
 
             Session.Race();
@@ -70,15 +69,15 @@ namespace LaneRacers.Tests
             Runner.Wait(1f);
             Assert.Equal("1/1", Slots.Medium.CurrentChallenge.ChallengeProgressText());
             Session.QuitRace();
-            Assert.True(widget.transform.Find("Claim").gameObject.activeSelf);
+            Assert.True(widget.Find("claimState").gameObject.activeSelf);
 
             DateTime claimed = DateTime.Now;
-            Assert.True(Runner.Tap("DailyWidget(Clone)"));
+            Assert.True(Runner.Tap("MediumDailyChallenge"));
             Runner.Step();
             Assert.Null(Slots.Medium.CurrentChallenge);
             Assert.InRange(Slots.Medium.ChallengeWaitExpiry, claimed.AddMinutes(719), claimed.AddMinutes(721));
-            Assert.True(widget.transform.Find("Waiting").gameObject.activeSelf);
-            Assert.False(widget.transform.Find("Claim").gameObject.activeSelf);
+            Assert.True(widget.Find("waitingForRefreshState").gameObject.activeSelf);
+            Assert.False(widget.Find("claimState").gameObject.activeSelf);
         }
 
         /// <summary>
@@ -134,16 +133,6 @@ namespace LaneRacers.Tests
             Runner.Swipe(null, new Vector2(0f, 200f));
             Runner.Wait(5f);
             Assert.Equal("2/10", Slots.Medium.CurrentChallenge.ChallengeProgressText());
-        }
-
-        private static string Widget(string level)
-        {
-            return "{ '$type': 'GameObject', 'name': 'DailyWidget', 'components': [ { '$type': 'UnityEngine.UI.Button' }, { '$type': 'Pelsara.LaneRacers.UI.Widgets.DailyChallengeWidget', "
-                + "'dailyChallengeLevel': '" + level + "', 'claimState': '#Claim', 'statusState': '#Status', 'waitingForRefreshState': '#Waiting', 'claimText': '#Claim:Text', "
-                + "'descriptionText': '#Status:Text', 'statusText': '#Status/Progress:Text', 'waitingForRefreshText': '#Waiting:Text' } ], 'children': [ "
-                + "{ 'name': 'Claim', 'components': [ { '$type': 'UnityEngine.UI.Text' } ] }, "
-                + "{ 'name': 'Status', 'components': [ { '$type': 'UnityEngine.UI.Text' } ], 'children': [ { 'name': 'Progress', 'components': [ { '$type': 'UnityEngine.UI.Text' } ] } ] }, "
-                + "{ 'name': 'Waiting', 'components': [ { '$type': 'UnityEngine.UI.Text' } ] } ] }";
         }
     }
 }

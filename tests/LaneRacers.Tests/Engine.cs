@@ -22,11 +22,18 @@ namespace LaneRacers.Tests
             UnityEngine.Runner.Reset();
             ResetEventLogger();
 
-            // Earlier tests' services no longer hear the application's pause and quit (the events are static).
+            // Earlier tests' services no longer hear the application's pause and quit, nor the ad plug-in's answers (the
+            // events are static; each AdsService retries every failed request, so they would multiply).
             foreach (string field in new[] { "onApplicationQuit", "onApplicationPause" })
             {
                 typeof(Pelsara.Framework.Core.ApplicationServices).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
+
+            foreach (string field in new[] { "OnRequestInterstitial", "OnRequestInterstitialFailedWithZone", "OnExpiring", "OnRewardGranted" })
+            {
+                typeof(AdColony.Ads).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
+
             return folder;
         }
 

@@ -32,7 +32,7 @@ namespace LaneRacers.Tests
                 Runner.FrameDeltaTime = 0.1f;
 
                 Assert.True(Runner.Tap("UIInput"));
-                Session.Until(() => Runner.Tap("tapToConfintueButton"), 40);
+                Session.Podium();
                 Session.Until(() => Runner.Tap("spinButton"), 5);
                 Session.Until(() => Runner.Tap("continueButton"), 20);
                 Session.Until(() => Runner.Tap("continueButton") && scene.StateMachine.CurrentState is MenuState, 5);

@@ -60,7 +60,7 @@ namespace LaneRacers.Tests
             Runner.Step();
             Runner.FrameDeltaTime = 0.1f;
             Assert.True(Runner.Tap("UIInput"));
-            Session.Until(() => Runner.Tap("tapToConfintueButton"), 40);
+            Session.Podium();
             Session.Until(() => IsShown(WindowID.RewardsWindow), 5);
         }
 
@@ -105,6 +105,7 @@ namespace LaneRacers.Tests
             Assert.Equal(0, Player.SpinTokens.Amount);
             Assert.False(Button("spinButton").activeSelf);
             Assert.True(Button("continueButton").activeSelf);
+            int hard = Player.HardCurrency.Amount;
 
             Assert.True(Runner.Tap("refreshSpinTokensButton"));
             Runner.Wait(1f);
@@ -114,7 +115,7 @@ namespace LaneRacers.Tests
             Runner.Wait(1f);
 
             Assert.Equal(5, Player.SpinTokens.Amount);
-            Assert.Equal(15, Player.HardCurrency.Amount);
+            Assert.Equal(hard - 10, Player.HardCurrency.Amount);
             Assert.True(Button("spinButton").activeSelf);
             Assert.False(Button("refreshSpinTokensButton").activeSelf);
         }

@@ -195,6 +195,18 @@ namespace LaneRacers.Tests
             List<DailyDealsShopItem> first = Shop.GetDailyDealsData().ToList();
             Assert.Equal(new[] { "DailyDeal.CarCards", "DailyDeal.CustomizationItems", "DailyDeal.Trails" }, first.Select(item => item.Id));
 
+            // A later run the same day reads the day's deals back from the save, with their items, and shows them.
+            Func<DailyDealsShopItem, string> describe = item => item.Id + " " + item.Type.name + " " + item.RequiredCurrency.name + " " + item.Price;
+            List<string> described = first.Select(describe).ToList();
+            Runner.Quit();
+            Session.Restart();
+            scene = GameScene.Load();
+            Runner.Step(2);
+            first = Shop.GetDailyDealsData().ToList();
+            Assert.Equal(described, first.Select(describe));
+            OpenShop(hard: 0);
+            Assert.True(IsOpen(WindowID.ShopWindow));
+
             Player.ShopData.LastDailyRefresh = DateTime.Now.Date;
             Shop.RefreshDailyDeals();
             Assert.Equal(first, Shop.GetDailyDealsData());

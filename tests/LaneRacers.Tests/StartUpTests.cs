@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
@@ -157,6 +158,31 @@ namespace LaneRacers.Tests
         {
             Assert.True(Runner.Tap("UIInput"));
             Runner.Wait(3f);
+        }
+
+        /// <summary>
+        /// Plays the podium through as a player: taps on what it shows (a level-up's chest and its rewards, a finished
+        /// challenge and its rewards, a completed tier) until the tap to continue is there, and taps that.
+        /// </summary>
+        public static void Podium(float seconds = 40)
+        {
+            string[] windowsAndButtons =
+            {
+                "PlayerLevelUpWindow", "CollectLevelUpButton", "PresentRewardWindow", "continueButton",
+                "ChallengeCompleteWindow", "ContinueButton", "TierCompletedWindow", "closeButton"
+            };
+            Until(() =>
+            {
+                for (int i = 0; i < windowsAndButtons.Length; i += 2)
+                {
+                    if (UnityEngine.Object.FindObjectsOfType<Window>().Any(window => window.name == windowsAndButtons[i] && window.State == WindowState.Shown))
+                    {
+                        Runner.Tap(windowsAndButtons[i] + "/" + windowsAndButtons[i + 1]);
+                    }
+                }
+
+                return Runner.Tap("tapToConfintueButton");
+            }, seconds);
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace LaneRacers.Tests
                 Runner.FrameDeltaTime = 0.1f;
                 TutorialService tutorials = ServiceLocator.Instance.GetInstance<TutorialService>();
                 Runner.Tap("UIInput");
-                Session.Until(() => Runner.Tap("tapToConfintueButton"), 40);
+                Session.Podium();
                 Session.Until(() => scene.StateMachine.CurrentState is PostRaceRewardsState, 5);
                 Assert.True(tutorials.HasActiveTutorial());
                 Assert.False(tutorials.DidCompleteTutorial(TutorialId.ThirdReward));

@@ -145,7 +145,7 @@ namespace UnityEngine
         #region Input
 
         /// <summary>
-        /// Pointer down on the active object with that name (the newest if several), a frame, then pointer up and
+        /// Pointer down on the active object with that name or path (see FindActive), a frame, then pointer up and
         /// click, and a frame; each event goes to the object or its nearest parent that handles it. Mouse button 0
         /// is down in the first frame and up in the second.
         /// </summary>
@@ -207,15 +207,35 @@ namespace UnityEngine
             return new PointerEventData(EventSystem.current) { position = center, pressPosition = center };
         }
 
+        /// <summary>
+        /// The newest active object with that name; "Parent/Name" (any depth of parents) takes only one that lies
+        /// under an object of each name given before it, nearest last.
+        /// </summary>
         private static GameObject FindActive(string objectName)
         {
-            GameObject found = (GameObject)Object.FindAll(typeof(GameObject), o => o.name == objectName && ((GameObject)o).activeInHierarchy).LastOrDefault();
+            string[] path = objectName.Split('/');
+            GameObject found = (GameObject)Object.FindAll(typeof(GameObject),
+                o => o.name == path[path.Length - 1] && ((GameObject)o).activeInHierarchy && LiesUnder(((GameObject)o).transform, path)).LastOrDefault();
             if (found == null)
             {
                 Debug.LogWarning("[Runner] no active object named '" + objectName + "'");
             }
 
             return found;
+        }
+
+        private static bool LiesUnder(Transform transform, string[] path)
+        {
+            int next = path.Length - 2;
+            for (Transform parent = transform.parent; parent != null && next >= 0; parent = parent.parent)
+            {
+                if (parent.name == path[next])
+                {
+                    next--;
+                }
+            }
+
+            return next < 0;
         }
 
         /// <summary>The key is down for one frame and up the next (two frames are stepped).</summary>

@@ -144,9 +144,11 @@ namespace Start
             GameObject mainCamera = Child(camera.transform, "Main Camera");
             Set(camera, "camera", mainCamera.AddComponent<Camera>());
             Set(camera, "aspectRatioFov", mainCamera.AddComponent<AspectRatioFov>());
-            RaceController = (RaceController)Part(null, typeof(RaceController));
-            // The windows ask for the cinematics when the manager initializes them.
+            // The windows ask for the cinematics when the manager initializes them. The cinematics wake before the race
+            // controller: on the reset transition the podium gives its characters back to the race's vehicles before the
+            // race controller replaces those vehicles.
             CinematicController cinematics = (CinematicController)Part(null, typeof(CinematicController));
+            RaceController = (RaceController)Part(null, typeof(RaceController));
             Part(null, typeof(Pelsara.LaneRacers.Effects.EffectPoolController));
             Part(null, typeof(SnapshotSystem));
 

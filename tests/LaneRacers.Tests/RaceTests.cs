@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
+using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Stats;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;
@@ -47,6 +49,12 @@ namespace LaneRacers.Tests
                 }, transitions);
                 Assert.Equal(1, ServiceLocator.Instance.GetInstance<BasePlayerDataService>().PlayerData.CompletedRaces);
                 Assert.Equal(WindowState.Shown, WindowID.MenuWindow.GetWindow().State);
+
+                // The podium gave its drivers back to the race's own vehicles: the next race's cars each hold one.
+                Session.Race();
+                RaceController race = scene.RaceController;
+                Assert.Same(race.PlayerCharacter, race.PlayerVehicle.Character);
+                Assert.Equal(race.Vehicles.Count, race.Vehicles.Select(vehicle => vehicle.Character).Distinct().Count());
             }
         }
 

@@ -9,7 +9,6 @@ using Pelsara.LaneRacers.Tutorials;
 using Start;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace LaneRacers.Tests
 {

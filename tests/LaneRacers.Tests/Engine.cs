@@ -24,14 +24,15 @@ namespace LaneRacers.Tests
 
             // Earlier tests' services no longer hear the application's pause and quit, nor the ad plug-in's answers (the
             // events are static; each AdsService retries every failed request, so they would multiply).
-            foreach (string field in new[] { "onApplicationQuit", "onApplicationPause" })
+            Type services = typeof(Pelsara.Framework.Core.ApplicationServices);
+            Type ads = typeof(AdColony.Ads);
+            foreach ((Type type, string field) in new[]
             {
-                typeof(Pelsara.Framework.Core.ApplicationServices).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
-
-            foreach (string field in new[] { "OnRequestInterstitial", "OnRequestInterstitialFailedWithZone", "OnExpiring", "OnRewardGranted" })
+                (services, "onApplicationQuit"), (services, "onApplicationPause"),
+                (ads, "OnRequestInterstitial"), (ads, "OnRequestInterstitialFailedWithZone"), (ads, "OnExpiring"), (ads, "OnRewardGranted")
+            })
             {
-                typeof(AdColony.Ads).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
 
             return folder;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
@@ -164,25 +163,25 @@ namespace LaneRacers.Tests
         /// Plays the podium through as a player: taps on what it shows (a level-up's chest and its rewards, a finished
         /// challenge and its rewards, a completed tier) until the tap to continue is there, and taps that.
         /// </summary>
-        public static void Podium(float seconds = 40)
+        public static void Podium()
         {
-            string[] windowsAndButtons =
+            (WindowID window, string button)[] taps =
             {
-                "PlayerLevelUpWindow", "CollectLevelUpButton", "PresentRewardWindow", "continueButton",
-                "ChallengeCompleteWindow", "ContinueButton", "TierCompletedWindow", "closeButton"
+                (WindowID.PlayerLevelUpWindow, "CollectLevelUpButton"), (WindowID.PresentRewardWindow, "continueButton"),
+                (WindowID.ChallengeCompleteWindow, "ContinueButton"), (WindowID.TierCompletedWindow, "closeButton")
             };
             Until(() =>
             {
-                for (int i = 0; i < windowsAndButtons.Length; i += 2)
+                foreach ((WindowID window, string button) in taps)
                 {
-                    if (UnityEngine.Object.FindObjectsOfType<Window>().Any(window => window.name == windowsAndButtons[i] && window.State == WindowState.Shown))
+                    if (window.GetWindow().State == WindowState.Shown)
                     {
-                        Runner.Tap(windowsAndButtons[i] + "/" + windowsAndButtons[i + 1]);
+                        Runner.Tap(window.Name + "/" + button);
                     }
                 }
 
                 return Runner.Tap("tapToConfintueButton");
-            }, seconds);
+            }, 40);
         }
 
         /// <summary>

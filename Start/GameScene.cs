@@ -198,6 +198,8 @@ namespace Start
                 Set(Make(menu.transform, level.Name + "DailyChallenge", typeof(DailyChallengeWidget), typeof(Button)), "dailyChallengeLevel", level);
             }
 
+            Make(menu.transform, "WindowButtonGUIs", typeof(WindowButtonGUIs));
+
             AddWindow(WindowID.TopBarWindow, WindowLayer.TopBar, typeof(TopBarWindow));
             AddWindow(WindowID.CupStartWindowPopup, WindowLayer.Popup, typeof(Window), typeof(CupStartPopupWindow));
             AddWindow(WindowID.CupEndWindowPopup, WindowLayer.Popup, typeof(Window), typeof(CupEndedPopupWindow));
@@ -224,10 +226,14 @@ namespace Start
             AddWindow(WindowID.ProcessingPurchaseWindow, WindowLayer.Popup, typeof(Window));
             AddWindow(WindowID.PlayerLevelUpWindow, WindowLayer.Popup, typeof(Window));
             AddWindow(WindowID.ChestRewardWindow, WindowLayer.Popup, typeof(ChestRewardWindow));
-            AddWindow(WindowID.VehicleSelectWindow, WindowLayer.Main, typeof(Window));
-            AddWindow(WindowID.UpgradeVehicleWindow, WindowLayer.Main, typeof(Window));
-            AddWindow(WindowID.VehicleVisualsWindow, WindowLayer.Main, typeof(Window));
-            AddWindow(WindowID.CharacterCustomizationWindow, WindowLayer.Main, typeof(Window));
+            AddWindow(WindowID.TooltipPopupWindow, WindowLayer.Popup, typeof(Window), typeof(TooltipPopupWindow));
+            AddWindow(WindowID.CupWindow, WindowLayer.Main, typeof(Window));
+            // The overview opens the vehicle screens over it, a layer up, and stays open under them.
+            AddWindow(WindowID.VehicleOverviewWindow, WindowLayer.Main, typeof(Window));
+            AddWindow(WindowID.VehicleSelectWindow, WindowLayer.Foreground, typeof(Window));
+            AddWindow(WindowID.UpgradeVehicleWindow, WindowLayer.Foreground, typeof(Window));
+            AddWindow(WindowID.VehicleVisualsWindow, WindowLayer.Foreground, typeof(Window));
+            AddWindow(WindowID.CharacterCustomizationWindow, WindowLayer.Main, typeof(Window), typeof(CharacterOverviewWindow));
         }
 
         private GameObject AddWindow(WindowID id, WindowLayer layer, params Type[] components)

@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
+using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.Metagame.Cups;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.Tutorials;
+using Pelsara.LaneRacers.UI.Cups;
 using Start;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -47,7 +50,8 @@ namespace LaneRacers.Tests
         }
 
         /// <summary>
-        /// The new cup gives every tier a table of eight, the player in the first; a won race scores the player
+        /// The new cup gives every tier a table of eight, the player in the first, which the menu's cup screen lists
+        /// while the cup's challenge is locked; a won race scores the player
         /// the first place's flags in it and the first place's XP of the player's level, which the podium adds.
         /// </summary>
         [Fact]
@@ -60,6 +64,15 @@ namespace LaneRacers.Tests
             List<Competitor> table = Competition.GetCurrentCompetitors();
             Assert.Same(Competition.PlayerCompetitor, table.OfType<PlayerCompetitor>().Single());
             Assert.Equal(Enumerable.Range(1, 8), table.Select(competitor => competitor.TierPosition));
+
+            // The menu's cup screen shows the table while the cup's challenge is locked: a row a racer, by position.
+            Assert.True(Runner.Tap("CupButton"));
+            LeaderboardGUIs rows = WindowID.CupWindow.GetWindow<Window>().GetComponentInChildren<LeaderboardGUIs>();
+            Assert.Equal(table, rows.Items.Keys);
+            Assert.Equal(Enumerable.Range(1, 8).Select(position => position.ToString()), rows.Items.Values.Select(row => Text(row, "positionText")));
+            Assert.Equal(Competition.PlayerCompetitor.GetName(), Text(rows.Items[Competition.PlayerCompetitor], "nameText"));
+            Assert.True(Runner.Tap("CupWindow/BackButton"));
+            Assert.Equal(WindowState.Shown, WindowID.MenuWindow.GetWindow().State);
             int flags = cup.FlagsCollected.Amount;
             int xp = Player.PlayerXp.Amount;
 
@@ -147,6 +160,11 @@ namespace LaneRacers.Tests
             Assert.InRange(qualified.GetFlags(), cup.GetMaxFlagsInTier(0), cup.GetMaxFlagsInTier(0) + 9);
             qualified.AddFlags(100);
             Assert.Equal(cup.GetMaxFlagsInTier(1), qualified.GetFlags());
+        }
+
+        private static string Text(Component row, string name)
+        {
+            return row.transform.Find(name).GetComponent<TextMeshProUGUI>().text;
         }
 
         private Vehicle Vehicle(Competitor competitor)

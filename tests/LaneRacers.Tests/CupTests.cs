@@ -10,7 +10,10 @@ using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Sheets;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.Tutorials;
+using Pelsara.LaneRacers.UI.Cups;
+using Pelsara.LaneRacers.UI.Widgets;
 using Start;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -51,7 +54,7 @@ namespace LaneRacers.Tests
 
         /// <summary>
         /// The menu creates the cup and shows its start popup; with the flags of its first challenge (added with
-        /// the tweak panel) the challenge is unlocked and a won race finishes it; the podium shows the finished
+        /// the tweak panel) the challenge is unlocked, which the menu's cup screen shows, and a won race finishes it; the podium shows the finished
         /// challenge and presents its reward, granted once; back in the menu after the reward wheel (spin, then the
         /// present window's and the wheel's continue) the next challenge is up.
         /// </summary>
@@ -70,6 +73,15 @@ namespace LaneRacers.Tests
             Tweak("AddFiveFlags");
             Assert.True(first.IsUnlocked());
             Assert.False(first.IsDone());
+
+            // The menu's cup screen now shows the unlocked challenge instead of the table, with the tier's challenges.
+            Assert.True(Runner.Tap("CupButton"));
+            Window cupWindow = WindowID.CupWindow.GetWindow<Window>();
+            Assert.False(cupWindow.GetComponentInChildren<LeaderboardGUIs>(true).gameObject.activeSelf);
+            QualifyingChallengeGUI qualifying = cupWindow.GetComponentInChildren<QualifyingChallengeGUI>();
+            Assert.Equal(first.GetLocalizedDescription(), qualifying.transform.Find("challengeDescriptionText").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal(cup.CurrentTierChallenges, cupWindow.GetComponentInChildren<ChallengeGUIs>().Items.Keys);
+            Assert.True(Runner.Tap("CupWindow/BackButton"));
 
             List<IWindow> shown = new List<IWindow>();
             scene.WindowManager.OnShowWindowEvent += shown.Add;

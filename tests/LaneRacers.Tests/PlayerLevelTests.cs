@@ -29,7 +29,6 @@ namespace LaneRacers.Tests
             ServiceLocator.Instance.RemoveAll();
             data = DataFolder.Game();
             scene = GameScene.Load();
-            SceneWindows.Add(scene, "PlayerLevelUpWindow", "ChestRewardWindow");
             Runner.Step(2);
         }
 

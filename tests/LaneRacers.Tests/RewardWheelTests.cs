@@ -56,7 +56,6 @@ namespace LaneRacers.Tests
             ServiceLocator.Instance.RemoveAll();
             data = DataFolder.Game(extraData);
             scene = Session.LoadLaterRun(change);
-            SceneWindows.Add(scene, "ConfirmPurchaseWindow");
             Runner.Step();
             Runner.FrameDeltaTime = 0.1f;
             Assert.True(Runner.Tap("UIInput"));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.EventTracking;
@@ -10,11 +9,11 @@ using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.PlayerSaveData.SaveData;
 using Pelsara.LaneRacers.Shop;
 using Pelsara.LaneRacers.UI.Shop;
+using Pelsara.LaneRacers.UI.Widgets;
 using Start;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace LaneRacers.Tests
 {
@@ -58,7 +57,6 @@ namespace LaneRacers.Tests
             ServiceLocator.Instance.RemoveAll();
             data = DataFolder.Game(extraData);
             scene = GameScene.Load();
-            SceneWindows.Add(scene, "ShopWindow", "ConfirmPurchaseWindow", "UpsellPurchasePopupWindow", "ProcessingPurchaseWindow");
             before?.Invoke(Player);
             Runner.Step(2);
         }
@@ -117,6 +115,7 @@ namespace LaneRacers.Tests
         {
             Load();
             OpenShop(hard: 0, soft: 600);
+            Assert.All(Panel<SoftCurrencyItemGUIs>().Items.Values, item => Assert.Equal(SnapshotImage.SnapshotImageState.Fetched, item.GetComponentInChildren<SnapshotImage>().State));
             DailyDealsShopItem deal = Shop.GetDailyDealsData().Single(item => item.Id == "DailyDeal.CustomizationItems");
             CollectableReward cards = (CollectableReward)deal.Rewards.Single();
             int collected = cards.GetCollectedAmount();
@@ -132,6 +131,10 @@ namespace LaneRacers.Tests
             Assert.True(deal.AlreadyPurchased);
             Assert.False(entry.GetComponentInChildren<PurchaseButton>(true).gameObject.activeSelf);
             Assert.True(IsOpen(WindowID.PresentRewardWindow));
+
+            Tap(Window(WindowID.PresentRewardWindow), "continueButton");
+            Tap(Window(WindowID.ShopWindow), "BackButton");
+            Assert.True(IsOpen(WindowID.MenuWindow));
         }
 
         [Fact]
@@ -231,34 +234,6 @@ namespace LaneRacers.Tests
             data.Dispose();
             Load(player => player.ShopData = saved, "ShopSpecialDealsSheet", SpecialDeals());
             Assert.Equal(new[] { "SpecialDeal.Running" }, Shop.GetSpecialDealsData().Select(item => item.Id));
-        }
-    }
-
-    /// <summary>
-    /// Windows the jobs open that the Game scene (Start/GameScene) does not build yet: each is made from its data file
-    /// "Scene/&lt;name&gt;" under the scene's canvas and handed to the scene's WindowManager as it does with the windows
-    /// it finds when it wakes. A window whose ID the scene already has is left to the scene.
-    /// </summary>
-    internal static class SceneWindows
-    {
-        public static void Add(GameScene scene, params string[] names)
-        {
-            Transform canvas = scene.WindowManager.AllWindows[0].transform.parent;
-            MethodInfo addWindow = typeof(WindowManager).GetMethod("AddWindow", BindingFlags.Instance | BindingFlags.NonPublic);
-            foreach (string name in names)
-            {
-                GameObject data = Resources.Load<GameObject>("Scene/" + name);
-                if (scene.WindowManager.GetWindow(data.GetComponent<Window>().ID) != null)
-                {
-                    continue;
-                }
-
-                GameObject window = Object.Instantiate(data, canvas);
-                window.name = name;
-                window.SetActive(true);
-                addWindow.Invoke(scene.WindowManager, new object[] { window.GetComponent<Window>(), true });
-                window.GetComponent<Window>().DispatchOnWindowInitializedEvent();
-            }
         }
     }
 }

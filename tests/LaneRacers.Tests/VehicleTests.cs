@@ -9,6 +9,7 @@ using Pelsara.LaneRacers.Gameplay.Trail;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.UI;
+using Pelsara.LaneRacers.UI.Widgets;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,10 +18,11 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 14: the vehicle and character windows of a later run (Resources/Scene/VehicleSelectWindow,
-    /// UpgradeVehicleWindow, VehicleVisualsWindow, CharacterCustomizationWindow), each listing its collectables in a
-    /// UiCollectableContainer: tapping an unlocked one selects it (vehicle, skin, trail, clothing item) and rebuilds
-    /// the player's vehicle or outfit; the upgrade window spends the next level's cards and coins.
+    /// Job 14: the vehicle and character windows of a later run (Resources/Scene/VehicleOverviewWindow,
+    /// VehicleSelectWindow, UpgradeVehicleWindow, VehicleVisualsWindow, CharacterCustomizationWindow), reached from the
+    /// menu's buttons and left by their back buttons, each listing its collectables in a UiCollectableContainer:
+    /// tapping an unlocked one selects it (vehicle, skin, trail, clothing item) and rebuilds the player's vehicle or
+    /// outfit, a locked one explains itself in a tooltip; the upgrade window spends the next level's cards and coins.
     /// </summary>
     public class VehicleTests : IDisposable
     {
@@ -47,15 +49,34 @@ namespace LaneRacers.Tests
         private void Load(Action<PlayerData> change = null)
         {
             scene = Session.LoadLaterRun(change);
-            SceneWindows.Add(scene, "VehicleSelectWindow", "UpgradeVehicleWindow", "VehicleVisualsWindow", "CharacterCustomizationWindow");
             Runner.Step(2);
         }
 
-        private Window Open(WindowID id)
+        /// <summary>
+        /// Taps the active object of that name (or PARENT/NAME) as a player does; the window it opens is shown.
+        /// </summary>
+        private Window Tap(string name, WindowID opens)
         {
-            scene.WindowManager.Open(id);
+            Assert.True(Runner.Tap(name));
             Runner.Wait(0.5f);
-            return scene.WindowManager.GetWindow<Window>(id);
+            Window window = scene.WindowManager.GetWindow<Window>(opens);
+            Assert.Equal(WindowState.Shown, window.State);
+            return window;
+        }
+
+        /// <summary>
+        /// The upgrade window as a player opens it: back to the menu, the menu's vehicle button (the overview opens
+        /// the vehicle list), then the list's upgrade button.
+        /// </summary>
+        private Window OpenUpgrade()
+        {
+            if (WindowID.MenuWindow.GetWindow().State != WindowState.Shown)
+            {
+                Tap("BackButton", WindowID.MenuWindow);
+            }
+
+            Tap("VehicleButton", WindowID.VehicleSelectWindow);
+            return Tap("OpenUpgradeButton/AdvancedButton(Clone)", WindowID.UpgradeVehicleWindow);
         }
 
         /// <summary>
@@ -95,14 +116,13 @@ namespace LaneRacers.Tests
             });
             Vehicle before = scene.RaceController.PlayerVehicle;
 
-            Window select = Open(WindowID.VehicleSelectWindow);
+            Window select = Tap("VehicleButton", WindowID.VehicleSelectWindow);
+            Assert.All(select.GetComponentsInChildren<SnapshotImage>(), image => Assert.Equal(SnapshotImage.SnapshotImageState.Fetched, image.State));
             TapItem(select, "Classic002");
             Assert.Same(VehicleConfig.Classic002, Player.CurrentSelectedVehicle);
             Assert.NotSame(before, scene.RaceController.PlayerVehicle);
 
-            Tap(select.transform.Find("OpenUpgradeButton").GetComponentInChildren<Button>());
-            Window upgrade = scene.WindowManager.GetWindow<Window>(WindowID.UpgradeVehicleWindow);
-            Assert.Equal(WindowState.Shown, upgrade.State);
+            Window upgrade = Tap("OpenUpgradeButton/AdvancedButton(Clone)", WindowID.UpgradeVehicleWindow);
             Tap(UpgradeButton(upgrade).GetComponentInChildren<Button>());
 
             VehicleData upgraded = Player.VehicleCollection.Get(VehicleConfig.Classic002);
@@ -125,18 +145,16 @@ namespace LaneRacers.Tests
                 player.SoftCurrency.SetAmount(5000);
             });
             VehicleData vehicle = Player.VehicleCollection.Get(VehicleConfig.Classic002);
-            Window upgrade = Open(WindowID.UpgradeVehicleWindow);
+            Window upgrade = OpenUpgrade();
             Assert.False(UpgradeButton(upgrade).activeSelf);
 
             vehicle.Duplicates.SetAmount(10);
             Player.SoftCurrency.SetAmount(199);
-            Open(WindowID.VehicleSelectWindow);
-            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            upgrade = OpenUpgrade();
             Assert.False(UpgradeButton(upgrade).activeSelf);
 
             Player.SoftCurrency.SetAmount(1200);
-            Open(WindowID.VehicleSelectWindow);
-            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            upgrade = OpenUpgrade();
             Tap(UpgradeButton(upgrade).GetComponentInChildren<Button>());
             Assert.Equal(3, vehicle.VehicleLevel);
             Assert.Equal(1000, Player.SoftCurrency.Amount);
@@ -145,8 +163,7 @@ namespace LaneRacers.Tests
 
             vehicle.VehicleLevel = 6;
             vehicle.Duplicates.SetAmount(30);
-            Open(WindowID.VehicleSelectWindow);
-            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            upgrade = OpenUpgrade();
             Tap(UpgradeButton(upgrade).GetComponentInChildren<Button>());
             Assert.Equal(7, vehicle.VehicleLevel);
             Assert.Equal(0, Player.SoftCurrency.Amount);
@@ -156,8 +173,7 @@ namespace LaneRacers.Tests
             vehicle.VehicleLevel = 10;
             vehicle.Duplicates.SetAmount(100);
             Player.SoftCurrency.SetAmount(10000);
-            Open(WindowID.VehicleSelectWindow);
-            upgrade = Open(WindowID.UpgradeVehicleWindow);
+            upgrade = OpenUpgrade();
             Assert.False(UpgradeButton(upgrade).activeSelf);
         }
 
@@ -172,11 +188,15 @@ namespace LaneRacers.Tests
             });
             VehicleData vehicle = Player.VehicleCollection.Get(Player.CurrentSelectedVehicle);
 
-            Window select = Open(WindowID.VehicleSelectWindow);
+            Window select = Tap("VehicleButton", WindowID.VehicleSelectWindow);
             TapItem(select, "Classic003");
             Assert.Same(VehicleConfig.Classic001, Player.CurrentSelectedVehicle);
+            Assert.Equal(WindowState.Shown, WindowID.TooltipPopupWindow.GetWindow().State);
+            Tap("VehicleSelectBackButton/AdvancedButton(Clone)", WindowID.MenuWindow);
+            Assert.Equal(WindowState.Hidden, WindowID.VehicleOverviewWindow.GetWindow().State);
 
-            Window visuals = Open(WindowID.VehicleVisualsWindow);
+            Tap("VehicleButton", WindowID.VehicleSelectWindow);
+            Window visuals = Tap("VehicleVisualsButton", WindowID.VehicleVisualsWindow);
             TapItem(visuals, "Camo");
             Assert.NotSame(Named<VehicleSkin>("Camo"), vehicle.SelectedSkin);
             TapItem(visuals, "GreenSkin");
@@ -184,12 +204,14 @@ namespace LaneRacers.Tests
             TapItem(visuals, "Rainbow");
             Assert.Same(Named<TrailConfig>("Rainbow"), vehicle.SelectedTrail);
 
-            Window clothes = Open(WindowID.CharacterCustomizationWindow);
+            Tap("BackButton", WindowID.MenuWindow);
+            Window clothes = Tap("CharacterButton", WindowID.CharacterCustomizationWindow);
             CharacterOutfit outfit = Player.CharacterCollection.Get(Player.SelectedCharacter).CharacterOutfit;
             TapItem(clothes, "HatBear");
             Assert.NotSame(Named<CustomizationItem>("HatBear"), outfit.GetForSlotMask(CharacterSlot.Head));
             TapItem(clothes, "HatArmy");
             Assert.Same(Named<CustomizationItem>("HatArmy"), outfit.GetForSlotMask(CharacterSlot.Head));
+            Tap("BackButton", WindowID.MenuWindow);
         }
     }
 }

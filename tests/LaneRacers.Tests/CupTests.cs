@@ -54,9 +54,9 @@ namespace LaneRacers.Tests
 
         /// <summary>
         /// The menu creates the cup and shows its start popup; with the flags of its first challenge (added with
-        /// the tweak panel) the challenge is unlocked, which the menu's cup screen shows, and a won race finishes it; the podium shows the finished
-        /// challenge and presents its reward, granted once; back in the menu after the reward wheel (spin, then the
-        /// present window's and the wheel's continue) the next challenge is up.
+        /// the tweak panel) the challenge is unlocked, which the menu's cup screen shows, and a won race finishes it;
+        /// the podium shows the finished challenge and presents its reward, granted once; back in the menu after the
+        /// reward wheel (spin, then the present window's and the wheel's continue) the next challenge is up.
         /// </summary>
         [Fact]
         public void TheMenuCreatesTheCupAndClaimsTheChallengeThatAWonRaceFinished()

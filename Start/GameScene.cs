@@ -11,7 +11,6 @@ using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;
 using Pelsara.Framework.GameActivities;
 using Pelsara.Framework.ResourceAssets.Loading;
-using Pelsara.Framework.Social.Facebook;
 using Pelsara.Framework.Time;
 using Pelsara.Framework.TweakPanel;
 using Pelsara.Framework.UserInterface;
@@ -36,6 +35,7 @@ using Pelsara.LaneRacers.Notifications;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.ServiceReporting;
 using Pelsara.LaneRacers.Shop;
+using Pelsara.LaneRacers.Social;
 using Pelsara.LaneRacers.Snapshots.Snapshots;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.Tutorials;
@@ -80,7 +80,7 @@ namespace Start
             typeof(InGameMessageService), typeof(TimeScaleController), typeof(AmbienceService),
             typeof(DailyChallengeService), typeof(TimedUpdateService), typeof(CupsService), typeof(SpinTokenService),
             typeof(TutorialService), typeof(ThrottleLoaderService), typeof(PlayerLevelService),
-            typeof(AudioVolumeController), typeof(FacebookService), typeof(AdsService), typeof(CompetitionService),
+            typeof(AudioVolumeController), typeof(LaneRacersFacebookService), typeof(AdsService), typeof(CompetitionService),
             typeof(ShopService), typeof(GameActivitiesService), typeof(LaneRacersCloudSavingService),
             typeof(NotificationService), typeof(LaneRacersAnalyticsService)
         };
@@ -92,6 +92,30 @@ namespace Start
         {
             typeof(PlayerDataTweaks), typeof(TutorialTweaks), typeof(CupTweaks), typeof(RaceTweaks), typeof(CarTweaks),
             typeof(StorageTweaks), typeof(NotificationTweaks), typeof(TimeTweaks), typeof(DebugOverlay)
+        };
+
+        /// <summary>
+        /// The screen events of UIAnalyticsEvent.ParametersID, by the name of the window that sends its own when shown.
+        /// </summary>
+        private static readonly Dictionary<string, string> ScreenEvents = new Dictionary<string, string>
+        {
+            { "MenuWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_MENU_WINDOW },
+            { "PauseWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_PAUSE_WINDOW },
+            { "RewardsWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_REWARDS_WINDOW },
+            { "VehicleSelectWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_VEHICLE_SELECT_WINDOW },
+            { "CharacterCustomizationWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_CHARACTER_CUSTOMIZATION_WINDOW },
+            { "CupWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_CUP_WINDOW },
+            { "PresentRewardWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_PRESENT_REWARD_WINDOW },
+            { "PlayerLevelUpWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_PLAYER_LEVEL_UP_WINDOW },
+            { "SettingsWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_SETTINGS_MENU },
+            { "PodiumSequenceWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_PODIUM_SEQUENCE_WINDOW },
+            { "CupEndWindowPopup", UIAnalyticsEvent.ParametersID.UI_SCREEN_CUP_END_WINDOW_POPUP },
+            { "CupStartWindowPopup", UIAnalyticsEvent.ParametersID.UI_SCREEN_CUP_START_WINDOW_POPUP },
+            { "ChestRewardWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_CHEST_REWARD_WINDOW },
+            { "TierCompletedWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_TIER_COMPLETED_WINDOW },
+            { "ChallengeCompleteWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_CHALLENGE_COMPLETE_WINDOW },
+            { "ShopWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_SHOP_WINDOW },
+            { "CloudRestoringWindow", UIAnalyticsEvent.ParametersID.UI_SCREEN_CLOUD_RESTORING_WINDOW }
         };
 
         private readonly List<GameObject> roots = new List<GameObject>();
@@ -242,6 +266,14 @@ namespace Start
             Window control = window.GetComponent<Window>();
             control.ID = id;
             Set(control, "layer", layer);
+            string screenEvent;
+            if (ScreenEvents.TryGetValue(window.name, out screenEvent))
+            {
+                WindowUIAnalyticsEvent analytics = window.AddComponent<WindowUIAnalyticsEvent>();
+                Set(analytics, "submitWhen", WindowState.Shown);
+                Set(analytics, "eventID", screenEvent);
+            }
+
             return window;
         }
 

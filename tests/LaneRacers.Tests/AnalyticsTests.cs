@@ -166,6 +166,23 @@ namespace LaneRacers.Tests
             }
         }
 
+        /// <summary>
+        /// Each window that UIAnalyticsEvent.ParametersID names sends its screen event when it is shown.
+        /// </summary>
+        [Fact]
+        public void ShowingAWindowSendsItsScreenEvent()
+        {
+            Session.LoadLaterRun();
+            Runner.Step();
+            Assert.Single(Flurry("UI_Screen_MenuWindow"));
+            Assert.Single(Flurry("UI_Screen_CupStartWindowPopup"));
+            Assert.Empty(Flurry("UI_Screen_CupWindow"));
+
+            Assert.True(Runner.Tap("CupButton"));
+            Runner.Step();
+            Assert.Single(Flurry("UI_Screen_CupWindow"));
+        }
+
         [Fact]
         public void ASessionStartsAtMostOnceInTenSecondsAndEndsOnce()
         {

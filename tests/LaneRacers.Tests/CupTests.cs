@@ -11,10 +11,12 @@ using Pelsara.LaneRacers.Sheets;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.Tutorials;
 using Pelsara.LaneRacers.UI.Cups;
+using Pelsara.LaneRacers.UI.MainMenu;
 using Pelsara.LaneRacers.UI.Widgets;
 using Start;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace LaneRacers.Tests
@@ -176,6 +178,33 @@ namespace LaneRacers.Tests
             int tier = cup.Tier;
             Cups.GoToNextChallenge();
             Assert.Equal(tier, cup.Tier);
+        }
+
+        /// <summary>
+        /// The menu's cup button shows the cup's state when the menu is shown: with the cup completed it shows the
+        /// completed state and does not open the cup screen.
+        /// </summary>
+        [Fact]
+        public void TheCupButtonIsNotInteractableWithTheCupCompleted()
+        {
+            data = DataFolder.Game();
+            scene = Session.LoadPastFirstRun();
+            CupButtonState state = scene.WindowManager.GetWindow<Window>(WindowID.MenuWindow).GetComponentInChildren<CupButtonState>();
+            Assert.True(state.GetComponent<Button>().interactable);
+            while (!Cups.CupCompleted)
+            {
+                Cups.GoToNextChallenge();
+            }
+
+            Assert.True(Runner.Tap("CharacterButton"));
+            Assert.True(Runner.Tap("BackButton"));
+            Runner.Step();
+
+            Assert.False(state.GetComponent<Button>().interactable);
+            Assert.True(state.transform.Find("CompletedState").gameObject.activeSelf);
+            Runner.Tap("CupButton");
+            Runner.Step();
+            Assert.NotEqual(WindowState.Shown, scene.WindowManager.GetWindow<Window>(WindowID.CupWindow).State);
         }
 
         /// <summary>

@@ -1,11 +1,11 @@
 using System;
 using Pelsara.Framework.Audio;
-using Pelsara.Framework.Social.Facebook;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers;
 using Pelsara.LaneRacers.Audio;
 using Pelsara.LaneRacers.Gameplay.Characters;
 using Pelsara.LaneRacers.PlayerSaveData;
+using Pelsara.LaneRacers.Social;
 using Pelsara.LaneRacers.UI.Windows.Settings;
 using TMPro;
 using UnityEngine;
@@ -26,7 +26,7 @@ namespace LaneRacers.Tests
     {
         private static readonly Type[] Services =
         {
-            typeof(CharacterFactory), typeof(AudioService), typeof(MusicController), typeof(AudioVolumeController), typeof(FacebookService)
+            typeof(CharacterFactory), typeof(AudioService), typeof(MusicController), typeof(AudioVolumeController), typeof(LaneRacersFacebookService)
         };
 
         private readonly DataFolder data;

@@ -22,7 +22,8 @@ namespace LaneRacers.Tests
     /// VehicleSelectWindow, UpgradeVehicleWindow, VehicleVisualsWindow, CharacterCustomizationWindow), reached from the
     /// menu's buttons and left by their back buttons, each listing its collectables in a UiCollectableContainer:
     /// tapping an unlocked one selects it (vehicle, skin, trail, clothing item) and rebuilds the player's vehicle or
-    /// outfit, a locked one explains itself in a tooltip; the upgrade window spends the next level's cards and coins.
+    /// outfit, a locked one explains itself in a tooltip; the upgrade window spends the next level's cards and coins; a
+    /// race's player vehicle carries the perks of its level (Resources/Perk001Ability ... Perk015Ability).
     /// </summary>
     public class VehicleTests : IDisposable
     {
@@ -175,6 +176,15 @@ namespace LaneRacers.Tests
             Player.SoftCurrency.SetAmount(10000);
             upgrade = OpenUpgrade();
             Assert.False(UpgradeButton(upgrade).activeSelf);
+        }
+
+        [Fact]
+        public void TheLevelFivePerkOfThePlayersVehicleActsInTheRace()
+        {
+            // Classic001's level 5 perk (Perk002Ability, PerkStartRandomPickup) readies a pickup as the race starts.
+            Load(player => player.VehicleCollection.Get(VehicleConfig.Classic001).VehicleLevel = 5);
+            Session.Race();
+            Assert.True(scene.RaceController.PlayerVehicle.AbilityController.IsAnyAbilityReady());
         }
 
         [Fact]

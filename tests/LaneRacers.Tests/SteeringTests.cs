@@ -111,6 +111,35 @@ namespace LaneRacers.Tests
         }
 
         /// <summary>
+        /// The opponents start on nitro and pass the player; the player rams into the lane of the one just ahead, whose
+        /// car, touched by the player's, explodes.
+        /// </summary>
+        [Fact]
+        public void APlayersRamReachesTheCarAheadWhichExplodes()
+        {
+            using (DataFolder.Game())
+            {
+                RaceController race = StartRace(0.02f);
+                Vehicle player = race.PlayerVehicle;
+                Session.Until(() => player.RaceController.RacePosition > 1, 3);
+                Vehicle ahead = race.Vehicles.First(vehicle => vehicle.RaceController.RacePosition == player.RaceController.RacePosition - 1);
+
+                new InputLoop().Execute("tp");
+                Runner.ClickGUI("General");
+                Runner.ClickGUI("PickupDrones");
+                Assert.True(Runner.Tap("UIInput"));
+                Assert.True(player.AbilityController.IsAbilityActive(VehicleAbilityType.Ram));
+                int lanes = ahead.PositionController.CurrentLane - player.PositionController.CurrentLane;
+                for (int i = 0; i < Math.Abs(lanes); i++)
+                {
+                    Runner.Swipe(null, lanes < 0 ? Left : Right);
+                }
+
+                Session.Until(() => ahead.StateMachine.CurrentState is ExplodeState, 1);
+            }
+        }
+
+        /// <summary>
         /// Every opponent starts with its nitro; the nearest one behind, finding the player ahead in its lane, moves
         /// to another lane. Past the tutorial races, on the hard row: a reaction every 0.25 s, 40 m look-ahead.
         /// </summary>

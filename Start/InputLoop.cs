@@ -15,6 +15,7 @@ namespace Start
     ///                    takes one under an object named PARENT (any depth; more parents may lead)
     ///   swipe DIRECTION  swipe left, right, up or down (200 pixels) on the newest drag handler
     ///   key NAME         press a key (a KeyCode name) for one frame
+    ///   type TEXT        type the text into the input field that holds the focus, a character at a time
     ///   wait SECONDS     step frames until that much game time has passed, paced to real time
     ///   step [N]         step N frames (default 1) at once
     ///   pause, resume    send the application to the background and back
@@ -82,6 +83,9 @@ namespace Start
                     break;
                 case "key" when Enum.TryParse(argument, true, out KeyCode key):
                     Runner.Key(key);
+                    break;
+                case "type" when argument.Length > 0:
+                    Runner.Type(argument);
                     break;
                 case "pause":
                     Runner.Pause();

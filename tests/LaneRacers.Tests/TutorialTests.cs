@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
+using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Characters;
 using Pelsara.LaneRacers.Metagame;
 using Pelsara.LaneRacers.PlayerSaveData;
@@ -11,7 +12,6 @@ using Pelsara.LaneRacers.Tutorials;
 using Pelsara.LaneRacers.UI;
 using Pelsara.LaneRacers.UI.Widgets;
 using Start;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -43,11 +43,23 @@ namespace LaneRacers.Tests
                 Assert.True(Runner.Tap("ContinueButton"));
                 Assert.Equal(Resources.Load<TrackDefinition>("Tracks/FirstTutorialTrack").AI.Length, scene.RaceController.AiVehicles.Count);
 
-                // The first race's tutorial block opens the swap-lane tip, which slows time until the swipe it asks for.
+                // The first race's tutorial block opens each tip in turn, which slows time until the input it asks for;
+                // the pickups before the last tip hand out the rocket that the tap launches, which ends that tip's trigger.
                 Window tip = scene.WindowManager.GetWindow<Window>(WindowID.GameplayTutorialWindow);
-                Session.Until(() => tip.State == WindowState.Shown && Time.timeScale < 0.5f, 30);
-                Runner.Swipe(null, new Vector2(-200f, 0f));
-                Assert.NotEqual(WindowState.Shown, tip.State);
+                InputLoop typed = new InputLoop();
+                foreach (string[] step in new[]
+                {
+                    new[] { "SwapLaneLeftTutorial", "swipe left" }, new[] { "SwapLaneRightTutorial", "swipe right" },
+                    new[] { "BoostTutorial", "swipe up" }, new[] { "UsePickupTutorial", "tap UIInput" }
+                })
+                {
+                    Session.Until(() => tip.State == WindowState.Shown && Time.timeScale < 0.5f, 30);
+                    Assert.True(tip.transform.Find(step[0]).gameObject.activeSelf, step[0]);
+                    typed.Execute(step[1]);
+                    Assert.NotEqual(WindowState.Shown, tip.State);
+                }
+
+                Assert.Empty(Object.FindObjectsOfType<GameplayTutorialTrigger>());
                 Runner.Wait(1f);
                 Assert.Equal(1f, Time.timeScale);
                 Session.Until(() => Runner.Tap("ContinueButton"), 30);
@@ -57,10 +69,11 @@ namespace LaneRacers.Tests
                 Assert.True(data.IsFirstRun);
 
                 SignupWindow signup = scene.WindowManager.GetWindow<Window>(WindowID.SignupWindow).GetComponent<SignupWindow>();
-                signup.GetComponentInChildren<TMP_InputField>().text = "Ana";
+                Assert.True(Runner.Type("Ana"));
                 Assert.True(Runner.Tap(signup.GetComponentInChildren<ButtonSubPrefab>().InstanceGameObject.name));
 
                 Assert.False(data.IsFirstRun);
+                Assert.Equal("Ana", data.UserName);
                 Assert.Equal(new[] { TutorialId.FirstRace, TutorialId.SecondRace }, data.CompletedTutorials);
                 Assert.Equal(WindowState.Shown, WindowID.MenuWindow.GetWindow().State);
                 string[] tutorialRace =

@@ -1,10 +1,12 @@
 // NOT Unity API. Plays the host's part in place of the Unity player: runs the [RuntimeInitializeOnLoadMethod]
 // methods, steps frames through the player loop, delivers typed input (tap an object by name, swipe, key,
-// IMGUI button, pause, resume, quit) and resets the engine to a clean state for tests.
+// text into the focused input field, IMGUI button, pause, resume, quit) and resets the engine to a clean state
+// for tests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
@@ -243,6 +245,30 @@ namespace UnityEngine
         {
             Input.Press(key);
             Step(2);
+        }
+
+        /// <summary>
+        /// Types the text into the input field that holds the keyboard focus (the current event system's selected
+        /// object, as Selectable.Select left it), a character at a time as a keyboard would, each one invoking
+        /// onValueChanged, then steps a frame. False when no active, interactable input field has the focus.
+        /// </summary>
+        public static bool Type(string text)
+        {
+            GameObject selected = EventSystem.current == null ? null : EventSystem.current.m_CurrentSelected;
+            TMP_InputField field = selected == null || !selected.activeInHierarchy ? null : selected.GetComponent<TMP_InputField>();
+            if (field == null || !field.IsInteractable())
+            {
+                Debug.LogWarning("[Runner] no input field has the focus");
+                return false;
+            }
+
+            foreach (char character in text)
+            {
+                field.text += character;
+            }
+
+            Step();
+            return true;
         }
 
         /// <summary>Presses the IMGUI button or toggle with that label in the next frame's OnGUI.</summary>

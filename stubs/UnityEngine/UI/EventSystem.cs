@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems: UIBehaviour, EventSystem, event data
 // and the pointer and drag handler interfaces). Nothing raycasts here: the host delivers pointer
-// events to named objects through ExecuteEvents.
+// events to named objects through ExecuteEvents, and typed text to the selected object.
 namespace UnityEngine.EventSystems
 {
     /// <summary>
@@ -35,6 +35,9 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public class EventSystem : UIBehaviour
     {
+        /// <summary>The object that holds the keyboard focus (set by Selectable.Select).</summary>
+        internal GameObject m_CurrentSelected;
+
         public static EventSystem current { get; private set; }
 
         protected override void OnEnable()

@@ -40,10 +40,15 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Gives this control the keyboard focus; with no keyboard focus here, nothing changes.
+        /// Gives this control the keyboard focus: it becomes the current event system's selected
+        /// object, which typed text goes to (see Runner.Type).
         /// </summary>
         public virtual void Select()
         {
+            if (EventSystem.current != null)
+            {
+                EventSystem.current.m_CurrentSelected = gameObject;
+            }
         }
     }
 

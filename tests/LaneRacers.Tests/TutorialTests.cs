@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Facebook.Unity;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.Gameplay;
@@ -26,6 +27,8 @@ namespace LaneRacers.Tests
         {
             Engine.Reset();
             ServiceLocator.Instance.RemoveAll();
+            // A new player: no earlier test's Facebook log-in fills in the sign-up name.
+            FB.LogOut();
         }
 
         [Fact]
@@ -43,8 +46,8 @@ namespace LaneRacers.Tests
                 Assert.True(Runner.Tap("ContinueButton"));
                 Assert.Equal(Resources.Load<TrackDefinition>("Tracks/FirstTutorialTrack").AI.Length, scene.RaceController.AiVehicles.Count);
 
-                // The first race's tutorial block opens each tip in turn, which slows time until the input it asks for;
-                // the pickups before the last tip hand out the rocket that the tap launches, which ends that tip's trigger.
+                // The first race's tutorial block opens each tip in turn, which slows time until the input it asks
+                // for; the pickups before the last tip hand out the rocket whose launch by the tap ends its trigger.
                 Window tip = scene.WindowManager.GetWindow<Window>(WindowID.GameplayTutorialWindow);
                 InputLoop typed = new InputLoop();
                 foreach (string[] step in new[]

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
+using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Lifecycle;
 using Pelsara.LaneRacers.Metagame.Challenges;
 using Pelsara.LaneRacers.PlayerSaveData;
+using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.Tutorials;
 using Start;
 using UnityEngine;
@@ -77,6 +80,30 @@ namespace LaneRacers.Tests
             Assert.InRange(Slots.Medium.ChallengeWaitExpiry, claimed.AddMinutes(719), claimed.AddMinutes(721));
             Assert.True(widget.Find("waitingForRefreshState").gameObject.activeSelf);
             Assert.False(widget.Find("claimState").gameObject.activeSelf);
+        }
+
+        /// <summary>
+        /// The straight blocks' challenges: a car left in the centre lane crashes into the wall that starts the
+        /// first one and recovers into a side lane, which holds six coins, a boost pad and a ramp; the easy slot
+        /// counts the coins, the hard one the pad and the ramp.
+        /// </summary>
+        [Fact]
+        public void ARaceMeetsCoinsABoostPadARampAndObstaclesWhichTheEasyAndHardSlotsCount()
+        {
+            data = DataFolder.Game();
+            scene = Session.LoadPastFirstRun();
+            Session.Race();
+            Vehicle player = scene.RaceController.PlayerVehicle;
+            List<string> states = new List<string>();
+            player.StateMachine.OnTransitionEvent += (transition, from, to) => states.Add(to.GetType().Name);
+
+            Session.Until(() => scene.StateMachine.CurrentState is PlayerCrossedFinishLineState, 20);
+
+            Assert.Equal("CrashState", states[0]);
+            Assert.Contains("JumpState", states);
+            Assert.Equal(60, player.RaceController.PickedUpCoins.Amount);
+            Assert.Equal("6/20", Slots.Easy.CurrentChallenge.ChallengeProgressText());
+            Assert.Equal("2/15", Slots.Hard.CurrentChallenge.ChallengeProgressText());
         }
 
         /// <summary>

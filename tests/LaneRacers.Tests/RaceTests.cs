@@ -91,7 +91,7 @@ namespace LaneRacers.Tests
                 Runner.Step();
                 Runner.FrameDeltaTime = 0.1f;
                 Runner.Tap("UIInput");
-                Runner.Wait(4);
+                Runner.Wait(3);
                 float start = scene.RaceController.PlayerVehicle.PositionController.RaceDistance;
                 Runner.Wait(1);
                 Assert.True(scene.RaceController.PlayerVehicle.PositionController.RaceDistance > start + 5f);

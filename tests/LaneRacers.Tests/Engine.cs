@@ -21,6 +21,8 @@ namespace LaneRacers.Tests
             Environment.SetEnvironmentVariable("LANERACERS_DATA", folder);
             UnityEngine.Runner.Reset();
             ResetEventLogger();
+            // No earlier test's Facebook log-in stays (it would fill in a new player's sign-up name).
+            Facebook.Unity.FB.LogOut();
 
             // Earlier tests' services no longer hear the application's pause and quit, nor the ad plug-in's answers (the
             // events are static; each AdsService retries every failed request, so they would multiply).

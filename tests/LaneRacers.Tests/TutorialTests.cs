@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Facebook.Unity;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers.Gameplay;
@@ -27,8 +26,6 @@ namespace LaneRacers.Tests
         {
             Engine.Reset();
             ServiceLocator.Instance.RemoveAll();
-            // A new player: no earlier test's Facebook log-in fills in the sign-up name.
-            FB.LogOut();
         }
 
         [Fact]

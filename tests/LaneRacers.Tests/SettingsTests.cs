@@ -35,13 +35,11 @@ namespace LaneRacers.Tests
         public SettingsTests()
         {
             Engine.Reset();
-            FB.LogOut();
             data = DataFolder.Game();
         }
 
         public void Dispose()
         {
-            FB.LogOut();
             data.Dispose();
         }
 

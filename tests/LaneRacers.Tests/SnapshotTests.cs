@@ -3,10 +3,8 @@ using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.ResourceAssets.Loading;
 using Pelsara.Framework.UserInterface;
-using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.Snapshots.Camera;
 using Pelsara.LaneRacers.Snapshots.Snapshots;
-using Pelsara.LaneRacers.Tutorials;
 using Pelsara.LaneRacers.UI.Widgets;
 using Start;
 using UnityEngine;
@@ -42,12 +40,7 @@ namespace LaneRacers.Tests
         [Fact]
         public void TheCupStartPopupShowsItsPrizesAsSnapshotTextures()
         {
-            GameScene scene = GameScene.Load();
-            PlayerData player = ServiceLocator.Instance.GetInstance<BasePlayerDataService>().PlayerData;
-            player.CompletedTutorials.Add(TutorialId.FirstRace);
-            player.CompletedTutorials.Add(TutorialId.SecondRace);
-            player.IsFirstRun = false;
-            Runner.Wait(1f);
+            GameScene scene = Session.LoadPastFirstRun();
 
             Window popup = scene.WindowManager.GetWindow<Window>(WindowID.CupStartWindowPopup);
             Assert.Equal(WindowState.Shown, popup.State);

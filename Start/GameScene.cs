@@ -243,7 +243,8 @@ namespace Start
             AddWindow(WindowID.PresentRewardWindow, WindowLayer.Popup, typeof(PresentRewardWindow));
             AddWindow(WindowID.SettingsWindow, WindowLayer.Main, typeof(Window), typeof(SettingsPopup));
             AddWindow(WindowID.SimplePopupWindow, WindowLayer.Popup, typeof(Window), typeof(SimplePopupWindow));
-            AddWindow(WindowID.CloudRestoringWindow, WindowLayer.Popup, typeof(CloudRestoringWindow));
+            // The cloud offer, a layer below the popups, stays open beside the cup popup until the player chooses.
+            AddWindow(WindowID.CloudRestoringWindow, WindowLayer.Foreground, typeof(CloudRestoringWindow));
             AddWindow(WindowID.ShopWindow, WindowLayer.Main, typeof(Window));
             AddWindow(WindowID.ConfirmPurchaseWindow, WindowLayer.Popup, typeof(ConfirmPurchaseWindow));
             AddWindow(WindowID.UpsellPurchasePopupWindow, WindowLayer.Popup, typeof(UpsellPurchasePopupWindow));

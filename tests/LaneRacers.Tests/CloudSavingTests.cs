@@ -2,13 +2,10 @@ using System;
 using System.IO;
 using System.Text;
 using Newtonsoft.Json.Linq;
+using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.External;
-using Pelsara.Framework.GameActivities;
 using Pelsara.Framework.UserInterface;
-using Pelsara.LaneRacers.CloudSaving;
-using Pelsara.LaneRacers.Gameplay.Characters;
 using Pelsara.LaneRacers.PlayerSaveData;
-using Pelsara.LaneRacers.UI.CloudRestoring;
 using UnityEngine;
 using Xunit;
 
@@ -17,21 +14,18 @@ namespace LaneRacers.Tests
     /// <summary>
     /// Job 18: LaneRacersCloudSavingService stores each local save in the signed-in player's Google Play saved game
     /// once it has read the cloud copy (when the menu gets focus), and offers the cloud copy in CloudRestoringWindow
-    /// when it has more play time. The start scene has no CloudRestoringWindow yet, so the part of the scene the job
-    /// needs is built as GameScene builds it: the reporter with the game activities and cloud services from their
-    /// Scene/ data files, the menu and the cloud window (Scene/CloudRestoringWindow).
+    /// when it has more play time. Each device is a later run of the Game scene (see Session.LoadLaterRun), whose menu
+    /// shows the cup popup too.
     /// </summary>
     public class CloudSavingTests : IDisposable
     {
-        private static readonly Type[] Services = { typeof(CharacterFactory), typeof(GameActivitiesService), typeof(LaneRacersCloudSavingService) };
-
         private readonly string folder;
         private readonly DataFolder data;
-        private WindowManager manager;
 
         public CloudSavingTests()
         {
             folder = Engine.Reset();
+            ServiceLocator.Instance.RemoveAll();
             data = DataFolder.Game();
         }
 
@@ -62,19 +56,17 @@ namespace LaneRacers.Tests
             return player;
         }
 
-        private CloudRestoringWindow RestoreWindow
+        private static WindowState RestoreWindowState
         {
-            get { return manager.GetWindow<CloudRestoringWindow>(WindowID.CloudRestoringWindow); }
+            get { return WindowID.CloudRestoringWindow.GetWindow().State; }
         }
 
-        private void StartGame()
+        /// <summary>
+        /// A later run (with the local player's changes) on this device, at its menu.
+        /// </summary>
+        private static void StartGame(Action<PlayerData> local = null)
         {
-            manager = GameRun.LoadParts(Services, new[] { "CloudRestoringWindow" }, WindowID.MenuWindow);
-        }
-
-        private void ShowMenu()
-        {
-            manager.Open(WindowID.MenuWindow);
+            Session.LoadLaterRun(local);
             Runner.Wait(2f);
         }
 
@@ -94,54 +86,51 @@ namespace LaneRacers.Tests
         /// <summary>
         /// A player who saved to the cloud plays on a new device: no local save, the same cloud.
         /// </summary>
-        private void SaveToTheCloudAndChangeDevice(string name, TimeSpan played)
+        private void SaveToTheCloudAndChangeDevice(string name, TimeSpan played, Action<PlayerData> local = null)
         {
             StartGame();
-            ShowMenu();
             PlayAndLeave(name, played);
-            Runner.Reset();
             File.Delete(Path.Combine(folder, "PlayerPrefs.json"));
-            Runner.Reset();
-            StartGame();
+            Session.Restart();
+            StartGame(local);
         }
 
         [Fact]
-        public void SavesGoToTheCloudOnceItIsReadAndAnotherDeviceIsOfferedTheLongerPlayedCopy()
+        public void SavesGoToTheCloudOnceItIsReadAndAnotherDeviceIsOfferedTheLongerPlayedCopyUntilItIsTaken()
         {
-            StartGame();
-            PlayAndLeave("Cloud Player", TimeSpan.FromHours(5));
+            Session.LoadLaterRun();
             Assert.False(File.Exists(CloudFile));
-
-            ShowMenu();
+            Runner.Wait(2f);
             PlayAndLeave("Cloud Player", TimeSpan.FromHours(5));
             TimeSpan played;
             Assert.Equal("Cloud Player", Cloud(out played).UserName);
             Assert.InRange(played, TimeSpan.FromHours(5), TimeSpan.FromHours(5.1));
 
-            Runner.Reset();
             File.Delete(Path.Combine(folder, "PlayerPrefs.json"));
-            Runner.Reset();
+            Session.Restart();
             StartGame();
             Assert.NotEqual("Cloud Player", PlayerDataService.PlayerData.UserName);
-            ShowMenu();
-            Assert.Equal(WindowState.Shown, RestoreWindow.State);
-
-            Runner.Tap("UseCloudButton");
+            Assert.Equal(WindowState.Shown, RestoreWindowState);
+            Assert.Equal(WindowState.Shown, WindowID.CupStartWindowPopup.GetWindow().State);
             Runner.Wait(2f);
+            Assert.Equal(WindowState.Shown, RestoreWindowState);
+
+            Assert.True(Runner.Tap("useCloudButton"));
+            Runner.Wait(2f);
+            Assert.NotEqual(WindowState.Shown, RestoreWindowState);
             Assert.Equal("Cloud Player", PlayerDataService.PlayerData.UserName);
-            Assert.NotEqual(WindowState.Shown, RestoreWindow.State);
-            Runner.Reset();
+            Assert.InRange(PlayerDataService.PlayerData.TotalPlayedTime, TimeSpan.FromHours(5), TimeSpan.FromHours(5.1));
+            Session.Restart();
             StartGame();
             Assert.Equal("Cloud Player", PlayerDataService.PlayerData.UserName);
+            Assert.NotEqual(WindowState.Shown, RestoreWindowState);
         }
 
         [Fact]
         public void ACloudCopyWithLessPlayTimeIsNotOfferedAndTheNextSaveReplacesIt()
         {
-            SaveToTheCloudAndChangeDevice("Cloud Player", TimeSpan.FromHours(1));
-            PlayerDataService.PlayerData.TotalPlayedTime = TimeSpan.FromHours(2);
-            ShowMenu();
-            Assert.NotEqual(WindowState.Shown, RestoreWindow.State);
+            SaveToTheCloudAndChangeDevice("Cloud Player", TimeSpan.FromHours(1), local => local.TotalPlayedTime = TimeSpan.FromHours(2));
+            Assert.NotEqual(WindowState.Shown, RestoreWindowState);
 
             PlayAndLeave("Local Player", TimeSpan.FromHours(2));
             TimeSpan played;
@@ -149,17 +138,19 @@ namespace LaneRacers.Tests
         }
 
         [Fact]
-        public void KeepingTheLocalDataOverwritesTheCloudCopy()
+        public void KeepingTheLocalDataLetsTheNextSaveOverwriteTheCloudCopy()
         {
-            SaveToTheCloudAndChangeDevice("Cloud Player", TimeSpan.FromHours(5));
-            PlayAndLeave("Local Player", TimeSpan.FromHours(1));
-            ShowMenu();
+            SaveToTheCloudAndChangeDevice("Cloud Player", TimeSpan.FromHours(5), local => local.UserName = "Local Player");
+            Assert.Equal(WindowState.Shown, RestoreWindowState);
 
-            Runner.Tap("UseLocalButton");
+            Assert.True(Runner.Tap("useLocalButton"));
             Runner.Wait(2f);
+            Assert.NotEqual(WindowState.Shown, RestoreWindowState);
             Assert.Equal("Local Player", PlayerDataService.PlayerData.UserName);
+            PlayAndLeave("Local Player", TimeSpan.FromHours(1));
             TimeSpan played;
             Assert.Equal("Local Player", Cloud(out played).UserName);
+            Assert.InRange(played, TimeSpan.FromHours(1), TimeSpan.FromHours(1.1));
         }
     }
 }

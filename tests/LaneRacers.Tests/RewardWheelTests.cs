@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.UserInterface;
@@ -20,7 +19,7 @@ namespace LaneRacers.Tests
     /// Jobs 8 and 22: the rewards window after a race of a later run. RewardService fills the wheel from the loot
     /// table of the finish position (gold, silver, bronze), a tutorial reward due at the race count taking the
     /// winning slot; a spin costs a token, with no token the refresh button buys tokens through the shop, and a second
-    /// spin can be had for watching an ad, which the AdColony stand-in never has: the code's no-ad path.
+    /// spin can be had for watching an ad.
     /// </summary>
     public class RewardWheelTests : IDisposable
     {
@@ -154,35 +153,31 @@ namespace LaneRacers.Tests
             Assert.DoesNotContain(tutorial, reward => reward.RewardType == RewardTypes.HardCurrency && reward.Value == 10);
         }
 
+        /// <summary>
+        /// With the ninth reward tutorial done, the collected first spin offers a second one for an ad: the ad stand-in
+        /// grants the loaded ad's reward, which spins the wheel again without a token, and the second reward leads on to
+        /// the menu; the next ad is asked for 20 s after the reward.
+        /// </summary>
         [Fact]
-        public void NoAdIsEverLoadedSoTheExtraSpinIsNotOfferedAndAnAskedAdFailsWhileRequestsRepeat()
+        public void WatchingAnAdSpinsTheWheelASecondTimeAndTheNextAdIsAskedFor20SecondsLater()
         {
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            try
-            {
-                RaceToTheWheel(player => player.CompletedTutorials.Add(TutorialId.NinthReward));
-                Assert.True(Runner.Tap("spinButton"));
-                CollectTheWheelsReward();
-                Assert.False(Button("watchAdButton").activeSelf);
-                Assert.True(Button("continueButton").activeSelf);
+            RaceToTheWheel(player => player.CompletedTutorials.Add(TutorialId.NinthReward));
+            Assert.True(Runner.Tap("spinButton"));
+            CollectTheWheelsReward();
+            int tokens = Player.SpinTokens.Amount;
+            AdsService ads = ServiceLocator.Instance.GetInstance<AdsService>();
+            Assert.True(ads.IsAdAvailable());
 
-                AdsService ads = ServiceLocator.Instance.GetInstance<AdsService>();
-                bool granted = false, failed = false;
-                ads.ShowAd((zone, success, name, amount) => granted = true, () => failed = true);
-                Assert.False(ads.IsAdAvailable());
-                Assert.True(failed);
-                Assert.False(granted);
+            Assert.True(Runner.Tap("watchAdButton"));
+            Assert.False(ads.IsAdAvailable());
+            Runner.Wait(19f);
+            Assert.False(ads.IsAdAvailable());
+            Runner.Wait(2f);
+            Assert.True(ads.IsAdAvailable());
 
-                Console.SetOut(log);
-                Runner.Wait(10.5f);
-                Assert.Contains("[Ads] RequestAd", log.ToString());
-                Assert.False(ads.IsAdAvailable());
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            CollectTheWheelsReward();
+            Assert.Equal(tokens, Player.SpinTokens.Amount);
+            Session.Until(() => scene.StateMachine.CurrentState is MenuState, 5);
         }
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the AdColony SDK for Unity (AdColony): no network and no ad to show. Configure is
-// kept, and every interstitial request fails (OnRequestInterstitialFailedWithZone), so no ad is ever
-// filled, shown, expired or rewarded.
+// Stand-in for the AdColony SDK for Unity (AdColony): no network. Each interstitial request is filled
+// at once for the zone asked for (OnRequestInterstitial); showing an ad plays nothing and grants its
+// zone's reward (OnRewardGranted). No ad expires.
 using System;
 using UnityEngine;
 
@@ -19,10 +19,15 @@ namespace AdColony
     }
 
     /// <summary>
-    /// A filled interstitial; the stand-in never makes one.
+    /// A filled interstitial of one zone.
     /// </summary>
     public class InterstitialAd
     {
+        public InterstitialAd(string zoneId)
+        {
+            ZoneId = zoneId;
+        }
+
         public string ZoneId { get; private set; }
     }
 
@@ -43,13 +48,14 @@ namespace AdColony
 
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
-            Debug.Log("[AdColony] No ad to fill for zone '" + zoneId + "'");
-            OnRequestInterstitialFailedWithZone?.Invoke(zoneId);
+            Debug.Log("[AdColony] Filled an ad for zone '" + zoneId + "'");
+            OnRequestInterstitial?.Invoke(new InterstitialAd(zoneId));
         }
 
         public static void ShowAd(InterstitialAd ad)
         {
-            Debug.Log("[AdColony] No ad to show");
+            Debug.Log("[AdColony] Showed the ad of zone '" + ad.ZoneId + "' (nothing is played)");
+            OnRewardGranted?.Invoke(ad.ZoneId, true, "Reward", 1);
         }
     }
 }

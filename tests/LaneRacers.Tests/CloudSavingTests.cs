@@ -84,15 +84,23 @@ namespace LaneRacers.Tests
         }
 
         /// <summary>
-        /// A player who saved to the cloud plays on a new device: no local save, the same cloud.
+        /// The player plays on a new device: no local save, the same cloud.
+        /// </summary>
+        private void ChangeDevice(Action<PlayerData> local = null)
+        {
+            File.Delete(Path.Combine(folder, "PlayerPrefs.json"));
+            Session.Restart();
+            StartGame(local);
+        }
+
+        /// <summary>
+        /// A player who saved to the cloud plays on a new device.
         /// </summary>
         private void SaveToTheCloudAndChangeDevice(string name, TimeSpan played, Action<PlayerData> local = null)
         {
             StartGame();
             PlayAndLeave(name, played);
-            File.Delete(Path.Combine(folder, "PlayerPrefs.json"));
-            Session.Restart();
-            StartGame(local);
+            ChangeDevice(local);
         }
 
         [Fact]
@@ -106,9 +114,7 @@ namespace LaneRacers.Tests
             Assert.Equal("Cloud Player", Cloud(out played).UserName);
             Assert.InRange(played, TimeSpan.FromHours(5), TimeSpan.FromHours(5.1));
 
-            File.Delete(Path.Combine(folder, "PlayerPrefs.json"));
-            Session.Restart();
-            StartGame();
+            ChangeDevice();
             Assert.NotEqual("Cloud Player", PlayerDataService.PlayerData.UserName);
             Assert.Equal(WindowState.Shown, RestoreWindowState);
             Assert.Equal(WindowState.Shown, WindowID.CupStartWindowPopup.GetWindow().State);

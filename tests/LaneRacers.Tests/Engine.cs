@@ -25,7 +25,7 @@ namespace LaneRacers.Tests
             Facebook.Unity.FB.LogOut();
 
             // Earlier tests' services no longer hear the application's pause and quit, nor the ad plug-in's answers (the
-            // events are static; each AdsService retries every failed request, so they would multiply).
+            // events are static, and each AdsService adds its handlers in Awake and never removes them).
             Type services = typeof(Pelsara.Framework.Core.ApplicationServices);
             Type ads = typeof(AdColony.Ads);
             foreach ((Type type, string field) in new[]

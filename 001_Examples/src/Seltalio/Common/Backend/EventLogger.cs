@@ -110,7 +110,7 @@ namespace Seltalio.Common.Backend
 
             if (string.IsNullOrEmpty(dataFolder))
             {
-                LogWarning("Init: No dataFolder, unsent events are lost when application is terminated.");
+                LogWarning("Init: No dataFolder, events cannot be sent and are dropped when queued.");
             }
 
             ApplicationState.quit   += OnApplicationQuit;
@@ -442,7 +442,7 @@ namespace Seltalio.Common.Backend
         /// <summary>
         /// Writes the whole session, with only the events logged since the last save, to a new file
         /// and then clears them. Each file therefore holds one slice of a session, and several
-        /// files can share a sessionId. Without a data folder the events stay in memory.
+        /// files can share a sessionId. Without a data folder the events are discarded.
         /// </summary>
         public void QueueCurrentEvents()
         {
@@ -451,8 +451,15 @@ namespace Seltalio.Common.Backend
                 throw new InvalidOperationException("EventLogger not initialized");
             }
 
-            if (_session == null || _session.events.Count == 0 || _dataFolder == null)
+            if (_session == null || _session.events.Count == 0)
             {
+                return;
+            }
+
+            if (_dataFolder == null)
+            {
+                // Sending reads only saved files, so without a data folder the events are dropped.
+                _session.events.Clear();
                 return;
             }
 

@@ -98,7 +98,7 @@ public class BlockConfiguration : MonoBehaviour
             CombineInstance[] combine = new CombineInstance[meshFilters.Length];
             for (int j = 0; j < meshFilters.Length; j++)
             {
-                combine[j].mesh = meshFilters[j].sharedMesh;
+                combine[j].mesh = Instantiate(meshFilters[j].sharedMesh);
 
                 List<Vector2> objLightmapUVs = new List<Vector2>();
                 MeshRenderer objRenderer = meshFilters[j].GetComponent<MeshRenderer>();
@@ -111,8 +111,8 @@ public class BlockConfiguration : MonoBehaviour
                     objLightmapUVs[k] = Vector2.Scale(meshFilters[j].sharedMesh.uv2[k], new Vector2(objRenderer.lightmapScaleOffset.x, objRenderer.lightmapScaleOffset.y)) + new Vector2(objRenderer.lightmapScaleOffset.z, objRenderer.lightmapScaleOffset.w);
                 }
 
-                // This writes to the shared source mesh asset, so every other user of that mesh
-                // sees the changed uv2.
+                // This writes to a per-renderer copy of the mesh, so the source mesh asset keeps
+                // its original uv2.
                 combine[j].mesh.uv2 = objLightmapUVs.ToArray();
                 // World matrices are used, so the merged vertices come out in world space on the
                 // new parent.
@@ -130,6 +130,7 @@ public class BlockConfiguration : MonoBehaviour
             for (int j = 0; j < meshFilters.Length; j++)
             {
                 // The sources are deleted only after CombineMeshes has copied their geometry.
+                DestroyImmediate(combine[j].mesh);
                 DestroyImmediate(meshFilters[j].gameObject);
             }
 

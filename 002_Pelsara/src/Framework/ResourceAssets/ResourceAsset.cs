@@ -125,14 +125,14 @@ namespace Pelsara.Framework.ResourceAssets
 
 			// With a user, the asset is released only once no registered users remain. Unload()
 			// without a user ignores the user list.
-			if (user != null)
+			if (user != null && users != null)
 			{
 				UnRegisterUser (user);
 
 				if(users.Count > 0) return;
 			}
 
-			if(cachedObject != null)
+			if(cachedObject != null || resourceRequest != null)
 				OnUnload ();
 		}
 
@@ -145,7 +145,8 @@ namespace Pelsara.Framework.ResourceAssets
 
 		protected virtual void OnUnload()
 		{
-			Resources.UnloadAsset (cachedObject);
+			if (cachedObject != null)
+				Resources.UnloadAsset (cachedObject);
 
 			if (resourceRequest != null) {
 				Resources.UnloadAsset (resourceRequest.asset);

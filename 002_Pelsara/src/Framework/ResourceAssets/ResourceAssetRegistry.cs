@@ -94,11 +94,11 @@ namespace Pelsara.Framework.ResourceAssets
 		public void SetPath(string targetPath)
 		{
 			filePath = targetPath;
-			// Cuts at the first dot, giving the extension-less path Resources.Load expects. For
-			// example, "UI/icon.png" becomes "UI/icon".
-			var dotIndex = filePath.IndexOf(".");
+			// Cuts at the last dot of the file name, giving the extension-less path Resources.Load
+			// expects. For example, "UI/icon.png" becomes "UI/icon".
+			var dotIndex = filePath.LastIndexOf(".");
 
-			if (dotIndex <= -1)
+			if (dotIndex <= filePath.LastIndexOf("/"))
 			{
 				path = targetPath;
 				return;

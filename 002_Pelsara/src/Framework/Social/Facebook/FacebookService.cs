@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Facebook.MiniJSON;
 using Facebook.Unity;
@@ -243,7 +244,7 @@ namespace Pelsara.Framework.Social.Facebook
                 if (!global::Facebook.Unity.FB.IsInitialized)
                     return "Not initialized";
 
-                // A missing localUser (after logout) falls through to the plain "Logged in".
+                // Before the profile loads, localUser is an empty user, so the name is empty.
                 if (!global::Facebook.Unity.FB.IsLoggedIn)
                     return "Not logged in";
 
@@ -492,17 +493,18 @@ namespace Pelsara.Framework.Social.Facebook
         }
 
         /// <summary>
-        /// localUser becomes null here, and so any code that reads it before the next profile load
-        /// has to handle null.
+        /// localUser is reset to an empty user here, as it is before the first profile load.
         /// </summary>
         private void ClearCachedData()
         {
             friends.Clear();
             scores.Clear();
             leaderboard.Clear();
+            areFriendsLoaded = false;
+            lastScoresRetrievedTime = DateTime.MinValue;
             // The OnLocalUserLoadedSuccessEvent add accessor reads localUser.Id with no null
             // check.
-            localUser = null;
+            localUser = new FacebookUser();
         }
 
         private void DispatchOnLogoutEvent()
@@ -564,10 +566,10 @@ namespace Pelsara.Framework.Social.Facebook
                 dictionary.TryGetValue("id", out localUser.Id);
 
                 string birthDay;
-                // DateTime.Parse reads the string using the current culture and throws on text it
+                // DateTime.Parse reads the string using the invariant culture and throws on text it
                 // cannot parse.
                 if (dictionary.TryGetValue(QUERY_PROPERTY_BIRTHDAY_KEY, out birthDay))
-                    localUser.BirthDay = DateTime.Parse(birthDay);
+                    localUser.BirthDay = DateTime.Parse(birthDay, CultureInfo.InvariantCulture);
 
                 IDictionary<string, object> tempPicture;
                 if (dictionary.TryGetValue("picture", out tempPicture))

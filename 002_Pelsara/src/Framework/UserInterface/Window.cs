@@ -305,6 +305,8 @@ namespace Pelsara.Framework.UserInterface
 				return;
 			}
 			
+			windowStateInternal = WindowStateInternal.Hiding;
+			
 			DispatchOnHideEvent();
 
 			if (animationController != null)
@@ -651,7 +653,7 @@ namespace Pelsara.Framework.UserInterface
 		public IEnumerator WaitForShow()
 		{
 			// Also finishes once Showing has begun, not only when the show has completed.
-			while (windowStateInternal != WindowStateInternal.Showing && windowStateInternal != WindowStateInternal.Shown)
+			while (windowStateInternal != WindowStateInternal.Showing && windowStateInternal != WindowStateInternal.Shown && windowStateInternal != WindowStateInternal.Focussed)
 			{
 				yield return null;
 			}

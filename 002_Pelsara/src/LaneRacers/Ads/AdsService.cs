@@ -45,6 +45,9 @@ namespace Pelsara.LaneRacers.Ads
         /// </summary>
         private AdColony.InterstitialAd rewardedAd;
 
+        /**************************************************/
+        private Action<string, bool, string, int> pendingRewardHandler;
+
         #endregion
 
         #region Properties
@@ -116,20 +119,25 @@ namespace Pelsara.LaneRacers.Ads
                     AdColony.Ads.OnRewardGranted -= rewardGrantedHandler;
 
                     rewardGrantedCallback(id, success, s, amount);
-                    // Cleared after the callback, so the callback still sees the ad as available.
-                    rewardedAd = null;
 
                     Debug.Log("[Ads] Reward granted");
-
-                    // After a reward the next request waits 20 seconds before a new ad is asked
-                    // for.
-                    Routine.WaitForSeconds(20, () => RequestAd(RewardedZone));
                 };
 
+                if (pendingRewardHandler != null)
+                {
+                    AdColony.Ads.OnRewardGranted -= pendingRewardHandler;
+                }
+
+                pendingRewardHandler = rewardGrantedHandler;
                 AdColony.Ads.OnRewardGranted += rewardGrantedHandler;
-                // If no reward is ever granted, the handler stays subscribed and the held ad is
-                // not cleared.
+                // If no reward is ever granted, the handler stays subscribed until the next show
+                // replaces it.
                 AdColony.Ads.ShowAd(rewardedAd);
+
+                // The shown ad is spent, so it is released and the next request waits 20 seconds
+                // before a new ad is asked for.
+                rewardedAd = null;
+                Routine.WaitForSeconds(20, () => RequestAd(RewardedZone));
             }
             else if (failedCallback != null)
             {

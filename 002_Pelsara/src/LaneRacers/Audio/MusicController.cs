@@ -24,6 +24,7 @@ namespace Pelsara.LaneRacers.Audio
 
         private AudioPlayer currentAmbientTrack;
         private AudioPlayer currentMusicTrack;
+        private int raceMusicRequest;
 
         private void Awake()
         {
@@ -57,6 +58,7 @@ namespace Pelsara.LaneRacers.Audio
 
         private void OnDestroy()
         {
+            raceMusicRequest++;
             // Skips unhooking when injection never ran, since stateMachine would still be null
             // here.
             if (stateMachine == null)
@@ -93,13 +95,15 @@ namespace Pelsara.LaneRacers.Audio
             // The loop is queued after the first clip of the intro key, so the intro key needs at
             // least one audio context. An empty list throws here.
             float introLength = raceMusicIntro.AudioKey.AudioContextList[0].Clip.length;
-            // This wait is not kept or cancelled, so leaving the countdown early still switches to
-            // race music once it ends.
-            Routine.WaitForSeconds(introLength, () => { PlayMusic(raceMusic); });
+            // The switch to race music is skipped if the menu is entered or this controller is
+            // destroyed before the wait ends.
+            int request = ++raceMusicRequest;
+            Routine.WaitForSeconds(introLength, () => { if (request == raceMusicRequest) PlayMusic(raceMusic); });
         }
 
         private void PlayMenuAudio()
         {
+            raceMusicRequest++;
             PlayMusic(mainMenuMusic, true);
         }
         public void StopAmbient()

@@ -289,7 +289,7 @@ namespace Pelsara.LaneRacers.Blocks
             get => parent.transform.rotation * edge.rotation;
             // Stores the rotation in parent-local form so WorldRotation returns the assigned value
             // again.
-            set => edge.rotation = value * Quaternion.Inverse(parent.transform.rotation);
+            set => edge.rotation = Quaternion.Inverse(parent.transform.rotation) * value;
         }
 
         public BlockEdge WorldEdge
@@ -298,7 +298,7 @@ namespace Pelsara.LaneRacers.Blocks
             set => edge = new BlockEdge()
             {
                 position = parent.transform.InverseTransformPoint(value.position),
-                rotation = value.rotation * Quaternion.Inverse(parent.transform.rotation)
+                rotation = Quaternion.Inverse(parent.transform.rotation) * value.rotation
             };
         }
     }

@@ -238,13 +238,13 @@ namespace Pelsara.LaneRacers.Blocks
 				direction = (Direction)((int)direction * -1);
 			}
 
-			// This uses the serialized block field and not the Block property, so it depends on
-			// the field being assigned.
-			challengeObject.Track = block.Track;
+			// This uses the Block property, so the block is looked up if the serialized field
+			// is not assigned.
+			challengeObject.Track = Block.Track;
 			challengeObject.Distance = challenge.Distance;
 			challengeObject.Lane = lane;
 			challengeObject.OffsetDirection = direction;
-			challengeObject.IsAlignedForward = block.IsForwardConnected;
+			challengeObject.IsAlignedForward = Block.IsForwardConnected;
 			challengeObject.CanBeElevated = elevationPass;
 
 			challengeObject.UpdatePosition();

@@ -39,7 +39,7 @@ namespace Pelsara.LaneRacers.Blocks
         /// </summary>
         public BlockTrack GetNextBlockTrack(bool forward, out bool isNextForward)
         {
-            var connect = block.GetConnection(forward);
+            var connect = Block.GetConnection(forward);
             var last = connect.Connection;
             if (last != null)
             {
@@ -107,15 +107,17 @@ namespace Pelsara.LaneRacers.Blocks
         /// </summary>
         public float GetProjectedDistance(float distance, bool forward, TrackLane fromLane, TrackLane toLane)
         {
+            var sampleFromLane = fromLane;
+            var sampleToLane = toLane;
             if (!forward)
             {
-                fromLane = fromLane == TrackLane.Center ? fromLane : (TrackLane)(-(int)fromLane);
-                toLane = toLane == TrackLane.Center ? toLane : (TrackLane)(-(int)toLane);
+                sampleFromLane = fromLane == TrackLane.Center ? fromLane : (TrackLane)(-(int)fromLane);
+                sampleToLane = toLane == TrackLane.Center ? toLane : (TrackLane)(-(int)toLane);
             }
-            var sourceLane = GetSpline(fromLane);
-            var targetLane = GetSpline(toLane);
+            var sourceLane = GetSpline(sampleFromLane);
+            var targetLane = GetSpline(sampleToLane);
             var totalDistance = 0.0f;
-            var length = GetLaneLength(fromLane);
+            var length = GetLaneLength(sampleFromLane);
             while (distance > length)
             {
                 var nextTrack = GetNextBlockTrack(forward, out forward);

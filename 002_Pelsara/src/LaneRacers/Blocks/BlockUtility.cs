@@ -66,10 +66,13 @@ namespace Pelsara.LaneRacers.Blocks
 				return value;
 			}
 
-			// The C# remainder keeps the sign of value, so negative inputs give a negative modular
-			// and always take the lower branch, which makes them snap toward zero rather than to
-			// the nearest step.
+			// The C# remainder keeps the sign of value, so a negative modular is shifted up by one
+			// step to give the offset above the lower multiple.
 			float modular = value % snap;
+			if(modular < 0f)
+			{
+				modular += snap;
+			}
 
 			// Values at exactly half a step round up, so 25 with a snap of 50 gives 50 and 24
 			// gives 0.

@@ -161,7 +161,7 @@ namespace Pelsara.LaneRacers.Gameplay.Camera
             // once the operators above it are deactivated.
             if (GetHighestActiveCamera() == cameraOperator)
             {
-                if (lerpTime > float.Epsilon)
+                if (lerpTime > float.Epsilon && this.CurrentCameraOperator != null)
                 {
                     LerpToCamera(cameraOperator, lerpTime);
                 }

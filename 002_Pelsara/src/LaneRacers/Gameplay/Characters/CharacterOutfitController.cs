@@ -48,12 +48,15 @@ namespace Pelsara.LaneRacers.Gameplay.Characters
             for (int i = currentItems.Count - 1; i >= 0; i--)
             {
                 CustomizationItem item = currentItems[i];
-                if ((item.Slots & newCustomizationItem.Slots) != 0)
+                if (item != null && (item.Slots & newCustomizationItem.Slots) != 0)
                 {
                     currentItems.RemoveAt(i);
-                    // Assumes every listed item has a visual; items whose part failed to
+                    // Not every listed item has a visual; items whose part failed to
                     // instantiate were never added to the dictionary.
-                    Destroy(visualsDictionary[item]);
+                    if (visualsDictionary.TryGetValue(item, out GameObject visual))
+                    {
+                        Destroy(visual);
+                    }
                     visualsDictionary.Remove(item);
                 }
             }
@@ -67,7 +70,7 @@ namespace Pelsara.LaneRacers.Gameplay.Characters
             CharacterSlot mask = (CharacterSlot)0;
             for (int i = 0; i < currentItems.Count; i++)
             {
-                mask |= currentItems[i].Slots;
+                mask |= currentItems[i] != null ? currentItems[i].Slots : (CharacterSlot)0;
             }
 
             EnsureItemForSlot(mask, CharacterSlot.Hands);

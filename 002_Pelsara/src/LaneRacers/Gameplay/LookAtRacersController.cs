@@ -55,7 +55,7 @@ namespace Pelsara.LaneRacers.Gameplay
             // Frame-rate scaled easing. With lerpStrength 1 at 60 fps each frame moves about 1/60
             // of the remaining angle.
             rotation = Mathf.Lerp(rotation, targetRotation, lerpStrength * Time.deltaTime);
-            if (lookAtTarget == null && rotation != targetRotation)
+            if (rotation != targetRotation)
             {
                 Transform driver = Vehicle.VisualsController.GetTransform(VisualsTransformType.Driver);
                 // Resetting first makes the rotation absolute, not cumulative.

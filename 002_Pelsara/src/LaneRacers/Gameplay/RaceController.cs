@@ -367,8 +367,7 @@ namespace Pelsara.LaneRacers.Gameplay
 		}
 
 		/// <summary>
-		/// This is a plain private method, not a Unity callback, so Unity does not call it on its
-		/// own.
+		/// This is a plain private method, not a Unity callback; OnDestroy calls it.
 		/// </summary>
 		private void Destroy()
 		{
@@ -376,6 +375,17 @@ namespace Pelsara.LaneRacers.Gameplay
 			gameStateMachine.GetTransition<ResetTransition>().OnStartTransitionEvent -= OnGameResetTransition;
 
 			globalDispatcher.Release<CloudDataLoadedEvent>(this);
+
+			PlayerController.Dispose();
+			for (int i = 0; i < aiControllers.Count; i++)
+			{
+				aiControllers[i].Dispose();
+			}
+		}
+
+		private void OnDestroy()
+		{
+			Destroy();
 		}
 
 		/// <summary>

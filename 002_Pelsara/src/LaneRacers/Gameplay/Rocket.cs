@@ -107,7 +107,7 @@ namespace Pelsara.LaneRacers.Gameplay
 
         private void OnTriggerEnter(Collider collider)
         {
-            if (this.DidPassMinimumTravelDistance() == false)
+            if (this.collider.enabled == false || this.DidPassMinimumTravelDistance() == false)
             {
                 return;
             }
@@ -177,6 +177,7 @@ namespace Pelsara.LaneRacers.Gameplay
             // Stopped first so the state machine does not keep driving the rocket while it is torn
             // down.
             this.stateMachine.Stop();
+            this.collider.enabled = false;
 
             this.explosionEffect = SimplePool.SpawnType(explosionEffectType).GetComponent<EffectController>();
             this.explosionEffect.Place(this.transform.position);

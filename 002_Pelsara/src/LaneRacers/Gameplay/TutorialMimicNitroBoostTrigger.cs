@@ -153,11 +153,12 @@ namespace Pelsara.LaneRacers.Gameplay
 
         private void StopAbility()
         {
-            // While the routine is still running it is just stopped; an AI car that has already
-            // been enabled keeps its boost.
+            // While the routine is still running it is stopped, and any AI car that has already
+            // been enabled has its boost disabled.
             if (triggerAbilityRoutine != null && !triggerAbilityRoutine.Ended)
             {
                 triggerAbilityRoutine.Stop();
+                DisableAINitro();
             }
             else
             {

@@ -92,5 +92,13 @@ namespace UnityEngine
         {
             return material;
         }
+
+        /// <summary>
+        /// The stand-in keeps one material; the index is not used.
+        /// </summary>
+        public void SetMaterial(Material material, int index)
+        {
+            this.material = material;
+        }
     }
 }

@@ -21,6 +21,11 @@ namespace Pelsara.LaneRacers.Graphics {
         /// </summary>
         private List<CanvasRenderer> renderers = new List<CanvasRenderer>();
 
+        /// <summary>
+        /// Per-renderer copies of the material, so overrides stay local to this object.
+        /// </summary>
+        private Dictionary<CanvasRenderer, Material> instances = new Dictionary<CanvasRenderer, Material>();
+
 
         public List<MaterialProperty> Properties {
             get { return propertyCollection.Properties; }
@@ -28,6 +33,12 @@ namespace Pelsara.LaneRacers.Graphics {
         
         private void Awake() {
             UpdateProperties();
+        }
+
+        private void OnDestroy() {
+            foreach (Material instance in instances.Values) {
+                Destroy(instance);
+            }
         }
 
         /// <summary>
@@ -40,8 +51,8 @@ namespace Pelsara.LaneRacers.Graphics {
 
         /// <summary>
         /// Child canvas renderers are collected again on each call, so children added since Awake
-        /// are included. Values go straight onto the material each renderer returns, so anything
-        /// else drawing with that same material object sees them too.
+        /// are included. Values go onto a per-renderer copy of the material, so other objects
+        /// drawing with the same material are not affected.
         /// </summary>
         public void UpdateProperties() {
 
@@ -63,6 +74,15 @@ namespace Pelsara.LaneRacers.Graphics {
                     Debug.LogWarningFormat("Material null on '{0}'", r.name);
                     continue;
                 }
+
+                Material instance;
+                if (!instances.TryGetValue(r, out instance) || instance != material) {
+                    if (instance != null) Destroy(instance);
+                    instance = new Material(material);
+                    instances[r] = instance;
+                    r.SetMaterial(instance, 0);
+                }
+                material = instance;
 
                 // Loop all the properties.
                 for (int i = 0; i < Properties.Count; i++) {

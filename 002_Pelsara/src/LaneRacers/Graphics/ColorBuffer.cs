@@ -289,7 +289,7 @@ namespace Pelsara.LaneRacers.Graphics
 
             // Walks the box in a serpentine, reversing at each side and stepping down a row,
             // capped at 5000 steps.
-            while(tries < 5000)
+            while(tries < 5000 && p.y <= maxY)
             {
                 tries++;
                 MathUtility.Barycentric(p, points[0], points[1], points[2], out w0, out w1, out w2);

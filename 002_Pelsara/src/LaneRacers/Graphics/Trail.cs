@@ -164,6 +164,11 @@ namespace Pelsara.LaneRacers.Graphics {
 			if (highestLifetime <= float.Epsilon && trailElements.Count > 1) {
 				Clear();
 			}
+
+			// Expired points at the old end are dropped, keeping one as the transparent tail.
+			while (trailElements.Count > 1 && trailElements[1].Lifetime <= 0f) {
+				trailElements.RemoveAt(0);
+			}
 		}
 
 		public void Clear() {

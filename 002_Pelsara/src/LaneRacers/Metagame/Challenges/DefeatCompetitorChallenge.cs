@@ -62,6 +62,10 @@ namespace Pelsara.LaneRacers.Metagame.Challenges
         {
             Vehicle playerVehicle = PlayerVehicle;
             Vehicle competitorVehicle = RaceController.AiVehicles.FirstOrDefault(x => x.RaceController.Competitor == competitor);
+            if (competitorVehicle == null)
+            {
+                return false;
+            }
             // A lower finish position means a better place, so the player has to beat the rival by
             // at least one place.
             return playerVehicle.RaceController.FinishPosition < competitorVehicle.RaceController.FinishPosition;

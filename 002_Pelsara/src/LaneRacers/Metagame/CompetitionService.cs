@@ -342,7 +342,9 @@ namespace Pelsara.LaneRacers.Metagame
         /// </summary>
         public void SimulateProgress(int playerFlagScore)
         {
-            var tierCompetition = cupData.TierCompetitions[cupData.Tier];
+            var tierCompetition = cupData.Tier < cupData.TierCompetitions.Count
+                ? cupData.TierCompetitions[cupData.Tier]
+                : cupData.TierCompetitions.Last();
             for (int i = 0; i < tierCompetition.Competitors.Count; i++)
             {
                 var aiCompetitor = tierCompetition.Competitors[i] as AICompetitor;

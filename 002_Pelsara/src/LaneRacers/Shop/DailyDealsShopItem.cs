@@ -97,12 +97,12 @@ namespace Pelsara.LaneRacers.Shop
         }
 
         /// <summary>
-        /// Reads the field, not the Rewards property, so the title is only available after Rewards
-        /// has been read; an empty list makes First throw.
+        /// Reads the Rewards property, so the rewards are built from the snapshot if needed;
+        /// an empty list makes First throw.
         /// </summary>
         public override string GetLocalizedTitle()
         {
-            return LocalizationKeys.ShopCards.FormatLocalized(rewards.First().Name);
+            return LocalizationKeys.ShopCards.FormatLocalized(Rewards.First().Name);
         }
 
         public override string GetLocalizedPrice()
@@ -116,9 +116,11 @@ namespace Pelsara.LaneRacers.Shop
         /// </summary>
         public bool AreRewardsUnlocked()
         {
-            for (int i = 0; i < rewards.Count; i++)
+            List<Reward> currentRewards = Rewards;
+
+            for (int i = 0; i < currentRewards.Count; i++)
             {
-                var reward = rewards[i] as CollectableReward;
+                var reward = currentRewards[i] as CollectableReward;
 
                 if (reward == null)
                 {

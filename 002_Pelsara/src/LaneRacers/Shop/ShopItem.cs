@@ -56,10 +56,10 @@ namespace Pelsara.LaneRacers.Shop
                 return Localization.Localize(FREE_PRICE_KEY, true);
             }
 
-            if (ProductConfig != null)
+            if (ProductConfig != null && ProductConfig.Product != null)
             {
-                // This assumes the product is loaded; unlike the hard-currency override, a null
-                // Product is not checked here.
+                // The store's localized string is used only once the product is loaded; otherwise
+                // the price falls back to the currency formatting below.
                 return ProductConfig.Product.metadata.localizedPriceString;
             }
 

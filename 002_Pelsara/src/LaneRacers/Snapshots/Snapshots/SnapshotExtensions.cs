@@ -70,7 +70,9 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots {
     }
 
     public static void SafeRelease(this RenderTexture renderTexture) {
-      Release(renderTexture);
+      if (renderTexture != null) {
+        Release(renderTexture);
+      }
     }
 
     private static void LogStatus() {

@@ -475,6 +475,8 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots
             RestoreLayers();
             RemoveLocalStreamingRenderer();
             snapshotCamera.enabled = false;
+            snapshotCamera.Camera.enabled = false;
+            snapshotCamera.Camera.targetTexture = null;
         }
 
         /// <summary>

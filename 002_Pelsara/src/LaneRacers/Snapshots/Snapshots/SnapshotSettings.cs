@@ -106,16 +106,27 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots
                         }
                         break;
 
-                    // Rendered and Blob need both the blob and rendered shadow objects present;
-                    // only None checks them for null.
+                    // Each case skips a blob or rendered shadow object that is not present.
                     case ShadowType.Rendered:
-                        snapshotCameraPositionComponent.blobShadow.gameObject.SetActive(false);
-                        snapshotCameraPositionComponent.renderedShadow.gameObject.SetActive(true);
+                        if (snapshotCameraPositionComponent.blobShadow != null)
+                        {
+                            snapshotCameraPositionComponent.blobShadow.gameObject.SetActive(false);
+                        }
+                        if (snapshotCameraPositionComponent.renderedShadow != null)
+                        {
+                            snapshotCameraPositionComponent.renderedShadow.gameObject.SetActive(true);
+                        }
                         break;
 
                     case ShadowType.Blob:
-                        snapshotCameraPositionComponent.blobShadow.gameObject.SetActive(true);
-                        snapshotCameraPositionComponent.renderedShadow.gameObject.SetActive(false);
+                        if (snapshotCameraPositionComponent.blobShadow != null)
+                        {
+                            snapshotCameraPositionComponent.blobShadow.gameObject.SetActive(true);
+                        }
+                        if (snapshotCameraPositionComponent.renderedShadow != null)
+                        {
+                            snapshotCameraPositionComponent.renderedShadow.gameObject.SetActive(false);
+                        }
                         break;
                 }
 

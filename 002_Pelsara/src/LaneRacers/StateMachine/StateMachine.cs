@@ -223,7 +223,8 @@ namespace Pelsara.LaneRacers.StateMachine
 			// end event, new state enters. A DoTransition called from inside Enter runs before
 			// IsCurrentState is updated below.
 			this.currentState.Exit();
-			this.previousState = this.currentState;
+			var oldState = this.currentState;
+			this.previousState = oldState;
 			transition.FireInOldState();
 			this.currentState = toState[transition];
 
@@ -231,7 +232,7 @@ namespace Pelsara.LaneRacers.StateMachine
 
 			transition.FireInNewState();
 			this.currentState.Enter();
-			this.previousState.IsCurrentState = false;
+			oldState.IsCurrentState = false;
 			this.currentState.IsCurrentState = true;
 		}
 

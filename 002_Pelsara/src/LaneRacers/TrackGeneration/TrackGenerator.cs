@@ -52,18 +52,18 @@ namespace Pelsara.LaneRacers.TrackGeneration
 			int totalBlockCount = settings.TotalBlockCount;
 			difficulties.Clear();
 
-			if (difficulty.EasyBlocks > 0)
+			if ((int)(difficulty.EasyBlocks * totalBlockCount) > 0)
 			{
 				// The share is truncated: 0.25 of 10 blocks gives 2, and 0.33 of 10 gives 3.
 				difficulties.Add(Blocks.Difficulty.Easy, (int)(difficulty.EasyBlocks * totalBlockCount));
 			}
 
-			if (difficulty.MediumBlocks > 0)
+			if ((int)(difficulty.MediumBlocks * totalBlockCount) > 0)
 			{
 				difficulties.Add(Blocks.Difficulty.Medium, (int)(difficulty.MediumBlocks * totalBlockCount));
 			}
 
-			if (difficulty.HardBlocks > 0)
+			if ((int)(difficulty.HardBlocks * totalBlockCount) > 0)
 			{
 				difficulties.Add(Blocks.Difficulty.Hard, (int)(difficulty.HardBlocks * totalBlockCount));
 			}

@@ -61,11 +61,13 @@ public abstract class UiTutorial : MonoBehaviour, IOnWindowInitialized, IOnWindo
     }
 
     /// <summary>
-    /// Runs on any tutorial completion and rechecks everything. This path does not mark this
-    /// tutorial active.
+    /// Runs on any tutorial completion and rechecks everything. Once met, this path marks this
+    /// tutorial active and stops listening.
     /// </summary>
     private void OtherTutorialStepCompletedEvent(TutorialId other) {
         if (PreRequisitesMet()) {
+            tutorialService.TutorialCompletedEvent -= OtherTutorialStepCompletedEvent;
+            tutorialService.SetAsActiveTutorial(id);
             OnTriggerTutorial();
         }
     }

@@ -93,9 +93,9 @@ namespace Pelsara.LaneRacers.Ui.BasePopups
             }
             else
             {
-                // This fade lacks SetUpdate(true), so it follows Time.timeScale unlike the other
+                // This fade uses SetUpdate(true), so it ignores Time.timeScale like the other
                 // tweens.
-                contentCanvasGroup.DOFade(0, 0.15f);
+                contentCanvasGroup.DOFade(0, 0.15f).SetUpdate(true);
                 backgroundImage.rectTransform.DOSizeDelta(backgroundSizeDeltaHidden, 0.3f).SetDelay(0.15f).SetEase(Ease.InOutCirc).SetUpdate(true);
                 backgroundImage.rectTransform.DOAnchorPos(backgroundAnchoredPositionHidden, 0.3f).SetDelay(0.15f).SetEase(Ease.InOutCirc).SetUpdate(true);
                 // Scale-down starts at 0.3 s and ends at 0.4 s, close to the background tweens

@@ -77,10 +77,16 @@ namespace Pelsara.LaneRacers.UI
     private void SetMinorPrizes()
     {
       var tierChallenges = playerDataService.PlayerData.CupData.TierChallenges;
-      // Previews come from fixed tier indices, so the tier list must hold enough entries for these
-      // indices.
-      CreatePreview(minorPrizes[0], tierChallenges[4]);
-      if (tierChallenges.Count < 3)
+      // Previews come from fixed tier indices 4 and 9; a prize whose tier is missing is hidden.
+      if (tierChallenges.Count < 5)
+      {
+        minorPrizes[0].gameObject.SetActive(false);
+      }
+      else
+      {
+        CreatePreview(minorPrizes[0], tierChallenges[4]);
+      }
+      if (tierChallenges.Count < 10)
       {
         minorPrizes[1].gameObject.SetActive(false);
       }

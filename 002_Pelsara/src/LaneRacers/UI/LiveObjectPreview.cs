@@ -81,9 +81,10 @@ namespace Pelsara.LaneRacers.UI
 
             float lastTime = this.lastTimeStamp;
             this.lastTimeStamp = Time.time;
-            // Two drag events in the same frame give a zero time gap and an infinite or undefined
-            // velocity. The Max below sets a floor but does not cap it.
-            this.dragVelocity = xDelta * this.dragSpeed / (this.lastTimeStamp - lastTime);
+            // Two drag events in the same frame give a zero time gap, so the velocity then falls
+            // back to the floor set by the Max below, which does not cap it.
+            float elapsed = this.lastTimeStamp - lastTime;
+            this.dragVelocity = elapsed > 0f ? xDelta * this.dragSpeed / elapsed : 0f;
             this.dragVelocity = Mathf.Max(this.dragSpeed * xDelta, this.dragVelocity);
             // Rightward swipes turn the object with a negative sign. Continuous rotation later
             // keeps the last direction.

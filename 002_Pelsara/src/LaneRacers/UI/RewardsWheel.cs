@@ -275,7 +275,7 @@ namespace Pelsara.LaneRacers.UI
 
         private void LateUpdate()
         {
-            for (int i = 0; i < wheelItems.Count; i++)
+            for (int i = 0; i < Mathf.Min(wheelItems.Count, rewards.Count); i++)
             {
                 var wheelItem = wheelItems[i];
 

@@ -164,6 +164,7 @@ namespace Pelsara.LaneRacers.UI
             if (null != this.routine)
             {
                 this.StopCoroutine(this.routine);
+                this.fillEffectObject.SetActive(false);
             }
 
             this.routine = null;

@@ -100,7 +100,7 @@ namespace Pelsara.LaneRacers.UI
                     ShowLockedTooltip();
                     break;
                 case UICollectableState.Unlocked:
-                    if (null != CurrentCollectable && CurrentCollectable.HadStateChange) HideNewAnimation();
+                    if (newVisuals.activeSelf) HideNewAnimation();
 
                     if (null != OnClickEvent) OnClickEvent(CurrentConfig, CurrentCollectable);
                     break;
@@ -248,13 +248,13 @@ namespace Pelsara.LaneRacers.UI
             lockedContainer.SetActive(false);
             unlockedContainer.SetActive(true);
 
-            if (null != rarityIcon)
+            if (null != rarityIcon && null != CurrentConfig.Rarity)
                 rarityIcon.sprite = CurrentConfig.Rarity.IconSprite;
 
             //Update state
             uiCollectableState = UICollectableState.Unlocked;
 
-            if (null != rarityBackground)
+            if (null != rarityBackground && null != CurrentConfig.Rarity)
                 rarityBackground.sprite = CurrentConfig.Rarity.VehicleBackgroundSprite;
 
             // The sprite is cleared when there is no cup reward, so a reused card keeps no old

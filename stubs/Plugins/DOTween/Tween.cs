@@ -15,7 +15,7 @@ namespace DG.Tweening
     /// </summary>
     public abstract class Tween
     {
-        internal readonly object target;
+        internal object target;
         internal float duration;
         internal float delay;
         internal int loops = 1;

@@ -23,6 +23,15 @@ namespace DG.Tweening
         }
 
         /// <summary>
+        /// The object that DOTween.Kill(target) kills the tween by.
+        /// </summary>
+        public static T SetTarget<T>(this T tween, object target) where T : Tween
+        {
+            tween.target = target;
+            return tween;
+        }
+
+        /// <summary>
         /// -1 loops forever; each loop restarts from the start values.
         /// </summary>
         public static T SetLoops<T>(this T tween, int loops) where T : Tween

@@ -51,6 +51,7 @@ namespace Pelsara.LaneRacers.UI
       // The scale targets are absolute, so the orb moves between 1.25 and 1.0 whatever its
       // starting scale. The callback rebuilds the sequence to loop forever.
       DOTween.Sequence()
+        .SetTarget(orb)
         .Append(orb.DOScale(1.25f, DURATION).SetEase(Ease).SetDelay(delay))
         .Append(orb.DOScale(1.0f, DURATION).SetEase(Ease).SetDelay(delay))
         .AppendCallback(() => { this.SetupPulseSequence(orb); });
@@ -67,6 +68,7 @@ namespace Pelsara.LaneRacers.UI
 
       // The ray goes from 0 to +10 degrees, then to -10, so each later sweep covers 20 degrees.
       DOTween.Sequence()
+        .SetTarget(ray)
         .Append(ray.DOLocalRotate(new Vector3(0, 0, MAX_ROTATION), DURATION).SetEase(Ease).SetDelay(delay))
         .Append(ray.DOLocalRotate(new Vector3(0, 0, -MAX_ROTATION), DURATION).SetEase(Ease).SetDelay(delay))
         .AppendCallback(() => { this.SetupRotationSequence(ray); });

@@ -41,6 +41,16 @@ namespace Pelsara.LaneRacers.UI
 
     #endregion
 
+    private void OnDestroy()
+    {
+      if (this.windowService != null)
+      {
+        this.windowService.OnShowWindowEvent -= this.OnWindowShowEvent;
+      }
+
+      ToggleInfoButton.ToggleEvent -= this.OnInfoTogglePressed;
+    }
+
     private void OnWindowShowEvent(IWindow window)
     {
       if (window.ID == WindowID.VehicleSelectWindow)

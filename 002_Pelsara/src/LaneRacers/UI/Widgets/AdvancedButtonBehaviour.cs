@@ -57,9 +57,15 @@ namespace Pelsara.LaneRacers.UI.Widgets
 			// Nudge is added to the current position, so repeated calls keep shifting the icon.
 			iconRectTransform.anchoredPosition += nudge;
 			
-			iconContainer.SetActive(true);
+			if (iconContainer != null)
+			{
+				iconContainer.SetActive(true);
+			}
 			
-			iconSpacer.gameObject.SetActive(true);
+			if (iconSpacer != null)
+			{
+				iconSpacer.gameObject.SetActive(true);
+			}
 		}
 
 		public void SetButtonText(string buttonText)

@@ -15,7 +15,7 @@ namespace Pelsara.LaneRacers.UI.Widgets
 		[SerializeField] private Ease scaleYEasy = Ease.OutBounce;
 		[SerializeField] private float scaleYDuration = 0.5f;
 		private Tweener animatingTween;
-		private int valueWhenVisible;
+		private int? valueWhenVisible;
 
 		protected virtual void SetValue (int targetValue)
 		{
@@ -58,11 +58,14 @@ namespace Pelsara.LaneRacers.UI.Widgets
 
 		void IOnWindowShow.OnWindowShow()
 		{
-			if (waitToAnimateWhenVisible)
+			if (waitToAnimateWhenVisible && valueWhenVisible.HasValue)
 			{
-				// Replays the deferred target, but since the flag is still set this only stores it
-				// again and starts no animation.
-				SetValue(valueWhenVisible);
+				// Replays the deferred target with the flag cleared so the animation runs, then
+				// restores the flag.
+				waitToAnimateWhenVisible = false;
+				SetValue(valueWhenVisible.Value);
+				waitToAnimateWhenVisible = true;
+				valueWhenVisible = null;
 			}
 		}
 	}

@@ -213,6 +213,7 @@ namespace Pelsara.LaneRacers.UI.Widgets
 			// hidden.
 			if (snapshotImageState == SnapshotImageState.Unloaded)
 			{
+				if (Cache == null) texture.UnloadInstantly();
 				return;
 			}
 

@@ -34,10 +34,15 @@ namespace Pelsara.LaneRacers.UI.Widgets
 
         /// <summary>
         /// Resubscribes when the player data structure is replaced, so the widget follows the new
-        /// objects. This runs even while the widget is disabled.
+        /// objects. While the widget is disabled, OnEnable subscribes to the new objects instead.
         /// </summary>
         private void OnPlayerDataStructureInvalidated(PlayerDataStructureInvalidatedEvent obj)
         {
+            if (!isActiveAndEnabled)
+            {
+                return;
+            }
+
             RemoveListeners();
             AddListeners();
             UpdateView();

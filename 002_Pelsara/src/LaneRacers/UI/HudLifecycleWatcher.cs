@@ -16,6 +16,12 @@ namespace Pelsara.LaneRacers.UI
             this.transform.gameObject.SetActive(false);
         }
 
+        public void UnregisterEvents(IWindow dispatcher)
+        {
+            dispatcher.OnShowEvent -= OnShowHud;
+            dispatcher.OnHideEvent -= OnHideHud;
+        }
+
         private void OnHideHud(IWindow obj)
         {
             this.transform.gameObject.SetActive(false);

@@ -54,7 +54,7 @@ namespace Pelsara.LaneRacers.UI
         {
             for (int i = 0; i < this.eventListeners.Length; i++)
             {
-                this.eventListeners[i].RegisterEvents(window);
+                this.eventListeners[i].UnregisterEvents(window);
             }
         }
     }

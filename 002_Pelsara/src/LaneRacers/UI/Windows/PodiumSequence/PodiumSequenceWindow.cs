@@ -144,6 +144,12 @@ namespace Pelsara.LaneRacers.UI.Windows.PodiumSequence
                 showRoutine.Stop();
             }
 
+            if (speedUpRoutine != null)
+            {
+                speedUpRoutine.Stop();
+                timeScaleService.ResetTimeScale();
+            }
+
             showRoutine = Routine.Start(ShowEnumerator(), this);
         }
     }

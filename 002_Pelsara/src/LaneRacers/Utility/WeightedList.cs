@@ -67,17 +67,17 @@ namespace Pelsara.LaneRacers.Utility
         }
 
         /// <summary>
-        /// Random.Range excludes its max, so rand falls in 0..totalWeight. For example, weights 3
-        /// and 1 give 0–4, where 0–3 pick the first and 4 the second. With all weights zero, each
+        /// Random.Range excludes its max, so rand falls in 0..totalWeight-1. For example, weights 3
+        /// and 1 give 0–3, where 0–2 pick the first and 3 the second. With all weights zero, each
         /// item gets one value. An empty list returns null.
         /// </summary>
         public T SelectRandom()
         {
-            var randRange = totalWeight == 0 ? items.Count : totalWeight + 1;
+            var randRange = totalWeight == 0 ? items.Count : totalWeight;
             var rand = Random.Range(0, randRange);
             for (int i = 0; i < items.Count; i++)
             {
-                if (rand <= items[i].Weight)
+                if (rand < Mathf.Max(1, items[i].Weight))
                 {
                     var tmp = items[i];
                     return tmp.Item;
@@ -102,11 +102,11 @@ namespace Pelsara.LaneRacers.Utility
 
             for (int j = 0; j < amount; j++)
             {
-                var randRange = totalWeight == 0 ? items.Count : totalWeight + 1;
+                var randRange = totalWeight == 0 ? items.Count : totalWeight;
                 var rand = Random.Range(0, randRange);
                 for (int i = 0; i < items.Count; i++)
                 {
-                    if (rand <= items[i].Weight)
+                    if (rand < Mathf.Max(1, items[i].Weight))
                     {
                         // Enumerable.Contains uses Equals here, while Contains, Remove and IndexOf
                         // compare by reference.

@@ -76,9 +76,9 @@ namespace Pelsara.Localizations
                     var key = values[i][0];
                     key = key.ToUpper();
                     var value = values[i][1];
-                    // Keys are upper-cased before adding, so keys that differ only in case throw
-                    // on Add.
-                    dictionary.Add(key, value);
+                    // Keys are upper-cased before adding, so keys that differ only in case share
+                    // one entry; the later row wins.
+                    dictionary[key] = value;
                 }
             }
 

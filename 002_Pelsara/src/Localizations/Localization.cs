@@ -112,9 +112,10 @@ namespace Pelsara.Localizations
 			}
 			
 			TextAsset textAsset = LocalizationData.Instance.GetCurrentLanguageTextAsset();
-			// Loads the language stored in the data asset, but does not set the current language
-			// name or the culture.
+			// Loads the language stored in the data asset and sets the current language name, but
+			// does not set the culture.
 			currentLanguageData = dataFactory.ParseTextFile(textAsset);
+			currentLanguageName = LocalizationData.Instance.CurrentLanguage;
 			
 			initialized = true;
 		}
@@ -163,8 +164,8 @@ namespace Pelsara.Localizations
 			for (int i = 0; i < LocalizationData.Instance.LanguageConfig.Length; i++)
 			{
 				LanguageConfig config = LocalizationData.Instance.LanguageConfig[i];
-				// Compared with the name passed to ChangeLanguage, which stays null until
-				// ChangeLanguage has run.
+				// Compared with the name passed to ChangeLanguage, or the stored language after
+				// Initialize.
 				if (string.Equals(config.Language, currentLanguageName))
 				{
 					targetLanguageConfig = config;

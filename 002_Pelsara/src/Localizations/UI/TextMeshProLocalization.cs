@@ -40,8 +40,8 @@ namespace Pelsara.Localizations.UI
                 return;
             }
 
-            // Mirrors only the left alignments; any other alignment, including centred or already
-            // right-aligned text, becomes TopRight. Switching back to a left-to-right language
+            // Mirrors only the left alignments; right alignments are kept, and any other alignment,
+            // including centred text, becomes TopRight. Switching back to a left-to-right language
             // does not restore the original.
             if (Localization.CultureInfo != null && Localization.CultureInfo.TextInfo.IsRightToLeft)
             {
@@ -64,6 +64,13 @@ namespace Pelsara.Localizations.UI
                         break;
                     case TMPro.TextAlignmentOptions.CaplineLeft:
                         TextComponent.alignment = TMPro.TextAlignmentOptions.CaplineRight;
+                        break;
+                    case TMPro.TextAlignmentOptions.TopRight:
+                    case TMPro.TextAlignmentOptions.Right:
+                    case TMPro.TextAlignmentOptions.BottomRight:
+                    case TMPro.TextAlignmentOptions.BaselineRight:
+                    case TMPro.TextAlignmentOptions.MidlineRight:
+                    case TMPro.TextAlignmentOptions.CaplineRight:
                         break;
                     default:
                         TextComponent.alignment = TMPro.TextAlignmentOptions.TopRight;

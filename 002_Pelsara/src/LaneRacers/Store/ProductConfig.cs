@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Pelsara.Framework;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.Framework.Enums;
@@ -157,7 +158,7 @@ namespace Pelsara.LaneRacers.Store
             {
                 if (product == null)
                 {
-                    return decimal.Parse("0.99");
+                    return decimal.Parse("0.99", CultureInfo.InvariantCulture);
                 }
                 else
                     return product.metadata.localizedPrice;

@@ -74,6 +74,11 @@ namespace Pelsara.LaneRacers.Cinematics
             gameStateMachine.GetTransition<ResetTransition>().OnStartTransitionEvent += OnResetTransition;
         }
 
+        private void OnDestroy()
+        {
+            gameStateMachine.GetTransition<ResetTransition>().OnStartTransitionEvent -= OnResetTransition;
+        }
+
         private void OnResetTransition()
         {
             this.cinematicController.StopCinematic(CinematicType.PodiumCinematic);

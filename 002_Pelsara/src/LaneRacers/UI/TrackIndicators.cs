@@ -57,6 +57,13 @@ namespace Pelsara.LaneRacers.UI
             floatingWarningRight = Instantiate(floatingWarningPrefab, transform);
         }
 
+        void OnDestroy()
+        {
+            gameStateMachine.GetTransition<StartRaceTransition>().OnStartTransitionEvent -= OnStartGameEvent;
+            gameStateMachine.GetTransition<ResetTransition>().OnStartTransitionEvent -= OnResetGameEvent;
+            globalDispatcher.Release<RocketUpdateEvent>(this);
+        }
+
         private void OnStartGameEvent()
         {
             var vehicles = raceController.Vehicles;

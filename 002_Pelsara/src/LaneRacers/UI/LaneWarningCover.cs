@@ -80,6 +80,13 @@ namespace Pelsara.LaneRacers.UI
             this.coverMaterial = this.middleLane.GetComponent<MeshRenderer>().sharedMaterial;
         }
 
+        private void OnDestroy()
+        {
+            gameStateMachine.GetTransition<StartRaceTransition>().OnStartTransitionEvent -= OnStartGameEvent;
+            gameStateMachine.GetTransition<ResetTransition>().OnStartTransitionEvent -= OnResetGameEvent;
+            globalDispatcher.Release<DebugRocketWarningEvent>(this);
+        }
+
         private void OnDebugRocketWarningEvent(DebugRocketWarningEvent obj)
         {
             this.laneWarnings[obj.TrackLane].DebugInfo = obj;

@@ -76,5 +76,17 @@ namespace LaneRacers.Tests
                 Assert.Equal("English", Localization.GetLanguage());
             }
         }
+
+        [Fact]
+        public void KeysThatDifferOnlyInCaseShareOneEntryAndTheLaterRowWins()
+        {
+            using (DataFolder.Temp(
+                "LocalizationData", "{ '$type': 'Pelsara.Localizations.LocalizationData', 'currentLanguage': 'english', 'availableRawLanguages': [ 'Localization/english' ] }",
+                "Localization/english", "{ '$type': 'UnityEngine.TextAsset', 'm_Text': 'Key,English\\nGeneral.SoftCurrency,Coin\\ngeneral.softcurrency,Coins' }"))
+            {
+                Localization.ChangeLanguage("english", true);
+                Assert.Equal("Coins", Localization.Localize("General.SoftCurrency"));
+            }
+        }
     }
 }

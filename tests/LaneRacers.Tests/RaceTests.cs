@@ -105,6 +105,7 @@ namespace LaneRacers.Tests
                 Runner.Step();
 
                 Assert.Equal(new[] { "PlayState -QuitRaceTransition-> ResetState", "ResetState -ResetTransition-> MenuState" }, transitions);
+                Assert.False(scene.StateMachine.GetState<PlayState>().IsCurrentState, "the state left before ResetState passed on is no longer current");
                 Assert.Equal(1f, Time.timeScale);
                 Assert.NotEqual(WindowState.Shown, WindowID.PauseWindow.GetWindow().State);
                 Assert.Equal(WindowState.Shown, WindowID.MenuWindow.GetWindow().State);

@@ -9,6 +9,7 @@ using Pelsara.LaneRacers.Metagame.Rewards;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.Tutorials;
+using Pelsara.LaneRacers.Utility;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -158,6 +159,17 @@ namespace LaneRacers.Tests
         /// grants the loaded ad's reward, which spins the wheel again without a token, and the second reward leads on to
         /// the menu; the next ad is asked for 20 s after the reward.
         /// </summary>
+        [Fact]
+        public void ItemsOfEqualWeightAreDrawnEquallyOften()
+        {
+            data = DataFolder.Temp();
+            WeightedList<string> list = new WeightedList<string>();
+            list.Add("first", 1);
+            list.Add("second", 1);
+            UnityEngine.Random.InitState(7);
+            Assert.InRange(Enumerable.Range(0, 4000).Count(i => list.SelectRandom() == "first"), 1800, 2200);
+        }
+
         [Fact]
         public void WatchingAnAdSpinsTheWheelASecondTimeAndTheNextAdIsAskedFor20SecondsLater()
         {

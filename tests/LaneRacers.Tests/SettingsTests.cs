@@ -1,5 +1,6 @@
 using System;
 using Pelsara.Framework.Audio;
+using Pelsara.Framework.Social.Facebook;
 using Pelsara.Framework.UserInterface;
 using Pelsara.LaneRacers;
 using Pelsara.LaneRacers.Audio;
@@ -135,6 +136,11 @@ namespace LaneRacers.Tests
             manager.Open(WindowID.SettingsWindow);
             Runner.Wait(1f);
             Assert.Equal("Log in", FacebookStatus);
+
+            // Logged in again, the scores are asked for anew and hold the local player.
+            Runner.Tap("FacebookButton");
+            Runner.Wait(1f);
+            Assert.Single(GameRun.Get<FacebookService>().CachedLeaderboard);
         }
     }
 }

@@ -218,6 +218,7 @@ namespace LaneRacers.Tests
             Shop.RefreshDailyDeals();
             Assert.Equal(new[] { "DailyDeal.CarCards", "DailyDeal.CustomizationItems", "DailyDeal.Skins" }, Shop.GetDailyDealsData().Select(item => item.Id));
             Assert.NotSame(first[0], Shop.GetDailyDealsData()[0]);
+            Assert.NotEmpty(Shop.GetDailyDealsData()[0].GetLocalizedTitle());
         }
 
         [Fact]

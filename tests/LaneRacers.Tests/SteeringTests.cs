@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelsara.Framework.Core.ServiceLocator;
 using Pelsara.LaneRacers.Blocks;
+using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Abilities;
 using Pelsara.LaneRacers.PlayerSaveData;
@@ -183,6 +184,34 @@ namespace LaneRacers.Tests
                 }
 
                 Assert.True(playerPositions.Count > 1, "the player was overtaken or overtook");
+            }
+        }
+
+        /// <summary>
+        /// A rocket that meets two cars side by side in one physics step hits one of them only.
+        /// </summary>
+        [Fact]
+        public void ARocketMeetingTwoCarsInOneStepHitsOnce()
+        {
+            using (DataFolder.Game())
+            {
+                RaceController race = StartRace(0.02f);
+                Vehicle player = race.PlayerVehicle;
+                TrackPositionController position = player.PositionController;
+                foreach (Vehicle ai in race.AiVehicles.Take(2))
+                {
+                    ai.PositionController.Place(position.CurrentTrack, position.CurrentDistance + 12, position.TrackLanePosition, position.IsTravelingForward);
+                }
+                int hits = 0;
+                player.Dispatcher.Listen<AbilityHitEvent>(hit => hits++);
+
+                new InputLoop().Execute("tp");
+                Runner.ClickGUI("General");
+                Runner.ClickGUI("PickupRocket");
+                Assert.True(Runner.Tap("UIInput"));
+                Session.Until(() => hits > 0, 2);
+                Runner.Step();
+                Assert.Equal(1, hits);
             }
         }
 

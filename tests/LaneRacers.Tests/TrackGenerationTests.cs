@@ -96,6 +96,22 @@ namespace LaneRacers.Tests
         }
 
         [Fact]
+        public void AShareTooSmallForOneBlockOfTheCountGivesNoBlockOfThatDifficulty()
+        {
+            string sheet = "{ '$type': 'Pelsara.LaneRacers.Sheets.DifficultySheet', 'records': [ { 'name': 'Small', 'easyBlocks': 0.1, 'mediumBlocks': 0.9, 'carLevel': '1' } ] }";
+            using (DataFolder.Game("Tests/Settings", Settings, "DifficultySheet", sheet))
+            {
+                GameScene.Load();
+                TrackSettings settings = Resources.Load<TrackSettings>("Tests/Settings");
+                for (int i = 0; i < 20; i++)
+                {
+                    TrackDefinition track = new TrackGenerator().GenerateNewTrack(settings, DifficultySheet.Instance[0]);
+                    Assert.DoesNotContain(track.Blocks, block => block.Difficulty == Difficulty.Easy);
+                }
+            }
+        }
+
+        [Fact]
         public void ANewThemeIsEnteredThroughATransitionPairThatUsesNoBlockOfTheCount()
         {
             string registry;

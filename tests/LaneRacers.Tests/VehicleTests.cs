@@ -211,8 +211,11 @@ namespace LaneRacers.Tests
             Assert.NotSame(Named<VehicleSkin>("Camo"), vehicle.SelectedSkin);
             TapItem(visuals, "GreenSkin");
             Assert.Same(Named<VehicleSkin>("GreenSkin"), vehicle.SelectedSkin);
+            GameObject newBadge = visuals.GetComponentsInChildren<UiCollectableItem>().Single(item => item.CurrentConfig.ToString().StartsWith("Rainbow (")).transform.Find("New").gameObject;
+            Assert.True(newBadge.activeSelf);
             TapItem(visuals, "Rainbow");
             Assert.Same(Named<TrailConfig>("Rainbow"), vehicle.SelectedTrail);
+            Assert.False(newBadge.activeSelf, "a tap on a new card hides its badge");
 
             Tap("BackButton", WindowID.MenuWindow);
             Window clothes = Tap("CharacterButton", WindowID.CharacterCustomizationWindow);

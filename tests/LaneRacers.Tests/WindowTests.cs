@@ -140,5 +140,15 @@ namespace LaneRacers.Tests
             Assert.Equal(WindowState.Shown, Get(WindowID.TopBarWindow).State);
             Assert.Same(Get(WindowID.ShopWindow), manager.FocussedWindow);
         }
+
+        [Fact]
+        public void AWindowOpenedAgainWhileItHidesIsShown()
+        {
+            Open(WindowID.SettingsWindow);
+            manager.Close(WindowID.SettingsWindow);
+            Runner.Step();
+            Open(WindowID.SettingsWindow);
+            Assert.Equal(WindowState.Shown, Get(WindowID.SettingsWindow).State);
+        }
     }
 }

@@ -20,8 +20,8 @@ public class FlagSelect : MonoBehaviour
         var locales = Locales.GetSelectableLocales();
         // The carousel takes ITitleAndImage items, so the locales are cast into a new list.
         // Indexes still line up with the original array.
-        var locales2 = locales.Cast<UiScrollRectSnap.ITitleAndImage>().ToList();
-        scrollRectSnap.SetItems(locales2,
+        var localeItems = locales.Cast<UiScrollRectSnap.ITitleAndImage>().ToList();
+        scrollRectSnap.SetItems(localeItems,
             index => { selectedItemText.text = locales[index].GetTitle(); },
             index =>
             {

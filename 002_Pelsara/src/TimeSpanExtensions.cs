@@ -4,9 +4,9 @@ using UnityEngine;
 public static class TimeSpanExtensions
 {
     /// <summary>
-    /// Despite the name, the input is seconds: 1.5 gives 1500 ms.
+    /// The input is seconds: 1.5 gives 1500 ms.
     /// </summary>
-    public static TimeSpan ToTimeSpanFromMilliseconds( this float value )
+    public static TimeSpan ToTimeSpanFromSeconds( this float value )
     {
         return TimeSpan.FromMilliseconds( value * 1000f );        
     }

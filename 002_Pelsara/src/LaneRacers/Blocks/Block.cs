@@ -339,8 +339,8 @@ namespace Pelsara.LaneRacers.Blocks
             {
                 // Checks all positions for each one, so cost grows with the square of the side
                 // count.
-                var count2 = System.Linq.Enumerable.Count(positions, (pos) => pos.Approximately(positions[index], 0.001f));
-                if (count2 != 1)
+                var matchingPositions = System.Linq.Enumerable.Count(positions, (pos) => pos.Approximately(positions[index], 0.001f));
+                if (matchingPositions != 1)
                     continue;
                 var lookDir = positions[index] - centers[index / pointsPerEdge];
                 edges.Add(new BlockEdge() { position = positions[index], rotation = Quaternion.LookRotation(lookDir) });

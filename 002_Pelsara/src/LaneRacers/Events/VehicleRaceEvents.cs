@@ -7,7 +7,7 @@ namespace Pelsara.LaneRacers.Events
 	}
 
 	/// <summary>
-	/// RaceTime is a float and pairs with ToTimeSpanFromMilliseconds for display.
+	/// RaceTime is a float and pairs with ToTimeSpanFromSeconds for display.
 	/// </summary>
 	public class VehicleRaceTimeUpdateEvent
     {

@@ -315,9 +315,9 @@ namespace Pelsara.LaneRacers.Gameplay
 				}
 			}
 
-			var neww = new VehicleAiInputController();
-			aiControllers.Add(neww);
-			return neww;
+			var aiController = new VehicleAiInputController();
+			aiControllers.Add(aiController);
+			return aiController;
 		}
 
 		/// <summary>

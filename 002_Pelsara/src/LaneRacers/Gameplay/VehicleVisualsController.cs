@@ -39,11 +39,10 @@ namespace Pelsara.LaneRacers.Gameplay
             for (int i = 0; i < wheelTransforms.Length; i++)
             {
                 float distance = Vector3.Distance(previousPositions[i], wheelTransforms[i].position);
-                // Despite the name, this is turns. Radius 1 and distance 2π give 1 turn, or 360
-                // degrees.
-                float rotationDegrees = (distance / wheelCircumference);
+                // Radius 1 and distance 2π give 1 turn, or 360 degrees.
+                float rotationTurns = (distance / wheelCircumference);
                 // Distance has no sign, so wheels always spin the same way.
-                wheelTransforms[i].Rotate(Vector3.right, rotationDegrees * 360);
+                wheelTransforms[i].Rotate(Vector3.right, rotationTurns * 360);
                 previousPositions[i] = wheelTransforms[i].position;
             }
         }

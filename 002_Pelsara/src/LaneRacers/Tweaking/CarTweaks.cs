@@ -169,7 +169,7 @@ public class ConsoleOpenTweakPanel : MonoBehaviour {
     }
 
     [CommandHandler(Name = "tp", Description = "Enable Tweak Panel")]
-    private void EnableTweakPanel2() {
+    private void EnableTweakPanelShortcut() {
         EnableTweakPanel();
     }
 }

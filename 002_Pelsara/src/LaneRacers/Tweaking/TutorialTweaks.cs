@@ -65,11 +65,11 @@ namespace Pelsara.LaneRacers.Tweaking
 
             // Rewards are granted first, while the completion check still reflects the real state;
             // completing every tutorial beforehand would skip all rewards.
-            Array values2 = System.Enum.GetValues(typeof(TutorialId));
+            Array tutorialIds = System.Enum.GetValues(typeof(TutorialId));
 
-            for (int k = 0; k < values2.Length; k++)
+            for (int k = 0; k < tutorialIds.Length; k++)
             {
-                TutorialId tutorialId = (TutorialId) values2.GetValue(k);
+                TutorialId tutorialId = (TutorialId) tutorialIds.GetValue(k);
                 tutorialService.CompleteTutorial(tutorialId);
             }
 

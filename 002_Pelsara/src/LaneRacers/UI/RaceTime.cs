@@ -23,7 +23,7 @@ namespace Pelsara.LaneRacers.UI
         private void OnRaceTimeUpdate(VehicleRaceTimeUpdateEvent obj)
         {
             // RaceTime is read as milliseconds and formatted as minutes, seconds and fraction.
-            this.raceTimeText.text = obj.RaceTime.ToTimeSpanFromMilliseconds().ToStringMMSSMM();
+            this.raceTimeText.text = obj.RaceTime.ToTimeSpanFromSeconds().ToStringMMSSMM();
         }
 
         protected override void WindowOnOnShownEvent(IWindow obj)

@@ -44,21 +44,21 @@ namespace Pelsara.LaneRacers.Gameplay.AI
 
             // Lanes are the integers -1, 0 and 1 with the direction added, so two steps from the
             // centre go past the edge and score 0.
-            float eval = CalculateLaneScore(context, currentLane, (TrackLane)currentLane + (int)laneDirection);
-            float eval2 = CalculateLaneScore(context, currentLane, (TrackLane)currentLane + (int)laneDirection * 2);
+            float oneLaneScore = CalculateLaneScore(context, currentLane, currentLane + (int)laneDirection);
+            float twoLaneScore = CalculateLaneScore(context, currentLane, currentLane + (int)laneDirection * 2);
 
             // Ties go to the single step, so a double move happens only when it scores strictly
             // higher.
-            if (eval >= eval2)
+            if (oneLaneScore >= twoLaneScore)
             {
                 requiredInputCount = 1;
-                return eval;
+                return oneLaneScore;
             }
 
-            if (eval2 > eval)
+            if (twoLaneScore > oneLaneScore)
             {
                 requiredInputCount = 2;
-                return eval2;
+                return twoLaneScore;
             }
 
             // Don't switch lanes, too risky

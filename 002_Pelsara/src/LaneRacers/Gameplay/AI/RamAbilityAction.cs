@@ -50,12 +50,12 @@ namespace Pelsara.LaneRacers.Gameplay.AI
 
 		public override ActionState Start(VehicleAiInputController controller)
 		{
-			BaseStat notioConsumption = controller.Vehicle.StatsContainer[StatsType.NitroBoostCharge];
+			BaseStat nitroCharge = controller.Vehicle.StatsContainer[StatsType.NitroBoostCharge];
 			// Tops the nitro charge up to at least 75% of max before ramming, so the boost is not
 			// starved; higher charge is left as is.
-			if (notioConsumption.GetCurrentValueFraction() < minimumBoostValue)
+			if (nitroCharge.GetCurrentValueFraction() < minimumBoostValue)
 			{
-				notioConsumption.SetCurrentValue(minimumBoostValue * notioConsumption.GetMaxValue());
+				nitroCharge.SetCurrentValue(minimumBoostValue * nitroCharge.GetMaxValue());
 			}
 			// Up input is dispatched before the base start fires the tap.
 			controller.DispatchInput(VehicleInputType.Up);

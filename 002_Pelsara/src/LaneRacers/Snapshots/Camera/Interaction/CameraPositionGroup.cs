@@ -271,32 +271,31 @@ namespace Pelsara.LaneRacers.Snapshots.Camera.Interaction
 				return;
 			}
 
-			// Despite the name, this is the signed distance to the target position, scaled below
-			// into a target speed.
-			float midpoint;
+			// The signed distance to the target position, scaled below into a target speed.
+			float distanceToTarget;
 			if(snapToIndex == -1)
 			{
 				var distanceToLastPosition = currentPositionOrderingValue - lastPositionOrderingValue;
 				var distanceToNextPosition = nextPositionOrderingValue - currentPositionOrderingValue;
 				if(distanceToLastPosition < distanceToNextPosition)
 				{
-					midpoint = lastPositionOrderingValue - currentPositionOrderingValue;
+					distanceToTarget = lastPositionOrderingValue - currentPositionOrderingValue;
 				}
 				else
 				{
-					midpoint = nextPositionOrderingValue - currentPositionOrderingValue;
+					distanceToTarget = nextPositionOrderingValue - currentPositionOrderingValue;
 				}
 			}
 			else
 			{
 				var snapPosition = cameraPositions[snapToIndex];
 				var snapPositionOrderingValue = GetPositionOrderingValue(snapPosition);
-				midpoint = snapPositionOrderingValue - currentPositionOrderingValue;
+				distanceToTarget = snapPositionOrderingValue - currentPositionOrderingValue;
 			}
-			midpoint *= boundaryElasticityForce;
+			distanceToTarget *= boundaryElasticityForce;
 			// Eases the speed toward the target speed so the camera glides onto the position
 			// instead of jumping.
-			movementSpeed = Mathf.SmoothDamp(movementSpeed, midpoint, ref snapAcceleration, snapSmoothDuration);
+			movementSpeed = Mathf.SmoothDamp(movementSpeed, distanceToTarget, ref snapAcceleration, snapSmoothDuration);
 		}
 
 

@@ -61,7 +61,7 @@ namespace Pelsara.LaneRacers.Gameplay
             // position is 0 or below.
             if (lanePosition + 1 <= 1)
             {
-                destinationLane = (TrackLane)currentLane + 1;
+                destinationLane = currentLane + 1;
                 List<UnityEngine.RaycastHit> hits = RAYCASTER.LineCast(currentTrack, destinationLane, isTravelingForward, currentDistance, homingDistance);
                 if (hits.Count > 0)
                 {
@@ -76,7 +76,7 @@ namespace Pelsara.LaneRacers.Gameplay
             // above.
             if (lanePosition - 1 >= -1)
             {
-                destinationLane = (TrackLane)currentLane - 1;
+                destinationLane = currentLane - 1;
                 List<UnityEngine.RaycastHit> hits = RAYCASTER.LineCast(currentTrack, destinationLane, isTravelingForward, currentDistance, homingDistance);
                 if (hits.Count > 0)
                 {

@@ -274,7 +274,7 @@ namespace Pelsara.LaneRacers.Gameplay
 			// Two vehicle levels share one stats row and the result is clamped to the sheet, e.g.
 			// level 5 -> row 2, level 9 -> row 4, and level 12 on a five-row sheet -> row 4.
 			// Levels 0 and 1 both read row 0.
-			var level = Mathf.FloorToInt((float)vehicleLevel / 2f);
+			var level = Mathf.FloorToInt(vehicleLevel / 2f);
 			return Mathf.Clamp(level, 0, vehicleSheet.Count - 1);
 		}
 
@@ -479,23 +479,23 @@ namespace Pelsara.LaneRacers.Gameplay
 		{
 			switch (vehicleLevel)
 			{
-				case 1:
+				case PERK_LEVEL_1:
 					return UpgradeType.PerkUnlock;
 				case 2:
 					return UpgradeType.StatBoost;
-				case 3:
+				case TRAIL_REWARD_LEVEL:
 					return UpgradeType.TrailUnlock;
 				case 4:
 					return UpgradeType.StatBoost;
-				case 5:
+				case PERK_LEVEL_2:
 					return UpgradeType.PerkUnlock;
 				case 6:
 					return UpgradeType.StatBoost;
-				case 7:
+				case SKIN_REWARD_LEVEL:
 					return UpgradeType.SkinUnlock;
 				case 8:
 					return UpgradeType.StatBoost;
-				case 9:
+				case PERK_LEVEL_3:
 					return UpgradeType.PerkUnlock;
 				case 10:
 					return UpgradeType.StatBoost;

@@ -33,7 +33,7 @@ namespace Pelsara.LaneRacers.Metagame
 			{
 				VehicleConfig vehicle = vehicles[i];
 				if (vehicle.SkinReward != config) continue;
-				config.LevelLock = 7;
+				config.LevelLock = VehicleConfig.SKIN_REWARD_LEVEL;
 				config.LevelLockType = LevelLockType.Vehicle;
 				return true;
 			}
@@ -51,7 +51,7 @@ namespace Pelsara.LaneRacers.Metagame
 			{
 				VehicleConfig vehicle = vehicles[i];
 				if (vehicle.TrailReward != config) continue;
-				config.LevelLock = 3;
+				config.LevelLock = VehicleConfig.TRAIL_REWARD_LEVEL;
 				config.LevelLockType = LevelLockType.Vehicle;
 				return true;
 			}

@@ -26,8 +26,8 @@ namespace Pelsara.LaneRacers.Social
 			// asked for as a 128 by 128 square, and at most 10 friends come back per request.
 			string queryString = String.Format("/me/friends?fields=id,{0},picture.height({1}).width({1}),location{{location}}&limit={2}",
 			                                   QUERY_PROPERTY_NAME_KEY,
-			                                   128,
-			                                   10);
+			                                   QUERY_PROPERTY_PICTURE_SIZE,
+			                                   QUERY_PROPERTY_FRIENDS_LIMIT);
 
 			FB.API(queryString, HttpMethod.GET, ParseFriendsData);
 		}

@@ -51,7 +51,7 @@ namespace Pelsara.LaneRacers.TrackGeneration {
         /// Duration is divided by a fixed 4.5 seconds per block and rounded, e.g. the default 14
         /// gives 14 / 4.5 = 3.11, so 3 blocks.
         /// </summary>
-        public int TotalBlockCount => (int) (Mathf.RoundToInt(Duration / AVERAGE_BLOCK_DURATION));
+        public int TotalBlockCount => Mathf.RoundToInt(Duration / AVERAGE_BLOCK_DURATION);
 
         public int GetPickupFrequency() {
             // The result works out to 1 / pickupFrequency in float math, then truncates, e.g. 0.3
@@ -64,7 +64,7 @@ namespace Pelsara.LaneRacers.TrackGeneration {
         /// TotalBlockCount for that type; 0.5 of 3 blocks rounds to 2.
         /// </summary>
         public int GetBlockCount(BlockType type) {
-            return (int)Mathf.RoundToInt((blockTypes[(int)type] * TotalBlockCount));
+            return Mathf.RoundToInt(blockTypes[(int)type] * TotalBlockCount);
         }
 
         /// <summary>

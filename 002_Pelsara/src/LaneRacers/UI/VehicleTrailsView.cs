@@ -72,7 +72,7 @@ namespace Pelsara.LaneRacers.UI
                 // A trail locked to a vehicle appears only for the vehicle whose trail reward it
                 // is. The cast to EnumItem compares them as enum items. Other trails appear for
                 // every vehicle.
-                if(trail.LevelLockType == LevelLockType.Vehicle && (EnumItem)vehicle.TrailReward != (EnumItem)trail)
+                if(trail.LevelLockType == LevelLockType.Vehicle && vehicle.TrailReward != trail)
                 {
                     continue;
                 }

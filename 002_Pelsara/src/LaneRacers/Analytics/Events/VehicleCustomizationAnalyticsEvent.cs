@@ -50,7 +50,7 @@ namespace Pelsara.LaneRacers.Analytics.Events
 			// measurement.
 			windowService.Reference.OnHideWindowEvent += OnHideWindow;
 
-			SetParamenterValue( "ChangesMade", 0 );
+			SetParamenterValue( ParametersID.CHANGES_MADE, 0 );
 
 			// UTC start time, so TimeSpent is unaffected by local clock or time-zone shifts.
 			openTime = DateTime.UtcNow;
@@ -58,12 +58,12 @@ namespace Pelsara.LaneRacers.Analytics.Events
 
 		private void OnUserChangedTrail( VehicleCustomizationEvents.UserChangedTrailEvent obj )
 		{
-			IncreaseParameterCount( "ChangesMade", 1 );
+			IncreaseParameterCount( ParametersID.CHANGES_MADE, 1 );
 		}
 
 		private void OnUserChangedSkin( VehicleCustomizationEvents.UserChangedSkinEvent userChangedSkinEvent )
 		{
-			IncreaseParameterCount( "ChangesMade", 1 );
+			IncreaseParameterCount( ParametersID.CHANGES_MADE, 1 );
 		}
 
 		private void OnHideWindow( IWindow window )

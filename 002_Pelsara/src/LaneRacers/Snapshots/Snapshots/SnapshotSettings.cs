@@ -41,7 +41,7 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots
         /// </summary>
         public CameraLocationPositionSettings GetForCameraId(SnapshotCameraLocationID targetCameraLocationId)
         {
-            return definedSettings.FirstOrDefault(positionSettings => (EnumItem)positionSettings.cameraID == (EnumItem)targetCameraLocationId);
+            return definedSettings.FirstOrDefault(positionSettings => positionSettings.cameraID == targetCameraLocationId);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots
         /// </summary>
         public void ApplySettings(SnapshotCameraLocationID targetCameraLocationId)
         {
-            CameraLocationPositionSettings positionSettings = definedSettings.FirstOrDefault(settings => (EnumItem)settings.cameraID == (EnumItem)targetCameraLocationId);
+            CameraLocationPositionSettings positionSettings = definedSettings.FirstOrDefault(settings => settings.cameraID == targetCameraLocationId);
 
             if (positionSettings == null)
             {
@@ -77,7 +77,7 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots
         /// </summary>
         public void ApplySettings(SnapshotCameraLocationID targetCameraLocationId, AspectCamera snapshotCamera, GameObject targetGameObject, SnapshotCameraPositionComponent snapshotCameraPositionComponent)
         {
-            CameraLocationPositionSettings positionSettings = definedSettings.FirstOrDefault(settings => (EnumItem)settings.cameraID == (EnumItem)targetCameraLocationId);
+            CameraLocationPositionSettings positionSettings = definedSettings.FirstOrDefault(settings => settings.cameraID == targetCameraLocationId);
 
             if (positionSettings == null)
             {
@@ -163,7 +163,7 @@ namespace Pelsara.LaneRacers.Snapshots.Snapshots
                 definedSettings = new CameraLocationPositionSettings[0];
             }
 
-            CameraLocationPositionSettings foundPositionSettings = definedSettings.FirstOrDefault(settings => (EnumItem)settings.cameraID == (EnumItem)cameraLocationId);
+            CameraLocationPositionSettings foundPositionSettings = definedSettings.FirstOrDefault(settings => settings.cameraID == cameraLocationId);
 
             if (foundPositionSettings != null)
             {

@@ -72,10 +72,9 @@ namespace Pelsara.LaneRacers.UI
 					playerData.SelectedCharacter = CharacterConfig.Stacey;
 					break;
 			}
-			var analytic = analyticsService;
 			// Gender is taken from the saved character, so any other character would be recorded
 			// as female.
-			analytic.SetGender(playerData.SelectedCharacter == CharacterConfig.Daniel ? AnalyticsGender.Male : AnalyticsGender.Female);
+			analyticsService.SetGender(playerData.SelectedCharacter == CharacterConfig.Daniel ? AnalyticsGender.Male : AnalyticsGender.Female);
 
 			playerDataService.SetDirty();
 			

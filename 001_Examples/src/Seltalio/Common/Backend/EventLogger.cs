@@ -350,8 +350,6 @@ namespace Seltalio.Common.Backend
 
             isSending = true;
 
-            DateTime sendStartTime = DateTime.UtcNow;
-
             foreach (string file in filesToSend)
             {
                 byte[] data = LoadFileToSend(file);

@@ -114,7 +114,7 @@ namespace Pelsara.LaneRacers.Gameplay.AI
 
 				int hitLayer = hits[i].collider.gameObject.layer;
 
-				lineCastLayer |= 1 << hits[i].collider.gameObject.layer;
+				lineCastLayer |= 1 << hitLayer;
 
 				float fraction = hits[i].distance / lookAheadDistance;
 				if (lineCastFraction > fraction)

@@ -140,9 +140,8 @@ namespace Pelsara.LaneRacers.Metagame.Cups
 
         public LeagueID GetLeagueIDByIndex(int targetIndex)
         {
-            var currentLeagueIndex = targetIndex;
             // Clamped, so tiers past the last league reuse the final league.
-            currentLeagueIndex = Mathf.Clamp(currentLeagueIndex, 0, LeagueID.Values.Count - 1);
+            int currentLeagueIndex = Mathf.Clamp(targetIndex, 0, LeagueID.Values.Count - 1);
             return LeagueID.Values[currentLeagueIndex];
         }
 

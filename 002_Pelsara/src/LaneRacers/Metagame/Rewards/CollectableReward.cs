@@ -55,8 +55,6 @@ namespace Pelsara.LaneRacers.Metagame.Rewards
                 return;
             }
 
-            PlayerData playerData = playerDataService.PlayerData;
-
             var weightList = new WeightedList<ICollectableConfig>();
 
             while (configs.MoveNext())

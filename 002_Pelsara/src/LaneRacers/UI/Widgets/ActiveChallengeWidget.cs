@@ -43,9 +43,8 @@ namespace Pelsara.LaneRacers.UI.Widgets
 
 			challengeDescriptionText.text = description;
 
-			float currentAmount = currentProgress;
 			totalValue = maxProgress;
-			SetValue(currentAmount, false);
+			SetValue(currentProgress, false);
 		}
 	    
 		public void SetValue (float finalValue, bool animated = true) 

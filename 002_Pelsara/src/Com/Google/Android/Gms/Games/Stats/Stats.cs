@@ -5,8 +5,7 @@ using UnityEngine;
 namespace Com.Google.Android.Gms.Games.Stats
 {
 	/// <summary>
-	/// In loadPlayerStats, arg_GoogleApiClient_1 and arg_bool_2 are the apiClient and forceReload
-	/// parameters described below. Passing true bypasses the local cache.
+	/// In loadPlayerStats, passing true as forceReload bypasses the local cache.
 	/// </summary>
 	public interface Stats
 	{
@@ -28,6 +27,6 @@ namespace Com.Google.Android.Gms.Games.Stats
 		// Returns:
 		//     The stats of the player that is currently connected on this client, or null
 		//     if there aren't any.
-		Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+		Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient apiClient, bool forceReload);
 	}
 }

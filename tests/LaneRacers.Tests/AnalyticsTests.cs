@@ -38,7 +38,7 @@ namespace LaneRacers.Tests
     }
 
     /// <summary>
-    /// Job 20: the scene's LaneRacersAnalyticsService turns game events into analytics events for its providers,
+    /// The scene's LaneRacersAnalyticsService turns game events into analytics events for its providers,
     /// Flurry (the stand-in prints them) and Seltalio (EventLogger posts them to the local server stand-in).
     /// </summary>
     public class AnalyticsTests : IDisposable

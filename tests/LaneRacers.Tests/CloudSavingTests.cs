@@ -12,7 +12,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 18: LaneRacersCloudSavingService stores each local save in the signed-in player's Google Play saved game
+    /// LaneRacersCloudSavingService stores each local save in the signed-in player's Google Play saved game
     /// once it has read the cloud copy (when the menu gets focus), and offers the cloud copy in CloudRestoringWindow
     /// when it has more play time. Each device is a later run of the Game scene (see Session.LoadLaterRun), whose menu
     /// shows the cup popup too.

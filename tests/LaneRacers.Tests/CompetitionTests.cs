@@ -18,7 +18,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 11: CompetitionService's tables of eight racers per cup tier (AI opponents from OpponentsSheet and the
+    /// CompetitionService's tables of eight racers per cup tier (AI opponents from OpponentsSheet and the
     /// player), scored after each race by finish flags, ranked, moved up a tier with the qualified racers, and
     /// the race XP of the player's finish (RaceXpRewardsSheet).
     /// </summary>

@@ -22,7 +22,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 10: CupsService makes the cup of CupsSheet whose dates hold now, with the challenges of its config
+    /// CupsService makes the cup of CupsSheet whose dates hold now, with the challenges of its config
     /// sheet (CupOneConfigSheet) by tier; flags unlock them, races finish them, the menu claims their rewards,
     /// and an ended cup offers its missed rewards before the next cup.
     /// </summary>

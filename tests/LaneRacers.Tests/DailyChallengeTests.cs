@@ -16,7 +16,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 13: DailyChallengeService gives the easy, medium and hard slots a challenge of their level while the
+    /// DailyChallengeService gives the easy, medium and hard slots a challenge of their level while the
     /// menu is shown, the challenges count race events, and a claimed slot waits its level's minutes for a new
     /// one. The menu's claim buttons are the scene's DailyChallengeWidgets, one a level.
     /// </summary>

@@ -38,7 +38,6 @@ namespace LaneRacers.Tests
             server.Stop();
         }
 
-        // Job 26
         [Fact]
         public void OnlineSettingsScreenShowsTheDownloadedValues()
         {
@@ -55,7 +54,6 @@ namespace LaneRacers.Tests
             Assert.Contains("Value of prettyName: Pretty", ShownLabel());
         }
 
-        // Job 27
         [Fact]
         public void LoggingScreenSendsTheSessionsEventsToTheServer()
         {

@@ -9,7 +9,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 21: the scene's game activities service (LaneRacersGameActivitiesService, from Scene/GameActivitiesService)
+    /// The scene's game activities service (LaneRacersGameActivitiesService, from Scene/GameActivitiesService)
     /// signs the player in to Google Play on start; its leaderboard and achievements are shown from the tweak panel.
     /// </summary>
     public class GameActivitiesTests : IDisposable

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 16: strings by key from LocalizationData and its language files, parameters filled in,
+    /// Strings by key from LocalizationData and its language files, parameters filled in,
     /// the language chosen at run time and right-to-left alignment of a localized UI text.
     /// </summary>
     public class LocalizationTests : IDisposable

@@ -10,7 +10,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 19: the scene's NotificationService schedules "spin tokens full" when the player leaves the game with
+    /// The scene's NotificationService schedules "spin tokens full" when the player leaves the game with
     /// tokens to refill, and cancels it when the player comes back; the ids are kept in PlayerPrefs so a new run
     /// cancels what the last one scheduled.
     /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 12: PlayerLevelService of the Game scene levels the player up when the XP reaches the next row of
+    /// PlayerLevelService of the Game scene levels the player up when the XP reaches the next row of
     /// XPLevelsAndRewardsSheet and opens the level-up window (Resources/Scene/PlayerLevelUpWindow) with the chest of
     /// rewards "LevelUpChest.&lt;display level&gt;" of RewardsSheet; collecting it opens the chest window, which hands
     /// the rewards to the present window and grants them once they have been shown. The XP comes as the podium's

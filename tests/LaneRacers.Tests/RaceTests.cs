@@ -13,7 +13,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 3: a race of a later run, from the menu tap to the menu again, and quitting from the pause window.
+    /// A race of a later run, from the menu tap to the menu again, and quitting from the pause window.
     /// </summary>
     public class RaceTests
     {

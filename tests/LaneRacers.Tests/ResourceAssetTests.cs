@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 25: assets referred to by GUID, found through ResourceAssetRegistry (data
+    /// Assets referred to by GUID, found through ResourceAssetRegistry (data
     /// ResourceAssetRegistry.json) and loaded from Resources, and the ThrottleLoaderService and Loader that load
     /// ILoadables across frames and in batches.
     /// </summary>

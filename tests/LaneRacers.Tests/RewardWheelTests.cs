@@ -17,7 +17,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Jobs 8 and 22: the rewards window after a race of a later run. RewardService fills the wheel from the loot
+    /// The rewards window after a race of a later run. RewardService fills the wheel from the loot
     /// table of the finish position (gold, silver, bronze), a tutorial reward due at the race count taking the
     /// winning slot; a spin costs a token, with no token the refresh button buys tokens through the shop, and a second
     /// spin can be had for watching an ad.

@@ -10,7 +10,7 @@ namespace LaneRacers.Tests
 {
     /// <summary>
     /// The locator's rules as the game uses them, with the event tracker registrations of
-    /// StaticServiceReporter.OnRuntimeReportServices (its file does not build yet).
+    /// StaticServiceReporter.OnRuntimeReportServices.
     /// </summary>
     public class ServiceLocatorTests : IDisposable
     {

@@ -18,8 +18,8 @@ using FB = Facebook.Unity.FB;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 17: the settings window's music and effects toggles and its Facebook log-in button. The start scene has
-    /// no settings window yet, so the part of the scene the job needs is built as GameScene builds it: the reporter
+    /// The settings window's music and effects toggles and its Facebook log-in button. The start scene has
+    /// no settings window yet, so the part of the scene these tests need is built as GameScene builds it: the reporter
     /// with the audio, music, volume, Facebook and character services, and the settings and message windows
     /// (Scene/SettingsWindow, Scene/SimplePopupWindow).
     /// </summary>

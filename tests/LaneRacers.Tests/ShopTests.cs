@@ -18,7 +18,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 7: the shop of the Game scene. ShopService reads the shop sheets one frame after it wakes; the shop window
+    /// The shop of the Game scene. ShopService reads the shop sheets one frame after it wakes; the shop window
     /// lists the special deals, the daily deals and the currency packs (Resources/Scene/ShopWindow), a purchase goes
     /// through the confirm window, or the upsell window when the player is short, and a real-money pack through the
     /// store stand-in, which answers unpaid unless the test pays (FakeStore.PayNextPurchase).

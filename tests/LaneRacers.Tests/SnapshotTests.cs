@@ -13,7 +13,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 24: previews of objects shot by the scene's SnapshotSystem (its renderer and camera locations in
+    /// Previews of objects shot by the scene's SnapshotSystem (its renderer and camera locations in
     /// Scene/SnapshotSystem) into render textures that SnapshotImages show. The renderer is a plain stand-in,
     /// so the textures are blank; their size, the loading path and what a shot leaves behind are real.
     /// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 9: SpinTokenService of the Game scene (30 minute interval, Resources/Scene/SpinTokenService) credits the
+    /// SpinTokenService of the Game scene (30 minute interval, Resources/Scene/SpinTokenService) credits the
     /// intervals passed since the last credit, up to the maximum, when the menu is shown and then on each timed
     /// update while it stays shown (the top bar's SpinTokensWidget keeps those ticking). Time is the clock's
     /// (DateTime.Now), so the tests move the saved time of the last credit instead of waiting.

@@ -14,7 +14,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 1: the Game scene starting up, on a first run and on a later run from the save.
+    /// The Game scene starting up, on a first run and on a later run from the save.
     /// </summary>
     public class StartUpTests
     {

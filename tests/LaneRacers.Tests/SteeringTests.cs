@@ -17,7 +17,7 @@ using Vehicle = Pelsara.LaneRacers.Gameplay.Vehicle;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 4: steering in a race of a later run: swipes and taps on the HUD, the opponents' moves and the race
+    /// Steering in a race of a later run: swipes and taps on the HUD, the opponents' moves and the race
     /// positions.
     /// </summary>
     public class SteeringTests

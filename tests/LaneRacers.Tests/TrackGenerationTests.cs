@@ -12,7 +12,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 5: track generation from the race controller's track settings and the difficulty sheet,
+    /// Track generation from the race controller's track settings and the difficulty sheet,
     /// and the track manager laying the blocks end to end. The services come from the Game scene.
     /// </summary>
     public class TrackGenerationTests

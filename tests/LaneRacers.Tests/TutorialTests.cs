@@ -18,7 +18,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 15: the first-run flow with its two tutorial races, and the tutorial rewards.
+    /// The first-run flow with its two tutorial races, and the tutorial rewards.
     /// </summary>
     public class TutorialTests
     {

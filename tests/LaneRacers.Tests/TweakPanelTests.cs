@@ -9,7 +9,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 23: the IMGUI tweak panel, opened with the console's `tp` command.
+    /// The IMGUI tweak panel, opened with the console's `tp` command.
     /// </summary>
     public class TweakPanelTests : IDisposable
     {

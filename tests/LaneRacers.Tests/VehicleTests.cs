@@ -18,7 +18,7 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 14: the vehicle and character windows of a later run (Resources/Scene/VehicleOverviewWindow,
+    /// The vehicle and character windows of a later run (Resources/Scene/VehicleOverviewWindow,
     /// VehicleSelectWindow, UpgradeVehicleWindow, VehicleVisualsWindow, CharacterCustomizationWindow), reached from the
     /// menu's buttons and left by their back buttons, each listing its collectables in a UiCollectableContainer:
     /// tapping an unlocked one selects it (vehicle, skin, trail, clothing item) and rebuilds the player's vehicle or

@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// Job 2: the WindowManager of a UI prefab with its windows (Window and WidgetAnimationController,
+    /// The WindowManager of a UI prefab with its windows (Window and WidgetAnimationController,
     /// with the game's WindowID and WindowLayer assets: Main, TopBar that history ignores, and Popup
     /// above them), opened by WindowID, with history, focus and the back key.
     /// </summary>

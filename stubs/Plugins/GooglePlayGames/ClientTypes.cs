@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games plug-in's client and Google Play services types
-// (GooglePlayGames.*, Com.Google.Android.Gms.*) that the first commit's plug-in interfaces name
+// (GooglePlayGames.*, Com.Google.Android.Gms.*) that the game's plug-in interfaces name
 // (IClientImpl, IEventsClient, InvitationReceivedDelegate, IDiscoveryListener, Stats, Result). Nothing
 // implements or calls those interfaces, so these types carry no members.
 namespace GooglePlayGames

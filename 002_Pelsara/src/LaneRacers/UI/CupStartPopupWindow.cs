@@ -48,12 +48,12 @@ namespace Pelsara.LaneRacers.UI
     private void Awake()
     {
       ServiceInjector.InjectInto(this);
-      joinCupButton.Instance.OnPointerDownEvent += OnTapJoinCup;
+      joinCupButton.Instance.OnClickEvent += OnTapJoinCup;
     }
 
     private void OnDestroy()
     {
-      joinCupButton.Instance.OnPointerDownEvent -= OnTapJoinCup;
+      joinCupButton.Instance.OnClickEvent -= OnTapJoinCup;
     }
 
     private void OnTapJoinCup()

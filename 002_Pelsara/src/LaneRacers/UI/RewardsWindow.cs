@@ -83,9 +83,9 @@ namespace Pelsara.LaneRacers.UI
 		{
 			ServiceInjector.InjectInto(this);
 
-			continueButton.OnPointerDownEvent += OnContinueButtonClick;
-			spinButton.OnPointerDownEvent += OnSpinButtonClick;
-			watchAdButton.OnPointerDownEvent += OnShowAdButtonClick;
+			continueButton.OnClickEvent += OnContinueButtonClick;
+			spinButton.OnClickEvent += OnSpinButtonClick;
+			watchAdButton.OnClickEvent += OnShowAdButtonClick;
 			refreshSpinTokensButton.onClick.AddListener(OnRefreshTokensButtonClick);
 			// The wheel is instantiated once per window instance and reparented without keeping
 			// world position, so it lays out inside the parent's UI space.
@@ -105,9 +105,9 @@ namespace Pelsara.LaneRacers.UI
 
 		void OnDestroy()
 		{
-			continueButton.OnPointerDownEvent -= OnContinueButtonClick;
-			spinButton.OnPointerDownEvent -= OnSpinButtonClick;
-			watchAdButton.OnPointerDownEvent -= OnShowAdButtonClick;
+			continueButton.OnClickEvent -= OnContinueButtonClick;
+			spinButton.OnClickEvent -= OnSpinButtonClick;
+			watchAdButton.OnClickEvent -= OnShowAdButtonClick;
 			refreshSpinTokensButton.onClick.RemoveAllListeners();
 		}
 

@@ -65,7 +65,7 @@ namespace Pelsara.LaneRacers.UI
 			ServiceInjector.InjectInto(this);
 			// Finishing listens to pointer-down rather than onClick, so the interactable flag
 			// alone does not block it; the trim check below guards instead.
-			finishButton.Instance.OnPointerDownEvent += OnFinishButtonClick;
+			finishButton.Instance.OnClickEvent += OnFinishButtonClick;
 			// The finish button stays disabled until the name field has any text.
 			finishButtonButton = finishButton.InstanceGameObject.GetComponent<Button>();
 			finishButtonButton.interactable = false;

@@ -16,7 +16,7 @@ namespace Pelsara.LaneRacers.UI
 
     private void Awake()
     {
-      this.buttonBehaviour.OnPointerDownEvent += this.OnButtonClick;
+      this.buttonBehaviour.OnClickEvent += this.OnButtonClick;
     }
 
     private void OnButtonClick()

@@ -49,7 +49,7 @@ namespace Pelsara.LaneRacers.UI
             ServiceInjector.InjectInto(this);
             
             // Upgrades fire on pointer down, not on click release.
-            this.upgradeButton.Instance.OnPointerDownEvent += OnUpgradeClickEvent;
+            this.upgradeButton.Instance.OnClickEvent += OnUpgradeClickEvent;
 
             InitializeLevelViews();
         }

@@ -58,8 +58,8 @@ namespace Pelsara.LaneRacers.UI.CloudRestoring
 		void IOnWindowInitialized.OnWindowInitialized(Window window)
 		{
 			ServiceInjector.InjectInto(this);
-			useCloudButton.OnPointerDownEvent += OnClickUseCloud;
-			useLocalButton.OnPointerDownEvent += OnClickUseLocal;
+			useCloudButton.OnClickEvent += OnClickUseCloud;
+			useLocalButton.OnClickEvent += OnClickUseLocal;
 		}
 
 		void IOnWindowShow.OnWindowShow()
@@ -70,8 +70,8 @@ namespace Pelsara.LaneRacers.UI.CloudRestoring
 
 		void OnDestroy()
 		{
-			useCloudButton.OnPointerDownEvent -= OnClickUseCloud;
-			useLocalButton.OnPointerDownEvent -= OnClickUseLocal;
+			useCloudButton.OnClickEvent -= OnClickUseCloud;
+			useLocalButton.OnClickEvent -= OnClickUseLocal;
 		}
 
 		void OnClickUseCloud()

@@ -38,7 +38,7 @@ namespace Pelsara.LaneRacers.UI.Generic
             }
         }
 
-        public event Action OnPointerDownEvent;
+        public event Action OnClickEvent;
 
         private void Awake()
         {
@@ -102,7 +102,7 @@ namespace Pelsara.LaneRacers.UI.Generic
 
         /// <summary>
         /// Runs on Button.onClick, so the sound and event fire only on a completed click, not on
-        /// pointer down despite the event name.
+        /// pointer down.
         /// </summary>
         public void OnPointerClick()
         {
@@ -110,7 +110,7 @@ namespace Pelsara.LaneRacers.UI.Generic
             {
                 buttonSound.Play(this);
             }
-            OnPointerDownEvent.Dispatch();
+            OnClickEvent.Dispatch();
         }
 
         public virtual void SetHighlightActive(bool isOn)

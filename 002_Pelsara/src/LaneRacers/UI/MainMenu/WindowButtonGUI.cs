@@ -30,12 +30,12 @@ namespace Pelsara.LaneRacers.UI.MainMenu
             this.iconImage.sprite = this.windowID.IconSprite;
             this.nameText.text = this.windowID.WindowName;
 
-            this.button.OnPointerDownEvent += OnPointerDown;
+            this.button.OnClickEvent += OnPointerDown;
         }
 
         private void OnDestroy()
         {
-            this.button.OnPointerDownEvent -= OnPointerDown;
+            this.button.OnClickEvent -= OnPointerDown;
         }
 
         private void OnPointerDown()

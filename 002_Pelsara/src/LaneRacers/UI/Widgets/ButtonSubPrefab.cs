@@ -32,12 +32,12 @@ namespace Pelsara.LaneRacers.UI.Widgets
 		public void OnWindowShown()
 		{
 			// Fires on pointer down, not release.
-			Instance.OnPointerDownEvent += OnClickCallback;
+			Instance.OnClickEvent += OnClickCallback;
 		}
 
 		public void OnWindowHide()
 		{
-			Instance.OnPointerDownEvent -= OnClickCallback;
+			Instance.OnClickEvent -= OnClickCallback;
 		}
 
 		private void OnClickCallback()

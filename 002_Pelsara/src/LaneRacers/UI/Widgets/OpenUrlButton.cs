@@ -10,12 +10,12 @@ namespace Pelsara.LaneRacers.UI.Widgets
 
 		private void Awake()
 		{
-			button.Instance.OnPointerDownEvent += OnButtonClick;
+			button.Instance.OnClickEvent += OnButtonClick;
 		}
 
 		private void OnDestroy()
 		{
-			button.Instance.OnPointerDownEvent -= OnButtonClick;
+			button.Instance.OnClickEvent -= OnButtonClick;
 		}
 
 		private void OnButtonClick()

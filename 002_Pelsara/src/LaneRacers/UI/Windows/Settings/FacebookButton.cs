@@ -26,7 +26,7 @@ namespace Pelsara.LaneRacers.UI.Windows.Settings
             facebookService.OnLoginSuccessEvent -= OnSuccessFail;
             facebookService.OnLocalUserLoadedSuccessEvent -= OnUserDataLoadedSuccess;
             facebookService.OnLocalUserLoadFailEvent -= OnUserDataLoadedFailed;
-            buttonBehaviour.OnPointerDownEvent -= OnPointerDown;
+            buttonBehaviour.OnClickEvent -= OnPointerDown;
         }
 
         void IOnWindowShow.OnWindowShow()
@@ -39,7 +39,7 @@ namespace Pelsara.LaneRacers.UI.Windows.Settings
             // Must run before subscribing, because the handlers below use the injected service.
             ServiceInjector.InjectInto(this);
 
-            buttonBehaviour.OnPointerDownEvent += OnPointerDown;
+            buttonBehaviour.OnClickEvent += OnPointerDown;
 
             facebookService.OnLoginFailEvent += OnLoginFail;
             facebookService.OnLoginSuccessEvent += OnSuccessFail;

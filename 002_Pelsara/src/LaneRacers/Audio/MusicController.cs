@@ -24,7 +24,7 @@ namespace Pelsara.LaneRacers.Audio
 
         private AudioPlayer currentAmbientTrack;
         private AudioPlayer currentMusicTrack;
-        private int raceMusicRequest;
+        private Routine raceMusicRoutine;
 
         private void Awake()
         {
@@ -58,7 +58,7 @@ namespace Pelsara.LaneRacers.Audio
 
         private void OnDestroy()
         {
-            raceMusicRequest++;
+            raceMusicRoutine?.Stop();
             // Skips unhooking when injection never ran, since stateMachine would still be null
             // here.
             if (stateMachine == null)
@@ -97,13 +97,13 @@ namespace Pelsara.LaneRacers.Audio
             float introLength = raceMusicIntro.AudioKey.AudioContextList[0].Clip.length;
             // The switch to race music is skipped if the menu is entered or this controller is
             // destroyed before the wait ends.
-            int request = ++raceMusicRequest;
-            Routine.WaitForSeconds(introLength, () => { if (request == raceMusicRequest) PlayMusic(raceMusic); });
+            raceMusicRoutine?.Stop();
+            raceMusicRoutine = Routine.WaitForSeconds(introLength, () => { PlayMusic(raceMusic); });
         }
 
         private void PlayMenuAudio()
         {
-            raceMusicRequest++;
+            raceMusicRoutine?.Stop();
             PlayMusic(mainMenuMusic, true);
         }
         public void StopAmbient()

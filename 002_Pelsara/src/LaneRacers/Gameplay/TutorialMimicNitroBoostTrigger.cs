@@ -158,12 +158,9 @@ namespace Pelsara.LaneRacers.Gameplay
             if (triggerAbilityRoutine != null && !triggerAbilityRoutine.Ended)
             {
                 triggerAbilityRoutine.Stop();
-                DisableAINitro();
             }
-            else
-            {
-                DisableAINitro();
-            }
+
+            DisableAINitro();
         }
     }
 }

@@ -52,20 +52,24 @@ namespace Pelsara.LaneRacers.TrackGeneration
 			int totalBlockCount = settings.TotalBlockCount;
 			difficulties.Clear();
 
-			if ((int)(difficulty.EasyBlocks * totalBlockCount) > 0)
+			// The share is truncated: 0.25 of 10 blocks gives 2, and 0.33 of 10 gives 3.
+			int easyBlocks = (int)(difficulty.EasyBlocks * totalBlockCount);
+			int mediumBlocks = (int)(difficulty.MediumBlocks * totalBlockCount);
+			int hardBlocks = (int)(difficulty.HardBlocks * totalBlockCount);
+
+			if (easyBlocks > 0)
 			{
-				// The share is truncated: 0.25 of 10 blocks gives 2, and 0.33 of 10 gives 3.
-				difficulties.Add(Blocks.Difficulty.Easy, (int)(difficulty.EasyBlocks * totalBlockCount));
+				difficulties.Add(Blocks.Difficulty.Easy, easyBlocks);
 			}
 
-			if ((int)(difficulty.MediumBlocks * totalBlockCount) > 0)
+			if (mediumBlocks > 0)
 			{
-				difficulties.Add(Blocks.Difficulty.Medium, (int)(difficulty.MediumBlocks * totalBlockCount));
+				difficulties.Add(Blocks.Difficulty.Medium, mediumBlocks);
 			}
 
-			if ((int)(difficulty.HardBlocks * totalBlockCount) > 0)
+			if (hardBlocks > 0)
 			{
-				difficulties.Add(Blocks.Difficulty.Hard, (int)(difficulty.HardBlocks * totalBlockCount));
+				difficulties.Add(Blocks.Difficulty.Hard, hardBlocks);
 			}
 		}
 

@@ -47,9 +47,7 @@ namespace LaneRacers.Tests
                 Assert.True(player.AbilityController.IsAbilityActive(VehicleAbilityType.NitroBoost));
 
                 // The tweak panel's pickup action, as a pickup on the track hands one over.
-                new InputLoop().Execute("tp");
-                Runner.ClickGUI("General");
-                Runner.ClickGUI("PickupHover");
+                Pickup("PickupHover");
                 Assert.True(player.AbilityController.IsAbilityReady(VehicleAbilityType.Hover));
                 Assert.True(Runner.Tap("UIInput"));
                 Assert.True(player.AbilityController.IsAbilityActive(VehicleAbilityType.Hover));
@@ -125,9 +123,7 @@ namespace LaneRacers.Tests
                 Session.Until(() => player.RaceController.RacePosition > 1, 3);
                 Vehicle ahead = race.Vehicles.First(vehicle => vehicle.RaceController.RacePosition == player.RaceController.RacePosition - 1);
 
-                new InputLoop().Execute("tp");
-                Runner.ClickGUI("General");
-                Runner.ClickGUI("PickupDrones");
+                Pickup("PickupDrones");
                 Assert.True(Runner.Tap("UIInput"));
                 Assert.True(player.AbilityController.IsAbilityActive(VehicleAbilityType.Ram));
                 int lanes = ahead.PositionController.CurrentLane - player.PositionController.CurrentLane;
@@ -205,14 +201,22 @@ namespace LaneRacers.Tests
                 int hits = 0;
                 player.Dispatcher.Listen<AbilityHitEvent>(hit => hits++);
 
-                new InputLoop().Execute("tp");
-                Runner.ClickGUI("General");
-                Runner.ClickGUI("PickupRocket");
+                Pickup("PickupRocket");
                 Assert.True(Runner.Tap("UIInput"));
                 Session.Until(() => hits > 0, 2);
                 Runner.Step();
                 Assert.Equal(1, hits);
             }
+        }
+
+        /// <summary>
+        /// Hands the player a pickup with the tweak panel's developer action (typed "tp", then its buttons).
+        /// </summary>
+        private static void Pickup(string action)
+        {
+            new InputLoop().Execute("tp");
+            Runner.ClickGUI("General");
+            Runner.ClickGUI(action);
         }
 
         /// <summary>

@@ -90,9 +90,14 @@ namespace LaneRacers.Tests
             Runner.Wait(0.5f);
         }
 
+        private static UiCollectableItem Item(Window window, string configName)
+        {
+            return window.GetComponentsInChildren<UiCollectableItem>().Single(item => item.CurrentConfig.ToString().StartsWith(configName + " ("));
+        }
+
         private static void TapItem(Window window, string configName)
         {
-            Tap(window.GetComponentsInChildren<UiCollectableItem>().Single(item => item.CurrentConfig.ToString().StartsWith(configName + " (")));
+            Tap(Item(window, configName));
         }
 
         private static GameObject UpgradeButton(Window upgrade)
@@ -211,7 +216,7 @@ namespace LaneRacers.Tests
             Assert.NotSame(Named<VehicleSkin>("Camo"), vehicle.SelectedSkin);
             TapItem(visuals, "GreenSkin");
             Assert.Same(Named<VehicleSkin>("GreenSkin"), vehicle.SelectedSkin);
-            GameObject newBadge = visuals.GetComponentsInChildren<UiCollectableItem>().Single(item => item.CurrentConfig.ToString().StartsWith("Rainbow (")).transform.Find("New").gameObject;
+            GameObject newBadge = Item(visuals, "Rainbow").transform.Find("New").gameObject;
             Assert.True(newBadge.activeSelf);
             TapItem(visuals, "Rainbow");
             Assert.Same(Named<TrailConfig>("Rainbow"), vehicle.SelectedTrail);

@@ -6,6 +6,7 @@ using Pelsara.LaneRacers.Blocks;
 using Pelsara.LaneRacers.Events;
 using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Abilities;
+using Pelsara.LaneRacers.Gameplay.Stats;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.StateMachine.Game;
 using Pelsara.LaneRacers.StateMachine.Vehicle;
@@ -206,6 +207,30 @@ namespace LaneRacers.Tests
                 Session.Until(() => hits > 0, 2);
                 Runner.Step();
                 Assert.Equal(1, hits);
+            }
+        }
+
+        /// <summary>
+        /// A running ability that is disabled, as the tutorial stops the opponents' copied nitro, is not started again by a
+        /// trigger: the car's speed keeps its modifiers.
+        /// </summary>
+        [Fact]
+        public void ATriggeredNitroOrStunThatIsDisabledAddsNoSpeedModifier()
+        {
+            using (DataFolder.Game())
+            {
+                RaceController race = StartRace(0.02f);
+                race.PlayerVehicle.Dispatcher.Dispatch(this, new AbilityTriggerEvent(VehicleAbilityType.Stunned));
+
+                foreach (var (vehicle, type) in new[] { (race.AiVehicles[0], VehicleAbilityType.NitroBoost), (race.PlayerVehicle, VehicleAbilityType.Stunned) })
+                {
+                    Assert.True(vehicle.AbilityController.IsAbilityActive(type));
+                    vehicle.AbilityController.GetAbility<VehicleAbility>(type).Disable();
+                    Assert.True(vehicle.AbilityController.IsAbilityReady(type));
+                    int modifiers = vehicle.StatsContainer[StatsType.MovementSpeed].Modifiers.Count;
+                    vehicle.Dispatcher.Dispatch(this, new AbilityTriggerEvent(type));
+                    Assert.Equal(modifiers, vehicle.StatsContainer[StatsType.MovementSpeed].Modifiers.Count);
+                }
             }
         }
 

@@ -80,6 +80,12 @@ namespace Pelsara.LaneRacers.Gameplay.Abilities
         public override void Start()
         {
             base.Start();
+            // A disabled ability is not started by the base, so nothing is applied.
+            if (AbilityState != AbilityState.Active)
+            {
+                return;
+            }
+
             // Nitro cancels oil slick slowdown and stun before its own modifiers are applied.
             vehicle.AbilityController.StopAbility(VehicleAbilityType.OilslickEffect);
             vehicle.AbilityController.StopAbility(VehicleAbilityType.Stunned);

@@ -41,6 +41,11 @@ namespace Pelsara.LaneRacers.Gameplay.Abilities
         public override void Start()
         {
             base.Start();
+            // A disabled ability is not started by the base, so nothing is applied.
+            if (AbilityState != AbilityState.Active)
+            {
+                return;
+            }
 
             vehicle.AnimationController.PlayStunned();            
             // Added once per Start; Stop must remove it or the slowdown stays on the speed stat.

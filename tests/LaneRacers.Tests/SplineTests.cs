@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Pelsara.LaneRacers.Blocks;
 using Pelsara.Splines;
 using UnityEngine;
 using Xunit;
@@ -5,9 +8,9 @@ using Xunit;
 namespace LaneRacers.Tests
 {
     /// <summary>
-    /// BiarcSpline as BlockTrack.GetLanePosition and GetProjectedDistance call it (BlockTrack itself is
-    /// left out of the build: Block misses BlockChallenges): a vehicle's distance on a lane becomes the
-    /// lane spline's point there, in world space; lanes lie 2 units to each side of the center spline.
+    /// BiarcSpline as BlockTrack.GetLanePosition and GetProjectedDistance call it: a vehicle's distance on
+    /// a lane becomes the lane spline's point there, in world space; lanes lie 2 units to each side of the
+    /// center spline. BlockTrackCaster casts along those lanes.
     /// </summary>
     public class SplineTests
     {
@@ -93,6 +96,49 @@ namespace LaneRacers.Tests
             Near(Vector3.zero, WorldPosition(spline, -3f));
             Near(new Vector3(10f, 0f, 20f), WorldPosition(spline, 100f));
             Near(Vector3.right, WorldForward(spline, 100f));
+        }
+
+        /// <summary>
+        /// Cast backwards on the left lane, a right turn is measured on its inner spline, the one that backward travel
+        /// samples: a cast of 40 reaches 27.4 into the straight block before it (40 less a quarter circle of radius 8).
+        /// </summary>
+        [Fact]
+        public void ABackwardCastOnASideLaneOfATurnRunsOnIntoThePreviousBlockByTheMirroredLanesLength()
+        {
+            using (DataFolder.Temp("Block", "{ '$type': 'GameObject', 'name': 'Block', 'active': true, 'components': [" +
+                " { '$type': 'Pelsara.LaneRacers.Blocks.Block' }, { '$type': 'Pelsara.LaneRacers.Blocks.BlockTrack' } ] }"))
+            {
+                Block turn = Block("Turn", Vector3.zero,
+                    new[] { new Vector3(-2f, 0f, 0f), new Vector3(-2f, 0f, 5f), new Vector3(5f, 0f, 12f), new Vector3(10f, 0f, 12f) },
+                    new[] { new Vector3(2f, 0f, 0f), new Vector3(2f, 0f, 3f), new Vector3(7f, 0f, 8f), new Vector3(10f, 0f, 8f) });
+                Block straight = Block("Straight", new Vector3(0f, 0f, -40f),
+                    new[] { new Vector3(-2f, 0f, 0f), new Vector3(-2f, 0f, 10f), new Vector3(-2f, 0f, 30f), new Vector3(-2f, 0f, 40f) },
+                    new[] { new Vector3(2f, 0f, 0f), new Vector3(2f, 0f, 10f), new Vector3(2f, 0f, 30f), new Vector3(2f, 0f, 40f) });
+                turn.InConnection.Connection = straight.OutConnection;
+                GameObject obstacle = new GameObject("Obstacle");
+                obstacle.layer = Layers.OBSTACLE;
+                obstacle.transform.position = new Vector3(2f, 0f, -25f);
+                obstacle.AddComponent<BoxCollider>();
+
+                List<RaycastHit> hits = new BlockTrackCaster(10f, Vector3.zero, Layers.OBSTACLE_MASK).LineCast(turn.Track, TrackLane.Left, false, 0f, 40f);
+
+                Assert.Equal(8f * Quarter + 24.5f, Assert.Single(hits).distance, 2);
+            }
+        }
+
+        /// <summary>
+        /// A block (from the test folder's Block asset, as Block and BlockTrack require each other) with its left and
+        /// right lane splines.
+        /// </summary>
+        private static Block Block(string name, Vector3 position, Vector3[] left, Vector3[] right)
+        {
+            GameObject block = Object.Instantiate(Resources.Load<GameObject>("Block"));
+            block.name = name;
+            block.transform.position = position;
+            BlockTrack track = block.GetComponent<BlockTrack>();
+            typeof(BlockTrack).GetField("leftSpline", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(track, Spline(block.transform, left));
+            typeof(BlockTrack).GetField("rightSpline", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(track, Spline(block.transform, right));
+            return track.Block;
         }
     }
 }

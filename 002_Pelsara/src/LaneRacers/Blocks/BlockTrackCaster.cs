@@ -72,7 +72,8 @@ namespace Pelsara.LaneRacers.Blocks
 			// 50 takes three passes and the last one overshoots by 30.
 			while (remainingDistance > 0)
 			{
-				float laneLength = track.GetLaneLength(lane);
+				// Going backwards samples the mirrored lane, as GetLanePosition does.
+				float laneLength = track.GetLaneLength(forward || lane == TrackLane.Center ? lane : (TrackLane)(-(int)lane));
 				float toDistance = startDistance + maxRayLength;
 
 				if (toDistance > laneLength)

@@ -7,6 +7,8 @@ using Pelsara.LaneRacers.Gameplay;
 using Pelsara.LaneRacers.Gameplay.Characters;
 using Pelsara.LaneRacers.Gameplay.Trail;
 using Pelsara.LaneRacers.Metagame;
+using Pelsara.LaneRacers.Metagame.Rewards;
+using Pelsara.LaneRacers.Metagame.RewardWheel;
 using Pelsara.LaneRacers.PlayerSaveData;
 using Pelsara.LaneRacers.UI;
 using Pelsara.LaneRacers.UI.Widgets;
@@ -190,6 +192,15 @@ namespace LaneRacers.Tests
             Load(player => player.VehicleCollection.Get(VehicleConfig.Classic001).VehicleLevel = 5);
             Session.Race();
             Assert.True(scene.RaceController.PlayerVehicle.AbilityController.IsAnyAbilityReady());
+        }
+
+        [Fact]
+        public void AVehicleWonOutrightIsUnlockedAtLevelOne()
+        {
+            Load();
+            VehicleConfig won = Enum<VehicleConfig>.Values.First(vehicle => Player.VehicleCollection.Get(vehicle).State == CollectableState.Locked);
+            ServiceLocator.Instance.GetInstance<RewardFactory>().GetReward(RewardTypes.Vehicle, RewardConfig.TutorialVehicleReward, 1, won).Process();
+            Assert.Equal((CollectableState.Unlocked, 1), (Player.VehicleCollection.Get(won).State, Player.VehicleCollection.Get(won).VehicleLevel));
         }
 
         [Fact]

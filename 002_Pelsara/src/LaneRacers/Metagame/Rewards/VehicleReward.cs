@@ -19,7 +19,7 @@ namespace Pelsara.LaneRacers.Metagame.Rewards
         {
             VehicleConfig selectedReward = PreselectedItem as VehicleConfig;
             VehicleData data = playerDataService.PlayerData.VehicleCollection.Get(selectedReward);
-            data.State = CollectableState.Unlocked;
+            data.ForceUnlock();
             playerDataService.SetDirty();
         }
     }

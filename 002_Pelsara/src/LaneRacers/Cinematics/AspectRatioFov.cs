@@ -22,10 +22,8 @@ namespace Pelsara.LaneRacers.Cinematics
         {
             camera = GetComponent<Camera>();
 
-            camera.fieldOfView = GetFov();
-            // widthFov is computed after the first GetFov call. On the very first frame a narrow
-            // screen therefore uses a widthFov of 0.
             widthFov = GetWidthFov(fieldOfView);
+            camera.fieldOfView = GetFov();
         }
 
         public void SetFov(float fov)

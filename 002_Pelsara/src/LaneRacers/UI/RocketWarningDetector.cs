@@ -32,6 +32,11 @@ namespace Pelsara.LaneRacers.UI
             globalDispatcher.Listen<RocketUpdateEvent>(OnRocketEvent);
         }
 
+        private void OnDestroy()
+        {
+            globalDispatcher.Release<RocketUpdateEvent>(this);
+        }
+
         private void OnRocketEvent(RocketUpdateEvent rocketEvent)
         {
             Vehicle player = raceController.PlayerVehicle;
